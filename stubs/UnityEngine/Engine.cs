@@ -388,6 +388,9 @@ namespace UnityEngine
 
         // ---------- scenes ----------
         internal static string s_CurrentScene = "";
+        // While a scene builder runs, new objects wait here, as a scene file's objects do, so that the
+        // builder sets their fields before Awake.
+        internal static List<GameObject> s_SceneObjects;
         internal static readonly Dictionary<string, Action> s_SceneBuilders = new Dictionary<string, Action>();
         internal static void LoadPendingScene()
         {
@@ -398,7 +401,18 @@ namespace UnityEngine
             s_DestroyQueue.Clear();
             s_CurrentScene = name;
             s_LevelLoadTime = Time.time;
-            if (s_SceneBuilders.TryGetValue(name, out Action build)) build();
+            if (s_SceneBuilders.TryGetValue(name, out Action build))
+            {
+                s_SceneObjects = new List<GameObject>();
+                try { build(); }
+                finally
+                {
+                    List<GameObject> roots = s_SceneObjects.Where(g => g.transform.parent == null && !g.m_Destroyed).ToList();
+                    s_SceneObjects = null;
+                    foreach (GameObject go in roots) MakeLive(go);
+                    foreach (GameObject go in roots) ActivateTree(go);
+                }
+            }
             SceneManagement.SceneManager.RaiseLoaded(name);
         }
 
@@ -427,6 +441,12 @@ namespace UnityEngine
         public static void RunSeconds(float seconds, float deltaTime = 1f / 60f) { Run(Mathf.CeilToInt(seconds / deltaTime), deltaTime); }
         /// <summary>What a scene file would hold: the builder creates the scene's root objects when it loads.</summary>
         public static void DefineScene(string name, Action build) { Engine.s_SceneBuilders[name] = build; }
+        /// <summary>Sets a field as a scene file or the inspector would, private [SerializeField] ones included.</summary>
+        public static void Set(object target, string field, object value)
+        {
+            MemberInfo m = Serialization.Member(target.GetType(), field) ?? throw new ArgumentException("No field " + field);
+            if (m is FieldInfo f) f.SetValue(target, value); else ((PropertyInfo)m).SetValue(target, value);
+        }
         /// <summary>Loads a scene at once, as the player does at start-up.</summary>
         public static void Open(string scene) { Engine.s_PendingScene = scene; Engine.LoadPendingScene(); }
 

@@ -102,7 +102,8 @@ namespace UnityEngine
             this.name = name;
             m_Transform = new Transform();
             AttachComponent(m_Transform);
-            if (live) { m_Live = true; Engine.Register(this); }
+            if (live && Engine.s_SceneObjects != null) Engine.s_SceneObjects.Add(this);
+            else if (live) { m_Live = true; Engine.Register(this); }
         }
 
         public GameObject gameObject { get { return this; } }

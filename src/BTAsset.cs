@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BTAsset : ScriptableObject
+{
+	public BehaviorTree Deserialize() { return new BehaviorTree(); }
+}

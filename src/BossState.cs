@@ -1,0 +1,6 @@
+public enum BossState
+{
+	EnemySpawn,
+	LavaRise,
+	SpinAndShoot
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DropoffPoint : MonoBehaviour
+{
+    public static void Reset() { }
+}

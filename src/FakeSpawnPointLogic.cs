@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FakeSpawnPointLogic : MonoBehaviour
+{
+    public bool Occupied;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Health : MonoBehaviour
+{
+    public bool Invulnerable;
+    public GameObject GetKilledBy() { return null; }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Inventory : MonoBehaviour
+{
+    public GameObject Primary;
+    public GameObject Secondary;
+}

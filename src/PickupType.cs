@@ -1,0 +1,6 @@
+public enum PickupType
+{
+    Weapon,
+    PICKUP_Health,
+    PICKUP_Ammo
+}

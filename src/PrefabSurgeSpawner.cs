@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PrefabSurgeSpawner : MonoBehaviour
+{
+    public static void Reset() { }
+    public void OnPowerSurge() { }
+}
