@@ -1,9 +1,286 @@
-// Placeholder: replaced by the physics stand-in.
-namespace UnityEngine
+// Stand-in for Unity's physics (UnityEngine): Physics queries, colliders as world axis-aligned boxes or
+// spheres, Rigidbody integration (no collision response), trigger messages, and a NavMesh sampled over
+// the "Floor" colliders. Written for this project from Unity's documented behaviour.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine;
+
+public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+
+[Flags]
+public enum RigidbodyConstraints
 {
-    public static partial class Physics
+    None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+    FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+}
+
+public struct Bounds
+{
+    public Vector3 center, extents;
+    public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+    public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
+    public Vector3 min => center - extents;
+    public Vector3 max => center + extents;
+    public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
+    public bool Contains(Vector3 p) => Intersects(new Bounds(p, Vector3.zero));
+    public bool Intersects(Bounds b)
     {
-        internal static void Simulate(float dt) { }
-        internal static void Reset() { }
+        Vector3 a0 = min, a1 = max, b0 = b.min, b1 = b.max;
+        return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
+    }
+}
+
+public class Collider : Component
+{
+    public bool enabled = true, isTrigger;
+    public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
+    internal virtual Bounds Local => new Bounds(Vector3.zero, Vector3.one);
+    // The local box through the transform's rotation and scale, then its axis-aligned bounds.
+    public virtual Bounds bounds
+    {
+        get
+        {
+            Transform t = transform; Quaternion q = t.rotation; Vector3 s = t.lossyScale, e = Local.extents;
+            Vector3 a = Abs(q * new Vector3(s.x * e.x, 0, 0)) + Abs(q * new Vector3(0, s.y * e.y, 0)) + Abs(q * new Vector3(0, 0, s.z * e.z));
+            return new Bounds(t.TransformPoint(Local.center), a * 2f);
+        }
+    }
+    static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
+}
+
+public class BoxCollider : Collider
+{
+    public Vector3 center, size = Vector3.one;
+    internal override Bounds Local => new Bounds(center, size);
+}
+
+public class SphereCollider : Collider
+{
+    public Vector3 center;
+    public float radius = 0.5f;
+    public override Bounds bounds
+    {
+        get { Vector3 s = transform.lossyScale; return new Bounds(transform.TransformPoint(center), Vector3.one * 2f * radius * Mathf.Max(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))); }
+    }
+}
+
+// Taken as its bounding box.
+public class CapsuleCollider : Collider
+{
+    public Vector3 center;
+    public float radius = 0.5f, height = 2f;
+    public int direction = 1;
+    internal override Bounds Local
+    {
+        get { float d = Math.Max(height, 2f * radius), w = 2f * radius; return new Bounds(center, new Vector3(direction == 0 ? d : w, direction == 1 ? d : w, direction == 2 ? d : w)); }
+    }
+}
+
+// Taken as a unit box scaled by the transform.
+public class MeshCollider : Collider
+{
+    public Object sharedMesh;
+    public bool convex;
+}
+
+public struct RaycastHit
+{
+    public Vector3 point, normal;
+    public float distance;
+    public Collider collider;
+    public Transform transform => collider ? collider.transform : null;
+    public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
+}
+
+public class Rigidbody : Component
+{
+    [NonSerialized] public Vector3 velocity, angularVelocity;
+    [NonSerialized] Vector3 m_Dv, m_Dw;   // velocity changes waiting for the next step
+    public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
+    public bool useGravity = true, isKinematic;
+    public RigidbodyConstraints constraints;
+
+    public Vector3 position { get => transform.position; set => transform.position = value; }
+    public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+    public void MovePosition(Vector3 p) { position = p; }
+    public void MoveRotation(Quaternion r) { rotation = r; }
+    public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { m_Dv += Change(force, mode); }
+    public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
+    public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
+    // Torque turns by torque / mass (the stand-in's inertia).
+    public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { m_Dw += Change(torque, mode); }
+    public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
+    public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+    {
+        Vector3 d = position - explosionPosition;
+        float dist = d.magnitude;
+        if (explosionRadius > 0 && dist > explosionRadius) return;
+        d.y += upwardsModifier;
+        AddForce(d.normalized * explosionForce * (explosionRadius > 0 ? 1f - dist / explosionRadius : 1f), mode);
+    }
+    Vector3 Change(Vector3 f, ForceMode m) =>
+        m == ForceMode.Force ? f * Time.fixedDeltaTime / mass : m == ForceMode.Acceleration ? f * Time.fixedDeltaTime : m == ForceMode.Impulse ? f / mass : f;
+
+    internal void Step(float dt)
+    {
+        Vector3 dv = m_Dv, dw = m_Dw;
+        m_Dv = m_Dw = Vector3.zero;
+        if (isKinematic) return;
+        int c = (int)constraints;
+        velocity = Free((velocity + dv + (useGravity ? Physics.gravity * dt : Vector3.zero)) * Math.Max(0f, 1f - drag * dt), c >> 1);
+        angularVelocity = Free(Vector3.ClampMagnitude((angularVelocity + dw) * Math.Max(0f, 1f - angularDrag * dt), maxAngularVelocity), c >> 4);
+        transform.position += velocity * dt;
+        float w = angularVelocity.magnitude;
+        if (w > 0) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
+    }
+    static Vector3 Free(Vector3 v, int frozen) => new Vector3((frozen & 1) != 0 ? 0 : v.x, (frozen & 2) != 0 ? 0 : v.y, (frozen & 4) != 0 ? 0 : v.z);
+}
+
+public static partial class Physics
+{
+    public const int AllLayers = -1, DefaultRaycastLayers = ~(1 << 2);
+    public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+    static HashSet<(Collider, Collider)> s_Pairs = new HashSet<(Collider, Collider)>();
+    static readonly HashSet<(Collider, Collider)> s_Ignored = new HashSet<(Collider, Collider)>();
+
+    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(origin, direction, out _, maxDistance, layerMask);
+    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+    {
+        List<RaycastHit> hits = Hits(origin, direction, maxDistance, layerMask);
+        hitInfo = hits.FirstOrDefault();
+        return hits.Count > 0;
+    }
+    public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask);
+    public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+    public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Hits(origin, direction, maxDistance, layerMask).ToArray();
+    public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
+    public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
+    public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) => Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
+
+    public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
+        All<Collider>().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Touches(c, c.bounds, position, radius)).ToArray();
+
+    // An ignored pair gets no trigger messages (raycasts are not affected).
+    public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+    {
+        var k = Key(collider1, collider2);
+        if (ignore) { s_Ignored.Add(k); s_Pairs.Remove(k); } else s_Ignored.Remove(k);
+    }
+
+    // Enabled components on active live objects (for colliders: enabled ones only).
+    internal static List<T> All<T>() where T : Component
+    {
+        var list = new List<T>();
+        foreach (GameObject go in Engine.Live())
+            if (go.activeInHierarchy)
+                foreach (Component c in go.m_Components) if (c is T t && !c.m_Destroyed && !(c is Collider k && !k.enabled)) list.Add(t);
+        return list;
+    }
+
+    // Every collider the ray enters within maxDistance, nearest first; colliders holding the origin are skipped.
+    static List<RaycastHit> Hits(Vector3 o, Vector3 d, float max, int mask)
+    {
+        var hits = new List<RaycastHit>();
+        d = d.normalized;
+        if (d == Vector3.zero) return hits;
+        foreach (Collider c in All<Collider>())
+            if ((mask & 1 << c.gameObject.layer) != 0 && Cast(c, c.bounds, o, d, out float t, out Vector3 n) && t <= max)
+                hits.Add(new RaycastHit { point = o + d * t, normal = n, distance = t, collider = c });
+        hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+        return hits;
+    }
+    static float At(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
+    static bool Cast(Collider c, Bounds b, Vector3 o, Vector3 d, out float t, out Vector3 n)
+    {
+        t = 0; n = Vector3.zero;
+        if (c is SphereCollider)
+        {
+            Vector3 m = o - b.center;
+            float r = b.extents.x, p = Vector3.Dot(m, d), q = Vector3.Dot(m, m) - r * r, disc = p * p - q;
+            if (q <= 0 || p > 0 || disc < 0) return false;
+            t = -p - MathF.Sqrt(disc);
+            n = (m + d * t) / r;
+            return true;
+        }
+        if (b.Contains(o)) return false;
+        float near = float.NegativeInfinity, far = float.PositiveInfinity;
+        int axis = 0;
+        for (int i = 0; i < 3; i++)
+        {
+            float oi = At(o, i), di = At(d, i), lo = At(b.min, i), hi = At(b.max, i);
+            if (Math.Abs(di) < 1e-9f) { if (oi < lo || oi > hi) return false; continue; }
+            float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
+            if (t1 > t2) (t1, t2) = (t2, t1);
+            if (t1 > near) { near = t1; axis = i; }
+            far = Math.Min(far, t2);
+        }
+        if (near > far || near < 0) return false;
+        t = near;
+        float s = -Math.Sign(At(d, axis));
+        n = new Vector3(axis == 0 ? s : 0, axis == 1 ? s : 0, axis == 2 ? s : 0);
+        return true;
+    }
+    static bool Touches(Collider c, Bounds b, Vector3 p, float r) =>
+        c is SphereCollider ? (b.center - p).magnitude <= b.extents.x + r : (b.ClosestPoint(p) - p).magnitude <= r;
+    static bool Overlap(Collider a, Bounds ba, Collider b, Bounds bb) =>
+        a is SphereCollider ? Touches(b, bb, ba.center, ba.extents.x) : b is SphereCollider ? Touches(a, ba, bb.center, bb.extents.x) : ba.Intersects(bb);
+    static (Collider, Collider) Key(Collider a, Collider b) => a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+
+    internal static void Simulate(float dt)
+    {
+        foreach (Rigidbody rb in All<Rigidbody>()) rb.Step(dt);
+        List<Collider> cs = All<Collider>();
+        Rigidbody[] rbs = cs.Select(c => c.attachedRigidbody).ToArray();
+        Bounds[] bs = cs.Select(c => c.bounds).ToArray();
+        var now = new HashSet<(Collider, Collider)>();
+        for (int i = 0; i < cs.Count; i++)
+            for (int j = i + 1; j < cs.Count; j++)
+                // rbs differ: at least one has a body, and colliders of one body never meet each other
+                if ((cs[i].isTrigger || cs[j].isTrigger) && rbs[i] != rbs[j] && !s_Ignored.Contains(Key(cs[i], cs[j])) && Overlap(cs[i], bs[i], cs[j], bs[j]))
+                    now.Add(Key(cs[i], cs[j]));
+        var old = s_Pairs;
+        s_Pairs = now;
+        foreach (var p in old) if (!now.Contains(p)) Send(p, "OnTriggerExit");
+        foreach (var p in now.ToList()) Send(p, old.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+        s_Ignored.RemoveWhere(p => !p.Item1 || !p.Item2);
+    }
+    static void Send((Collider a, Collider b) p, string message) { Deliver(p.a, p.b, message); Deliver(p.b, p.a, message); }
+    static void Deliver(Collider self, Collider other, string message)
+    {
+        if (!self) return;
+        self.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+        Rigidbody rb = self.attachedRigidbody;
+        if (rb && rb.gameObject != self.gameObject) rb.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+    }
+
+    internal static void Reset() { s_Pairs.Clear(); s_Ignored.Clear(); gravity = new Vector3(0, -9.81f, 0); }
+}
+
+public struct NavMeshHit
+{
+    public Vector3 position, normal;
+    public float distance;
+    public bool hit;
+}
+
+// The walkable surface is the top of every enabled collider tagged "Floor" on an active object.
+public static class NavMesh
+{
+    public const int AllAreas = -1;
+    public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+    {
+        hit = default;
+        foreach (Collider c in Physics.All<Collider>())
+        {
+            if (c.gameObject.tag != "Floor") continue;
+            Bounds b = c.bounds;
+            Vector3 p = b.ClosestPoint(sourcePosition);
+            p.y = b.max.y;
+            float d = Vector3.Distance(p, sourcePosition);
+            if (d <= maxDistance && (!hit.hit || d < hit.distance)) hit = new NavMeshHit { position = p, normal = Vector3.up, distance = d, hit = true };
+        }
+        return hit.hit;
     }
 }
