@@ -328,6 +328,7 @@ namespace UnityEngine
             Each("LateUpdate");
             Each("OnGUI");
             ProcessDestroyQueue();
+            Screen.EndFrame();
             if (s_PendingScene != null) LoadPendingScene();
         }
 
@@ -462,9 +463,11 @@ namespace UnityEngine
             Random.InitState(seed);
             AkSoundEngine.Reset();
             XInputDotNetPure.GamePad.Reset();
-            ResetExtras();
+            GUI.Reset();
+            RenderSettings.Reset();
+            EventSystems.EventSystem.Reset();
+            SceneManagement.SceneManager.Reset();
         }
-        static partial void ResetExtras();
 
         public static void Press(KeyCode key) { Input.s_Held.Add(key); }
         public static void Release(KeyCode key) { Input.s_Held.Remove(key); }

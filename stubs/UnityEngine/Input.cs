@@ -71,7 +71,11 @@ namespace UnityEngine
         static Resolution s_Current;
         public static int width { get { return s_Current.width; } }
         public static int height { get { return s_Current.height; } }
-        public static bool fullScreen { get; set; }
+        static bool s_FullScreen;
+        static bool? s_PendingFullScreen;
+        // As in Unity, a change applies at the end of the frame.
+        public static bool fullScreen { get { return s_FullScreen; } set { s_PendingFullScreen = value; } }
+        internal static void EndFrame() { if (s_PendingFullScreen.HasValue) s_FullScreen = s_PendingFullScreen.Value; s_PendingFullScreen = null; }
         public static Resolution currentResolution { get { return s_Current; } }
         public static Resolution[] resolutions { get; } =
         {
@@ -84,7 +88,7 @@ namespace UnityEngine
             s_Current = new Resolution { width = width, height = height, refreshRate = 60 };
             fullScreen = fullscreen;
         }
-        internal static void Reset() { SetResolution(1920, 1080, false); }
+        internal static void Reset() { SetResolution(1920, 1080, false); EndFrame(); }
     }
 
     public static class Application

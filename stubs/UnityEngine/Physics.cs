@@ -81,7 +81,7 @@ public class CapsuleCollider : Collider
 // Taken as a unit box scaled by the transform.
 public class MeshCollider : Collider
 {
-    public Object sharedMesh;
+    public Mesh sharedMesh;
     public bool convex;
 }
 

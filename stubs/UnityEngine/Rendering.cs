@@ -44,8 +44,10 @@ namespace UnityEngine
         {
             get
             {
-                if (sharedMaterial == null || ReferenceEquals(sharedMaterial, m_Instance)) return sharedMaterial;
-                return sharedMaterial = m_Instance = new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
+                if (sharedMaterial != null && ReferenceEquals(sharedMaterial, m_Instance)) return sharedMaterial;
+                // A renderer without a material set draws with the default one.
+                return sharedMaterial = m_Instance = sharedMaterial == null ? new Material { name = "Default-Material (Instance)" }
+                    : new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
             }
             set { sharedMaterial = value; }
         }
@@ -106,7 +108,7 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    public partial class Camera : Behaviour
+    public class Camera : Behaviour
     {
         public RenderTexture targetTexture { get; set; }
         public float fieldOfView { get; set; } = 60f;

@@ -297,9 +297,4 @@ namespace UnityEngine
             for (Transform t = go.transform; t != null; t = t.parent) EventSystem.Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(e));
         }
     }
-
-    // ---- TEMPORARY, until stubs/UnityEngine/Rendering.cs lands: Camera merges with the real partial
-    // Camera; DELETE the Sprite line then (Rendering.cs declares Sprite, not partial). ----
-    public partial class Camera : Behaviour { }
-    public class Sprite : Object { }
 }

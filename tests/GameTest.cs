@@ -1,0 +1,18 @@
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: a fresh engine and the game's own static state back to how a new run starts.
+/// </summary>
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        Host.Echo = false;
+        Host.Reset();
+        Scenes.Define();
+    }
+}
