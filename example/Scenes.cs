@@ -18,8 +18,9 @@ public static class Scenes
         GameObject daemons = new GameObject("Daemons", typeof(AudioSource), typeof(ControllerDaemon), typeof(PauseDaemon), typeof(Permanent), typeof(Omnipresent));
         daemons.tag = "Daemon";
         new GameObject("CommandStarter", typeof(CommandStarter));
-        new GameObject("GameManager", typeof(GameInfoManager), typeof(PlayerManager));
+        GameObject gameManager = new GameObject("GameManager", typeof(GameInfoManager), typeof(PlayerManager));
         GameObject levelManager = new GameObject("LevelManager");
+        gameManager.GetComponent<GameInfoManager>().LevelManager = levelManager;
         levelManager.AddComponent<ManageLevel>().MaximumRooms = 5;
         GenerateLevel generator = levelManager.AddComponent<GenerateLevel>();
         Host.Set(generator, "StartingRoom", Resources.Load<GameObject>("Levels/StartingRoom"));

@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Keeps the level's state: the difficulty, the room the players are in and the enemies left in
+/// it. When the last one dies the room is cleared: its exit opens and the next room is built.
+/// </summary>
 public class GameInfoManager : MonoBehaviour
 {
     public delegate void LevelEvent();
@@ -9,9 +13,42 @@ public class GameInfoManager : MonoBehaviour
     public int EnemyNum;
     public GameObject LevelManager;
 
-    public void IncrementEnemyCount(int count) { }
-    public void DecrementEnemyCount() { }
-    public void IncreaseDifficulty() { }
-    public int RequestPlayerRoomLocation() { return 0; }
-    public void UpdatePlayerRoomLocation() { }
+    private int PlayerRoomLocation;
+
+    public void IncrementEnemyCount(int count)
+    {
+        EnemyNum += count;
+        PlayerManager.UpdatePlayerEnemyIndicator(EnemyNum);
+    }
+
+    public void DecrementEnemyCount()
+    {
+        EnemyNum--;
+        PlayerManager.UpdatePlayerEnemyIndicator(EnemyNum);
+        if (EnemyNum == 0)
+        {
+            if (LevelCleared != null)
+                LevelCleared();
+            LevelManager.GetComponent<ManageLevel>().OpenCurrentRoomExitDoor();
+            LevelManager.GetComponent<ManageLevel>().LevelStateManager("Create");
+        }
+    }
+
+    public void IncreaseDifficulty()
+    {
+        Difficulty++;
+    }
+
+    /// <summary>
+    /// Index into ManageLevel.CurrentLevelRooms of the room the players are in; 0 is the starting room.
+    /// </summary>
+    public int RequestPlayerRoomLocation()
+    {
+        return PlayerRoomLocation;
+    }
+
+    public void UpdatePlayerRoomLocation()
+    {
+        PlayerRoomLocation++;
+    }
 }

@@ -96,6 +96,8 @@ public class GenerateLevel : MonoBehaviour {
         else if (Room.GetComponent<RoomManager>().randExitDoor == "SouthDoor") { HallwayPosition = new Vector3(Position.x, Position.y, Position.z + -40); }
         else if (Room.GetComponent<RoomManager>().randExitDoor == "WestDoor") { HallwayPosition = new Vector3(Position.x + -40, Position.y, Position.z); }
         else if (Room.GetComponent<RoomManager>().randExitDoor == "EastDoor") { HallwayPosition = new Vector3(Position.x + 40, Position.y, Position.z); }
+        // The next room stands as far beyond the hallway as the hallway stands from this room.
+        newRoomPosition = HallwayPosition * 2 - Position;
         Hallway = Instantiate(Hallways[i], HallwayPosition, HallwayRotation) as Transform;
         Hallway.GetComponent<HallwayManager>().RoomNumber = GameInfoManager.Difficulty;
         Hallway.GetComponent<HallwayManager>().SpawnHallwayGuns();

@@ -85,6 +85,7 @@ public class HallwayScript : MonoBehaviour {
 			//Wall closing communication
 
 			ManageLevel levelScript=LevelManager.GetComponent<ManageLevel>();
+			levelScript.CloseCurrentRoomEntranceDoor();
 			// The room is looked up after AdvancePlayerPosition has run, so this is the room the
 			// players are now entering.
 			RoomManager roomItem=levelScript.CurrentLevelRooms[levelScript.GameManager.GetComponent<GameInfoManager>().RequestPlayerRoomLocation()].GetComponent<RoomManager>();

@@ -88,6 +88,9 @@ public class ManageLevel : MonoBehaviour
 		CurrentRoom = 1;
 
 		gameObject.GetComponent<GenerateLevel>().SendMessage("RoomGatherer");
+		//The starting room holds no enemies: open its exit and build the first room
+		OpenCurrentRoomExitDoor();
+		LevelStateManager(GenerationStep.Create.ToString());
 	}
 
 	/// <summary>

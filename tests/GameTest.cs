@@ -14,5 +14,8 @@ public abstract class GameTest
         Host.Echo = false;
         Host.Reset();
         Scenes.Define();
+        GameInfoManager.Difficulty = 1;
+        GameInfoManager.BossRoom = false;
+        BossScript.active = false;
     }
 }
