@@ -1,6 +1,49 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public static class Explosion
 {
-    public static void At(Vector3 position, float radius, float damage, float force, GameObject prefab, string sound, GameObject source) { }
+    /// <summary>
+    /// Spawns the prefab (if any), posts the sound on the source, and hits and pushes every object
+    /// with a collider in the radius once. A fired projectile's explosion carries its shot (see
+    /// Gun.Shots); any other deals plain damage from the source.
+    /// </summary>
+    public static void At(Vector3 position, float radius, float damage, float force, GameObject prefab, string sound, GameObject source)
+    {
+        if (prefab != null)
+        {
+            Object.Instantiate(prefab, position, Quaternion.identity);
+        }
+        AkSoundEngine.PostEvent(sound, source);
+        DamageInfo info;
+        if (source == null || !Gun.Shots.TryGetValue(source, out info))
+        {
+            info = new DamageInfo(damage, source);
+        }
+        else
+        {
+            Gun.Shots.Remove(source);
+        }
+        List<GameObject> hit = new List<GameObject>();
+        foreach (Collider col in Physics.OverlapSphere(position, radius))
+        {
+            GameObject obj = col.gameObject;
+            if (hit.Contains(obj))
+            {
+                continue;
+            }
+            hit.Add(obj);
+            obj.SendMessage("OnDamage", info, SendMessageOptions.DontRequireReceiver);
+            Rigidbody rb = obj.GetComponent<Rigidbody>();
+            if (rb != null)
+            {
+                rb.AddExplosionForce(force, position, radius, 0f, ForceMode.Impulse);
+            }
+            ImpactReciever impact = obj.GetComponent<ImpactReciever>();
+            if (impact != null)
+            {
+                impact.AddForce((obj.transform.position - position).normalized * force);
+            }
+        }
+    }
 }
