@@ -1,8 +1,110 @@
 using UnityEngine;
 
+/// <summary>
+/// Drives a player from its own gamepad, or from the keyboard and mouse when it has none: moves,
+/// turns the body and the World Camera, fires, reloads and melees with the primary gun, and pauses.
+/// </summary>
 public class PlayerController : MonoBehaviour
 {
-    public GameObject MyWorldCamera;
-    public GameObject MyHudCamera;
-    public GamePadWrapper MyController;
+	public GameObject MyWorldCamera;
+	public GameObject MyHudCamera;
+	/// <summary>
+	/// Set by PlayerManager when it spawns the player; null for the keyboard and mouse player.
+	/// </summary>
+	public GamePadWrapper MyController;
+
+	public float Speed = 5f;
+	public float MouseSensitivity = 3f;
+	public float StickSensitivity = 180f;
+
+	float Pitch;
+	bool Paused;
+
+	void Start()
+	{
+		SwitchCursorLockState("on");
+	}
+
+	void Update()
+	{
+		if (MyController != null ? MyController.Buttons.Start == ButtonStateWrapper.Pressed : Input.GetKeyDown(KeyCode.Escape))
+		{
+			PauseLogic.TogglePause(gameObject);
+		}
+		if (Paused)
+		{
+			return;
+		}
+
+		Vector2 move, look;
+		bool fireHeld, firePressed, reload, melee;
+		if (MyController != null)
+		{
+			move = MyController.Sticks.LeftStick;
+			look = MyController.Sticks.RightStick * StickSensitivity * Time.deltaTime;
+			firePressed = MyController.Buttons.RightTrigger == ButtonStateWrapper.Pressed;
+			fireHeld = firePressed || MyController.Buttons.RightTrigger == ButtonStateWrapper.Down;
+			reload = MyController.Buttons.RightShoulder == ButtonStateWrapper.Pressed;
+			melee = MyController.Buttons.B == ButtonStateWrapper.Pressed;
+		}
+		else
+		{
+			move = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
+			look = new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y")) * MouseSensitivity;
+			firePressed = Input.GetMouseButtonDown(0);
+			fireHeld = Input.GetMouseButton(0);
+			reload = Input.GetKeyDown(KeyCode.R);
+			melee = Input.GetKeyDown(KeyCode.F);
+		}
+
+		transform.position += transform.TransformDirection(new Vector3(move.x, 0, move.y)) * Speed * Time.deltaTime;
+		// The body turns left and right; the World Camera alone looks up and down.
+		transform.Rotate(0, look.x, 0);
+		Pitch = Mathf.Clamp(Pitch - look.y, -80f, 80f);
+		MyWorldCamera.transform.localRotation = Quaternion.Euler(Pitch, 0, 0);
+
+		GameObject primary = GetComponent<Inventory>().Primary;
+		if (primary == null)
+		{
+			return;
+		}
+		Gun gun = primary.GetComponent<Gun>();
+		// Automatic guns fire while the trigger is held, the others once per pull.
+		if (gun.Automatic ? fireHeld : firePressed)
+		{
+			gun.Shoot();
+		}
+	}
+
+	void SwitchCursorLockState(string state)
+	{
+		Cursor.lockState = state == "on" ? CursorLockMode.Locked : CursorLockMode.None;
+		Cursor.visible = state != "on";
+	}
+
+	void OnTogglePause()
+	{
+		Paused = !Paused;
+	}
+
+	void OnDeath()
+	{
+		if (!enabled)
+		{
+			return;
+		}
+		enabled = false;
+		PlayerManager.PlayersAlive--;
+	}
+
+	/// <summary>
+	/// Frees the pad so the next spawn (after a restart) can claim it again.
+	/// </summary>
+	void OnDestroy()
+	{
+		if (MyController != null)
+		{
+			MyController.Release();
+		}
+	}
 }

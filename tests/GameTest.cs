@@ -14,5 +14,8 @@ public abstract class GameTest
         Host.Echo = false;
         Host.Reset();
         Scenes.Define();
+        StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
+        CommandPrompt.NumAutoplayers = 0;
+        HUDScript.EnemiesRemaining = 0;
     }
 }
