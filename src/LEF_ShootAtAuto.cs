@@ -138,6 +138,7 @@ public class LEF_ShootAtAuto : BTNode
             FindWeapon();
         if (BTree.Target == null)
             return SetStatus(BT_Status.Fail);
+        RotateGunTowardsTarget();
 	
         if (!Shooting)
         {
