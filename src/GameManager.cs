@@ -374,6 +374,8 @@ public class GameManager : MonoBehaviour {
         if (GameOver != null){
             GameOver(winner);
         }
+        foreach (GameOverEffects effects in FindObjectsOfType<GameOverEffects>())
+            effects.SendMessage("GameOverResponse", winner);
 
         StartCoroutine(EndGame());
     }
