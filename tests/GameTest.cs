@@ -17,5 +17,8 @@ public abstract class GameTest
         GameInfoManager.Difficulty = 1;
         GameInfoManager.BossRoom = false;
         BossScript.active = false;
+        StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
+        CommandPrompt.NumAutoplayers = 0;
+        HUDScript.EnemiesRemaining = 0;
     }
 }
