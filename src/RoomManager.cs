@@ -85,8 +85,13 @@ public class RoomManager : MonoBehaviour
         AllDoors[ChosenEntranceDoor].GetComponent<DoorScript>().Close();
     }
 
+    /// <summary>
+    /// The room's spawn places leave the gunners' waypoint lists with it.
+    /// </summary>
     void DestroyRoom()
     {
+        foreach (List<GameObject> waypoints in Blackboard.WaypointLists.Values)
+            waypoints.RemoveAll(waypoint => waypoint.transform.IsChildOf(transform));
         Destroy(gameObject);
     }
 

@@ -17,6 +17,7 @@ public abstract class GameTest
         GameInfoManager.Difficulty = 1;
         GameInfoManager.BossRoom = false;
         BossScript.active = false;
+        Blackboard.WaypointLists.Clear();
         StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
         CommandPrompt.NumAutoplayers = 0;
         HUDScript.EnemiesRemaining = 0;

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LevelTests : GameTest
+{
+    /// <summary>
+    /// The level scene with MaximumRooms set and the players spawned, after its first frame.
+    /// </summary>
+    internal static GameInfoManager Open(int rooms, int players = 1)
+    {
+        CommandPrompt.NumAutoplayers = players;
+        Host.Open(Scenes.Level);
+        Object.FindObjectOfType<ManageLevel>().MaximumRooms = rooms;
+        Host.Step();
+        return Object.FindObjectOfType<GameInfoManager>();
+    }
+
+    /// <summary>
+    /// Every player walks into the trigger of the first hallway not entered yet.
+    /// </summary>
+    internal static void EnterHallway()
+    {
+        Vector3 at = Object.FindObjectOfType<HallwayScript>().transform.position;
+        foreach (GameObject player in PlayerManager.PlayerList)
+            player.transform.position = at;
+        Host.Step();
+    }
+
+    internal static string Hud(GameObject player)
+    {
+        return player.GetComponent<HUDScript>().GetCanvas().transform.FindChild("EnemiesRemain").GetComponent<Text>().text;
+    }
+
+    static readonly string[] Sides = { "NorthDoor", "SouthDoor", "EastDoor", "WestDoor" };
+    static readonly Vector3[] Directions = { Vector3.forward, Vector3.back, Vector3.right, Vector3.left };
+
+    static Vector3 Direction(string door) { return Directions[System.Array.IndexOf(Sides, door)]; }
+    static string Opposite(string door) { return Sides[System.Array.IndexOf(Sides, door) ^ 1]; }
+
+    [Fact]
+    public void LevelIsBuiltAndClearedRoomByRoomUpToTheBoss()
+    {
+        GameInfoManager info = Open(4);
+        ManageLevel level = info.LevelManager.GetComponent<ManageLevel>();
+        List<Transform> rooms = level.CurrentLevelRooms;
+        GameObject player = PlayerManager.PlayerList[0];
+        Assert.Equal(Vector3.zero, rooms[0].position);
+        Assert.Equal(new Vector3(40, 10, 1), rooms[0].Find("Walls/NorthWallNode/NorthWall").localScale);
+        Assert.Equal(new Vector3(40, 1, 40), rooms[0].Find("Floor").localScale);
+
+        for (int room = 1; room <= 3; room++)
+        {
+            RoomManager previous = rooms[room - 1].GetComponent<RoomManager>(), current = rooms[room].GetComponent<RoomManager>();
+            Vector3 dir = Direction(previous.randExitDoor);
+            Assert.Equal(room + 1, rooms.Count);
+            Assert.Equal(room + 2, GameInfoManager.Difficulty);
+            Assert.Equal(room == 3, GameInfoManager.BossRoom);
+            Assert.Equal(previous.transform.position + dir * 80, current.transform.position);
+            Assert.Equal(Opposite(previous.randExitDoor), current.AllDoors[current.ChosenEntranceDoor].name);
+            Assert.NotEqual("SouthDoor", current.randExitDoor);
+            Assert.NotEqual(current.AllDoors[current.ChosenEntranceDoor], current.RoomExit);
+            Assert.False(previous.RoomExit.GetComponent<MeshRenderer>().enabled);
+            Assert.True(current.RoomExit.GetComponent<MeshRenderer>().enabled);
+            HallwayManager hallway = Object.FindObjectsOfType<HallwayManager>().Single(h => h.transform.position == previous.transform.position + dir * 40);
+            Assert.True(Vector3.Distance(dir, hallway.transform.forward) < 0.001f);
+            Assert.All(hallway.GetComponentsInChildren<WeaponGenerator>(), g => Assert.Equal(room, g.LocalMaxLevel));
+
+            EnterHallway();
+            Assert.Equal(room, info.RequestPlayerRoomLocation());
+            Assert.True(previous == null);
+            GameObject entrance = current.AllDoors[current.ChosenEntranceDoor];
+            Assert.Equal(hallway.transform.Find("HallwayFloor").position + Vector3.up * 5, entrance.transform.position);
+            Assert.True(entrance.GetComponent<MeshRenderer>().enabled);
+            Host.Step();
+            Assert.True(Vector3.Dot(player.transform.position - hallway.transform.position, dir) > 10);
+            int enemies = room < 3 ? Mathf.Min(GameInfoManager.Difficulty, current.transform.Find("Spawns").childCount) : 5;
+            Assert.Equal(enemies, info.EnemyNum);
+            Assert.Equal("ENEMIES REMAINING: " + enemies, Hud(player));
+
+            // The boss can only be killed while it shoots, 20 s into its fight.
+            if (room == 3)
+                Host.RunSeconds(20.5f);
+            CommandPrompt.Wipe();
+            Assert.Equal(0, info.EnemyNum);
+            Assert.Equal("ENEMIES REMAINING: 0", Hud(player));
+            Assert.False(current.RoomExit.GetComponent<MeshRenderer>().enabled);
+            Host.Step();
+        }
+        // The boss room was the last: clearing it builds nothing more.
+        Assert.Equal(4, rooms.Count);
+        Assert.Equal(5, GameInfoManager.Difficulty);
+        foreach (var e in Host.Exceptions) System.Console.WriteLine("EXC " + e);
+        Assert.Empty(Host.Exceptions);
+    }
+}
