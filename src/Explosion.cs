@@ -4,8 +4,8 @@ using System.Collections.Generic;
 public static class Explosion
 {
     /// <summary>
-    /// Spawns the prefab (if any), posts the sound on the source, and hits and pushes every object
-    /// with a collider in the radius once. A fired projectile's explosion carries its shot (see
+    /// Spawns the prefab (if any), posts the sound on the source, and hits and pushes every other
+    /// object with a collider in the radius once. A fired projectile's explosion carries its shot (see
     /// Gun.Shots); any other deals plain damage from the source.
     /// </summary>
     public static void At(Vector3 position, float radius, float damage, float force, GameObject prefab, string sound, GameObject source)
@@ -24,7 +24,8 @@ public static class Explosion
         {
             Gun.Shots.Remove(source);
         }
-        List<GameObject> hit = new List<GameObject>();
+        // Neither the exploding object nor the one it hits for is hurt or pushed by it.
+        List<GameObject> hit = new List<GameObject> { source, info.Damager };
         foreach (Collider col in Physics.OverlapSphere(position, radius))
         {
             GameObject obj = col.gameObject;

@@ -160,12 +160,20 @@ public class Gun : MonoBehaviour
             maint.Speed = ProjectileSpeed;
         }
         shot.GetComponent<OnDeathEffects>().Damage = info.Damage;
-        Shots[shot] = info;
         Collider col = shot.GetComponent<Collider>();
         foreach (Collider c in (Owner != null ? Owner : gameObject).GetComponentsInChildren<Collider>())
         {
             Physics.IgnoreCollision(c, col);
         }
+        // Nor do projectiles hit each other, such as the pellets of one shot.
+        foreach (GameObject other in Shots.Keys)
+        {
+            if (other != null)
+            {
+                Physics.IgnoreCollision(other.GetComponent<Collider>(), col);
+            }
+        }
+        Shots[shot] = info;
     }
 
     /// <summary>

@@ -14,5 +14,8 @@ public abstract class GameTest
         Host.Echo = false;
         Host.Reset();
         Scenes.Define();
+        WeaponGenerator.StaticOverride = false;
+        WeaponGenerator.StaticLevel = 0;
+        Gun.Shots.Clear();
     }
 }

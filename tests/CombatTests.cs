@@ -1,0 +1,310 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Hears the messages a holder and a dying object get.
+/// </summary>
+public class Recorder : MonoBehaviour
+{
+    public int AmmoUpdates, Deaths;
+    void OnAmmoUpdate(Gun gun) { AmmoUpdates++; }
+    void OnDeath() { Deaths++; }
+}
+
+/// <summary>
+/// Stands for the match's World object, which hears every death.
+/// </summary>
+public class WorldRecorder : MonoBehaviour
+{
+    public List<GameObject> Dead = new List<GameObject>();
+    void OnDeath(GameObject who) { Dead.Add(who); }
+}
+
+/// <summary>
+/// Shooting, melee, damage, elements and death (issue 5).
+/// </summary>
+public class CombatTests : GameTest
+{
+    /// <summary>
+    /// A generated gun held at the primary position under its owner's camera, as Inventory and
+    /// LEF_EquipGun hold it, the camera looking along +z from (0, 1, 0).
+    /// </summary>
+    static Gun Held(int level, out GameObject owner)
+    {
+        owner = new GameObject("Shooter", typeof(BoxCollider), typeof(Recorder));
+        GameObject camera = new GameObject("World Camera");
+        camera.transform.SetParent(owner.transform);
+        camera.transform.localPosition = Vector3.up;
+        GameObject go = WeaponGenerator.Generate_Weapon(level, Vector3.zero);
+        Host.Step();
+        go.transform.SetParent(camera.transform);
+        go.transform.localPosition = AuthorityWeaponPositions.GetPrimaryWeaponPosition();
+        go.transform.localRotation = Quaternion.identity;
+        Gun gun = go.GetComponent<Gun>();
+        gun.Owner = owner;
+        gun.OwnerCamera = camera;
+        go.SendMessage("OnPickingUp");
+        return gun;
+    }
+
+    static Health Target(Vector3 at, float size = 1f)
+    {
+        GameObject target = new GameObject("Target", typeof(BoxCollider), typeof(Rigidbody), typeof(Health), typeof(Recorder));
+        target.transform.position = at;
+        target.GetComponent<BoxCollider>().size = new Vector3(size, 2, 1);
+        target.GetComponent<Rigidbody>().useGravity = false;
+        return target.GetComponent<Health>();
+    }
+
+    [Fact]
+    public void AnAttunedGunShootsATargetToDeathAndItsDeathEffectsRun()
+    {
+        GameInfoManager.Difficulty = 5;
+        Gun gun = Held(2, out GameObject shooter);
+        WorldRecorder world = new GameObject("World").AddComponent<WorldRecorder>();
+        Health target = Target(new Vector3(0, 1, 10));
+        target.GetComponent<Rigidbody>().isKinematic = true;
+        OnDeathEffects effects = target.gameObject.AddComponent<OnDeathEffects>();
+        effects.DeathSound = "die";
+        effects.EffectTime = 0.5f;
+        effects.DropsGuns = true;
+        effects.DropGunChance = 1f;
+        effects.Destroys = true;
+
+        int shots = 0;
+        for (int i = 0; i < 600 && target.CurrentHealth > 0; i++)
+        {
+            if (gun.Shoot()) shots++;
+            Host.Step();
+        }
+        Assert.True(target.CurrentHealth <= 0);
+        Assert.Same(shooter, target.GetKilledBy());
+        Assert.Equal(1, target.GetComponent<Recorder>().Deaths);
+        Assert.Equal(new[] { target.gameObject }, world.Dead);
+        Assert.Equal(shots, shooter.GetComponent<Recorder>().AmmoUpdates);
+        Assert.Equal(shots, AkSoundEngine.PostedEvents.Count(e => e.EventName == gun.ShootSound));
+        Assert.Contains(("die", target.gameObject), AkSoundEngine.PostedEvents);
+
+        Host.RunSeconds(0.6f);
+        Assert.False(target);
+        // The dead drop a gun a level below the difficulty.
+        Assert.Contains(Object.FindObjectsOfType<WeaponAttuner>(), w => (int)w.wepdata.value == 4 && w.transform.position.z == 10);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void CoolDownAnEmptyClipAndReloadGateTheTrigger()
+    {
+        Gun gun = Held(1, out _);
+        int store = gun.GetStoredAmmo();
+        Assert.True(gun.Shoot());
+        Assert.False(gun.Shoot());
+        Assert.Equal(gun.AmmoPerClip - gun.AmmoSpentPerShot, gun.GetCurrAmmo());
+        while (gun.GetCurrAmmo() >= gun.AmmoSpentPerShot)
+        {
+            Host.Step(gun.FireDelay);
+            Assert.True(gun.Shoot());
+        }
+        int left = gun.GetCurrAmmo();
+        Host.Step(gun.FireDelay);
+
+        // An empty gun clicks and reloads, and does not fire while reloading.
+        Assert.False(gun.Shoot());
+        Assert.False(gun.Shoot());
+        Assert.Single(AkSoundEngine.PostedEvents, e => e.EventName == gun.OutOfAmmoSound);
+        Assert.Single(AkSoundEngine.PostedEvents, e => e.EventName == gun.ReloadSound);
+        Host.RunSeconds(gun.ReloadTime - 0.05f);
+        Assert.Equal(left, gun.GetCurrAmmo());
+        Host.RunSeconds(0.1f);
+        Assert.Equal(gun.AmmoPerClip, gun.GetCurrAmmo());
+        Assert.Equal(store - gun.AmmoPerClip + left, gun.GetStoredAmmo());
+        Assert.True(gun.Shoot());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ARayHitsTheFirstInLineAndCritsShow()
+    {
+        Gun gun;
+        GameObject shooter;
+        do gun = Held(Random.Range(0, 8), out shooter); while (!gun.ShootsRay);
+        gun.GetComponent<WeaponAttuner>().wepdata.crit = 100;
+        Health first = Target(new Vector3(0, 1, 5), 6f), second = Target(new Vector3(0, 1, 8), 6f);
+        first.gameObject.AddComponent<DamagePopUp>().PopupPrefab = Resources.Load<GameObject>("Effects/DamagePopup");
+        Assert.True(gun.Shoot());
+
+        Assert.Equal(100 - gun.NumShots * gun.Damage * 2, first.CurrentHealth, 3);
+        Assert.Equal(100, second.CurrentHealth);
+        UnityEngine.UI.Text popup = first.GetComponent<DamagePopUp>().PopupCanvas.transform.FindChild("Text").GetComponent<UnityEngine.UI.Text>();
+        Assert.Equal(((int)(gun.Damage * 2)).ToString(), popup.text);
+        Assert.Equal(new Color(1, 1, 0), popup.color);
+        LineRenderer ray = Object.FindObjectsOfType<LineRenderer>().First();
+        Assert.Equal(4.5f, ray.GetPosition(1).z, 3);
+        Assert.Equal((gun.RayStartColor, gun.RayEndColor, gun.RayWidth), (ray.startColor, ray.endColor, ray.startWidth));
+        Host.RunSeconds(0.2f);
+        Assert.Empty(Object.FindObjectsOfType<LineRenderer>());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void InvulnerableAndGodModeTakeNoDamageAndDeathComesOnce()
+    {
+        Health target = Target(Vector3.zero);
+        target.tag = "Player";
+        target.Invulnerable = true;
+        target.SendMessage("OnDamage", new DamageInfo(50, null));
+        Assert.Equal(100, target.CurrentHealth);
+        target.Invulnerable = false;
+        CommandPrompt.GodMode();
+        target.SendMessage("OnDamage", new DamageInfo(50, null));
+        Assert.Equal(100, target.CurrentHealth);
+        CommandPrompt.GodMode();
+        target.SendMessage("OnDamage", new DamageInfo(150, null));
+        target.SendMessage("OnDamage", new DamageInfo(150, null));
+        Assert.Equal(-50, target.CurrentHealth);
+        Assert.Equal(1, target.GetComponent<Recorder>().Deaths);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void FireBurnsInFiveTicksAndIceSlows()
+    {
+        Health target = Target(Vector3.zero);
+        GameObject shooter = new GameObject("Shooter");
+        target.SendMessage("OnDamage", new DamageInfo(30, shooter) { Type = damage_type.Fire });
+        Assert.Equal(70, target.CurrentHealth);
+        Assert.NotNull(target.transform.FindChild("Burning(Clone)"));
+        Host.RunSeconds(4.4f);
+        Assert.Equal(62, target.CurrentHealth);
+        Host.RunSeconds(0.2f);
+        Assert.Equal(60, target.CurrentHealth);
+        Host.RunSeconds(1f);
+        Assert.Equal(60, target.CurrentHealth);
+        Assert.Null(target.GetComponent<DamageOverTime>());
+        Assert.Null(target.transform.FindChild("Burning(Clone)"));
+        Assert.Same(shooter, target.GetKilledBy());
+
+        Rigidbody body = target.GetComponent<Rigidbody>();
+        body.velocity = new Vector3(0, 0, 10);
+        target.SendMessage("OnDamage", new DamageInfo(10, shooter) { Type = damage_type.Ice });
+        Assert.NotNull(target.transform.FindChild("Slowed(Clone)"));
+        Host.Run(10);
+        Assert.InRange(body.velocity.z, 3f, 4f);
+        Host.RunSeconds(2f);
+        Assert.Null(target.GetComponent<Slowed>());
+        Assert.Null(target.transform.FindChild("Slowed(Clone)"));
+        Assert.Equal(50, target.CurrentHealth);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AGunSwingHitsOnceAndScares()
+    {
+        Gun gun = Held(1, out GameObject shooter);
+        Health target = Target(new Vector3(0, 1.5f, 1.5f));
+        target.gameObject.AddComponent<Faction>().Side = Sides.AI;
+        Fear fear = target.gameObject.AddComponent<Fear>();
+        Host.Step();
+
+        gun.Melee();
+        Assert.True(gun.IsMeleeing());
+        Host.Run(3);
+        Assert.Equal(100 - gun.MeleeDamage, target.CurrentHealth);
+        Assert.Same(shooter, target.GetKilledBy());
+        Assert.True(target.GetComponent<Rigidbody>().velocity.z > 0);
+        Assert.True(fear.FearTotal > gun.MeleeDamage - 1);
+        Assert.Equal(new[] { gun.MeleeSwingSound, "meleeAttack", gun.MeleeHitSounds },
+            AkSoundEngine.PostedEvents.Select(e => e.EventName).Skip(AkSoundEngine.PostedEvents.Count - 3));
+        Host.RunSeconds(1f / (10 * gun.MeleeAttackSpeed));
+        Assert.False(gun.IsMeleeing());
+        Assert.Equal(100 - gun.MeleeDamage, target.CurrentHealth);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void DyingUnitsLaunchAwayFromTheKillerAndExplodeForTheirFaction()
+    {
+        Health unit = Target(Vector3.zero);
+        unit.gameObject.AddComponent<Faction>().Side = Sides.AI;
+        OnDeathEffects effects = unit.gameObject.AddComponent<OnDeathEffects>();
+        effects.DeathSound = "";
+        effects.ExplosionSound = "boom";
+        effects.Explodes = true;
+        effects.Radius = 3;
+        effects.Damage = 25;
+        effects.Launches = true;
+        effects.EffectTime = 0;
+        Health near = Target(new Vector3(2, 0, 0)), far = Target(new Vector3(6, 0, 0));
+        GameObject killer = new GameObject("Killer");
+        killer.transform.position = new Vector3(-5, 0, 0);
+        Host.Step();
+
+        unit.SendMessage("OnDamage", new DamageInfo(200, killer));
+        Assert.Equal(75, near.CurrentHealth);
+        Assert.Same(unit.gameObject, near.GetKilledBy());
+        Assert.Equal(100, far.CurrentHealth);
+        Host.Step();
+        Assert.True(near.GetComponent<Rigidbody>().velocity.x > 0);
+        Vector3 launch = unit.GetComponent<Rigidbody>().velocity;
+        Assert.True(launch.x > 0 && launch.y > launch.x);
+        Assert.NotNull(GameObject.Find("Explosion AI(Clone)"));
+        Assert.Contains(("boom", unit.gameObject), AkSoundEngine.PostedEvents);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AnEnemySwingHitsThePlayerInReachAtItsPeak()
+    {
+        GameObject enemy = new GameObject("Meleer", typeof(Animator), typeof(Melee));
+        enemy.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Anim/Melee");
+        Melee melee = enemy.GetComponent<Melee>();
+        melee.Damage = 10;
+        int finished = 0;
+        melee.MeleeFinished += () => finished++;
+        Health player = Target(new Vector3(0, 1, 1));
+        player.gameObject.AddComponent<PlayerController>();
+        Host.Step();
+
+        melee.Swing();
+        Host.RunSeconds(0.4f);
+        Assert.Equal(90, player.CurrentHealth);
+        Assert.Equal(0, finished);
+        Host.RunSeconds(0.3f);
+        Assert.Equal(1, finished);
+        Assert.False(enemy.GetComponent<Animator>().GetBool("MeleeBool"));
+        Host.RunSeconds(4f);
+        Assert.Equal(1, finished);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ACannonFiresAtItsTargetAtTheAnimationPeak()
+    {
+        GameObject cannon = new GameObject("Cannon", typeof(Animator), typeof(CannonAnimReceiver));
+        Animator animator = cannon.GetComponent<Animator>();
+        animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Anim/Cannon");
+        CannonLogic logic = new GameObject("Muzzle").AddComponent<CannonLogic>();
+        logic.transform.SetParent(cannon.transform);
+        cannon.GetComponent<CannonAnimReceiver>().Logic = logic;
+        logic.ParentAnim = animator;
+        logic.ProjectilePrefab = Resources.Load<GameObject>("GunParts/Rocket");
+        logic.MuzzleFlashPrefab = Resources.Load<GameObject>("ShockMuzzle");
+        logic.ProjectileSpeed = 20;
+        logic.Target = new Vector3(0, 0, -30);
+        Host.Step();
+
+        logic.Shoot();
+        Assert.True(logic.Charging);
+        Host.RunSeconds(0.55f);
+        MaintainVelocity shot = Object.FindObjectOfType<MaintainVelocity>();
+        Assert.Equal(20, shot.Speed);
+        Assert.Equal(-20, shot.GetComponent<Rigidbody>().velocity.z, 3);
+        Assert.NotNull(GameObject.Find("ShockMuzzle(Clone)"));
+        Assert.True(logic.Charging);
+        Host.RunSeconds(0.5f);
+        Assert.False(logic.Charging);
+        Assert.Empty(Host.Exceptions);
+    }
+}
