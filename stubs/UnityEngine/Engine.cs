@@ -285,10 +285,11 @@ namespace UnityEngine
                         if (c is MonoBehaviour mb && mb.enabled && !mb.m_Destroyed) list.Add(mb);
             return list;
         }
-        static void Each(string callback)
+        static void Each(string callback) { Each(callback, Running()); }
+        static void Each(string callback, List<MonoBehaviour> running)
         {
-            foreach (MonoBehaviour mb in Running())
-                if (mb.m_Started && !mb.m_Destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, callback);
+            foreach (MonoBehaviour mb in running)
+                if (FindMethod(mb.GetType(), callback) != null && mb.m_Started && !mb.m_Destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, callback);
         }
         static void RunStarts()
         {
@@ -308,6 +309,7 @@ namespace UnityEngine
             Input.BeginFrame();
             RunStarts();
             s_FixedAccumulator += Time.s_DeltaTime;
+            List<MonoBehaviour> fixedUpdates = Running().Where(mb => FindMethod(mb.GetType(), "FixedUpdate") != null).ToList();
             while (s_FixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
                 s_FixedAccumulator -= Time.fixedDeltaTime;
@@ -315,7 +317,7 @@ namespace UnityEngine
                 Time.s_InFixed = true;
                 try
                 {
-                    Each("FixedUpdate");
+                    Each("FixedUpdate", fixedUpdates);
                     Guard(() => Physics.Simulate(Time.fixedDeltaTime));
                     RunCoroutines(true);
                 }

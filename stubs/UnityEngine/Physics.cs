@@ -236,10 +236,13 @@ public static partial class Physics
         Bounds[] bs = cs.Select(c => c.bounds).ToArray();
         var now = new HashSet<(Collider, Collider)>();
         for (int i = 0; i < cs.Count; i++)
-            for (int j = i + 1; j < cs.Count; j++)
-                // rbs differ: at least one has a body, and colliders of one body never meet each other
-                if ((cs[i].isTrigger || cs[j].isTrigger) && rbs[i] != rbs[j] && !s_Ignored.Contains(Key(cs[i], cs[j])) && Overlap(cs[i], bs[i], cs[j], bs[j]))
+        {
+            if (!cs[i].isTrigger) continue;
+            for (int j = 0; j < cs.Count; j++)
+                // a trigger pair is met once; rbs differ: at least one has a body, and colliders of one body never meet each other
+                if (j != i && !(cs[j].isTrigger && j < i) && rbs[i] != rbs[j] && Overlap(cs[i], bs[i], cs[j], bs[j]) && !s_Ignored.Contains(Key(cs[i], cs[j])))
                     now.Add(Key(cs[i], cs[j]));
+        }
         var old = s_Pairs;
         s_Pairs = now;
         foreach (var p in old) if (!now.Contains(p)) Send(p, "OnTriggerExit");
