@@ -17,5 +17,8 @@ public abstract class GameTest
         WeaponGenerator.StaticOverride = false;
         WeaponGenerator.StaticLevel = 0;
         Gun.Shots.Clear();
+        StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
+        CommandPrompt.NumAutoplayers = 0;
+        HUDScript.EnemiesRemaining = 0;
     }
 }
