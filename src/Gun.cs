@@ -70,8 +70,9 @@ public class Gun : MonoBehaviour
     }
 
     /// <summary>
-    /// Fires NumShots shots along the owner's camera, spread by BaseAccuracy degrees. False, and
-    /// nothing fired, during the FireDelay cool-down or a reload; an empty clip clicks and reloads.
+    /// Fires NumShots shots from the muzzle along the gun, spread by BaseAccuracy degrees: a player
+    /// holds it along the camera, an enemy turns it to its target. False, and nothing fired, during
+    /// the FireDelay cool-down or a reload; an empty clip clicks and reloads.
     /// </summary>
     public bool Shoot()
     {
@@ -88,12 +89,11 @@ public class Gun : MonoBehaviour
         NextShot = Time.time + FireDelay;
         CurrAmmo -= AmmoSpentPerShot;
         Weapon data = GetComponent<WeaponAttuner>().wepdata;
-        Transform aim = OwnerCamera != null ? OwnerCamera.transform : transform;
-        // A muzzle poking into a wall or body fires from the camera instead.
-        Vector3 origin = Muzzle.InSomething ? aim.position : Muzzle.transform.position;
+        // A muzzle poking into a wall or body fires from the owner's camera instead.
+        Vector3 origin = Muzzle.InSomething && OwnerCamera != null ? OwnerCamera.transform.position : Muzzle.transform.position;
         for (int i = 0; i < NumShots; i++)
         {
-            Vector3 dir = aim.rotation * Quaternion.Euler(Random.Range(-BaseAccuracy, BaseAccuracy), Random.Range(-BaseAccuracy, BaseAccuracy), 0f) * Vector3.forward;
+            Vector3 dir = transform.rotation * Quaternion.Euler(Random.Range(-BaseAccuracy, BaseAccuracy), Random.Range(-BaseAccuracy, BaseAccuracy), 0f) * Vector3.forward;
             DamageInfo info = new DamageInfo(Damage, Owner);
             info.Type = data.damage_type;
             // crit is a percentile chance; a crit does double damage.

@@ -133,6 +133,9 @@ public class CombatTests : GameTest
         gun.GetComponent<WeaponAttuner>().wepdata.crit = 100;
         Health first = Target(new Vector3(0, 1, 5), 6f), second = Target(new Vector3(0, 1, 8), 6f);
         first.gameObject.AddComponent<DamagePopUp>().PopupPrefab = Resources.Load<GameObject>("Effects/DamagePopup");
+        // Shots follow the gun, which an enemy turns to its target away from its camera.
+        gun.OwnerCamera.transform.rotation = Quaternion.Euler(0, 90, 0);
+        gun.transform.rotation = Quaternion.identity;
         Assert.True(gun.Shoot());
 
         Assert.Equal(100 - gun.NumShots * gun.Damage * 2, first.CurrentHealth, 3);
@@ -263,8 +266,7 @@ public class CombatTests : GameTest
         melee.Damage = 10;
         int finished = 0;
         melee.MeleeFinished += () => finished++;
-        Health player = Target(new Vector3(0, 1, 1));
-        player.gameObject.AddComponent<PlayerController>();
+        Health player = Object.Instantiate(Resources.Load<GameObject>("Players/Player"), new Vector3(0, 1, 1), Quaternion.identity).GetComponent<Health>();
         Host.Step();
 
         melee.Swing();

@@ -228,15 +228,11 @@ public class WeaponTests : GameTest
     [Fact]
     public void LookingAtAGunPopsUpItsStatsAgainstTheHeldOne()
     {
-        GameObject player = new GameObject("Player", typeof(PlayerController), typeof(Inventory), typeof(PicksUp));
-        Transform camera = new GameObject("World Camera").transform;
-        camera.SetParent(new GameObject("Shaker").transform);
-        camera.parent.SetParent(player.transform);
-        player.GetComponent<PlayerController>().MyHudCamera = camera.gameObject;
+        GameObject player = Object.Instantiate(Resources.Load<GameObject>("Players/Player"));
         Gun held = Attuned(weapon_type.SMG, new Weapon { accuracy = 2, melee_damage = 30 });
         player.GetComponent<Inventory>().Primary = held.gameObject;
         Gun seen = Attuned(weapon_type.Magnum, new Weapon { name = "Lvl: 1 Magnum", value = 1, damage = 12.7f, shots = 2, accuracy = 2, melee_damage = 20 });
-        seen.transform.position = new Vector3(0, 0, 1.2f);
+        seen.transform.position = new Vector3(0, 0.6f, 1.2f);
         seen.GetComponent<Rigidbody>().useGravity = false;
         Host.Step();
 
@@ -247,7 +243,7 @@ public class WeaponTests : GameTest
         Assert.Equal(Color.green, popup.FindChild("DamageI").GetComponent<UnityEngine.UI.Image>().color);
         Assert.Equal(Color.yellow, popup.FindChild("AccuracyI").GetComponent<UnityEngine.UI.Image>().color);
         Assert.Equal(Color.red, popup.FindChild("MeleeDamageI").GetComponent<UnityEngine.UI.Image>().color);
-        Assert.Same(camera.gameObject, popup.GetComponent<LookAt>().Target);
+        Assert.Same(player.GetComponent<PlayerController>().MyHudCamera, popup.GetComponent<LookAt>().Target);
         Assert.Empty(Host.Exceptions);
     }
 }
