@@ -14,6 +14,9 @@ public abstract class GameTest
         Host.Echo = false;
         Host.Reset();
         Scenes.Define();
+        GameInfoManager.Difficulty = 1;
+        GameInfoManager.BossRoom = false;
+        BossScript.active = false;
         StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
         CommandPrompt.NumAutoplayers = 0;
         HUDScript.EnemiesRemaining = 0;
