@@ -17,6 +17,9 @@ public abstract class GameTest
         GameInfoManager.Difficulty = 1;
         GameInfoManager.BossRoom = false;
         BossScript.active = false;
+        WeaponGenerator.StaticOverride = false;
+        WeaponGenerator.StaticLevel = 0;
+        Gun.Shots.Clear();
         StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
         CommandPrompt.NumAutoplayers = 0;
         HUDScript.EnemiesRemaining = 0;
