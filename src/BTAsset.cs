@@ -29,6 +29,12 @@ public class BTAsset : ScriptableObject
 		{
 			nodes[i] = (BTNode)Activator.CreateInstance(System.Type.GetType(Nodes[i].Type));
 			nodes[i].ID = i;
+			// Unity's serializer leaves no string field null.
+			foreach (FieldInfo info in nodes[i].GetType().GetFields())
+			{
+				if (info.FieldType == typeof(string) && info.GetValue(nodes[i]) == null)
+					info.SetValue(nodes[i], "");
+			}
 			foreach (string field in Nodes[i].Fields)
 			{
 				int split = field.IndexOf('=');

@@ -14,5 +14,7 @@ public abstract class GameTest
         Host.Echo = false;
         Host.Reset();
         Scenes.Define();
+        Blackboard.WaypointLists.Clear();
+        GameInfoManager.Difficulty = 1;
     }
 }
