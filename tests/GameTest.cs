@@ -16,5 +16,8 @@ public abstract class GameTest
         Scenes.Define();
         Blackboard.WaypointLists.Clear();
         GameInfoManager.Difficulty = 1;
+        StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
+        CommandPrompt.NumAutoplayers = 0;
+        HUDScript.EnemiesRemaining = 0;
     }
 }
