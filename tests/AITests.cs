@@ -31,16 +31,21 @@ public class AITests : GameTest
     public AITests()
     {
         Probe.Log.Clear();
-        Host.DefineScene("AI", () =>
-        {
-            new GameObject("GameManager", typeof(GameInfoManager));
-            GameObject floor = new GameObject("Floor", typeof(BoxCollider));
-            floor.tag = "Floor";
-            floor.transform.position = new Vector3(0, -0.5f, 0);
-            floor.GetComponent<BoxCollider>().size = new Vector3(40, 1, 40);
-            Object.Instantiate(Resources.Load("Enemies/Waypoints"));
-        });
+        Host.DefineScene("AI", Build);
         Host.Open("AI");
+    }
+
+    /// <summary>
+    /// The test room as a scene file holds it: the GameManager, a floor and the gunners' waypoints.
+    /// </summary>
+    static void Build()
+    {
+        new GameObject("GameManager", typeof(GameInfoManager));
+        GameObject floor = new GameObject("Floor", typeof(BoxCollider));
+        floor.tag = "Floor";
+        floor.transform.position = new Vector3(0, -0.5f, 0);
+        floor.GetComponent<BoxCollider>().size = new Vector3(40, 1, 40);
+        Object.Instantiate(Resources.Load("Enemies/Waypoints"));
     }
 
     static GameObject Spawn(string enemy, Vector3 at)
@@ -102,6 +107,39 @@ public class AITests : GameTest
         player.GetComponent<Faction>().Side = Sides.Good;
         player.transform.position = at;
         return player;
+    }
+
+    [Fact]
+    public void GunnerPatrolsSpotsAPlayerEquipsAGunAndShootsAtIt()
+    {
+        StartMenuLogic.ReadyArray[0] = StartMenuLogic.ReadyStates.Ready;
+        new GameObject("Players", typeof(PlayerManager));
+        GameObject player = PlayerManager.PlayerList[0];
+        player.transform.position = new Vector3(0, 1, -30);
+        GameObject gunner = Spawn("Gunner", Vector3.zero);
+        Transform gunShaker = gunner.transform.Find("Shaker/World Camera/GunShaker");
+
+        // Patrol: it claims a free waypoint and walks toward it, unarmed.
+        Host.RunSeconds(0.5f);
+        WaypointLogic waypoint = Assert.Single(Object.FindObjectsOfType<WaypointLogic>(), w => w.InUse);
+        Assert.True(gunner.transform.position.magnitude > 1f);
+        Assert.Null(gunShaker.GetComponentInChildren<Gun>());
+
+        // Spot: a player coming into view breaks off the patrol, is marked and targeted.
+        player.transform.position = gunner.transform.position + gunner.transform.forward * 8 + Vector3.up;
+        Host.RunSeconds(0.5f);
+        Assert.False(waypoint.InUse);
+        Assert.Same(player, gunner.GetComponent<Aggro>().Target);
+        Assert.NotNull(gunner.transform.Find("Exclamation(Clone)"));
+
+        // Equip and shoot: a generated gun in its hand fires bursts that hurt the player.
+        Gun gun = gunShaker.GetComponentInChildren<Gun>();
+        Assert.Same(gunner, gun.Owner);
+        Host.RunSeconds(1f);
+        Assert.True(gun.GetCurrAmmo() < gun.AmmoPerClip);
+        Health health = player.GetComponent<Health>();
+        Assert.True(health.CurrentHealth < health.MaxHealth);
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
