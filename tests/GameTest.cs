@@ -20,6 +20,8 @@ public abstract class GameTest
         WeaponGenerator.StaticOverride = false;
         WeaponGenerator.StaticLevel = 0;
         Gun.Shots.Clear();
+        Blackboard.WaypointLists.Clear();
+        GameInfoManager.Difficulty = 1;
         StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
         CommandPrompt.NumAutoplayers = 0;
         HUDScript.EnemiesRemaining = 0;
