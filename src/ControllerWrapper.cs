@@ -75,6 +75,7 @@ public static class ControllerWrapper
             GamePadWrapper tempGamePad = new GamePadWrapper
             {
                 Index = i,
+                PrevState = tempPrevState, CurrState = tempPrevState,
                 Connected = tempPrevState.IsConnected,
                 Available = tempPrevState.IsConnected
             };

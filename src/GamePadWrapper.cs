@@ -22,6 +22,7 @@ public class GamePadWrapper
         Buttons.TriggerSensitivity = 0.9f;
         Sticks.Owner = this;
         Sticks.FlickSensitivity = 0.6f;
+        Sticks.DeadZoneSensetivity = 0.003f;
 
         CurrState = GamePad.GetState((PlayerIndex)Index);
         PrevState = CurrState;

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,5 +15,18 @@ public abstract class GameTest
         Host.Echo = false;
         Host.Reset();
         Scenes.Define();
+        ReadPads();
+        StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
+        PauseLogic.PauseCanvases.Clear(); PauseLogic.IsPaused = false;
+        foreach (string volume in new[] { "SFXVolume", "MUSVolume" })
+            typeof(SliderLogic).GetField(volume, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 100f);
+        CommandPrompt.PromptOpen = false; CommandPrompt.NumAutoplayers = 0;
+    }
+
+    /// <summary>ControllerWrapper's read of the pads at start-up (once per run), from the pads set now.</summary>
+    protected static void ReadPads()
+    {
+        ControllerWrapper.GamePads = new System.Collections.Generic.List<GamePadWrapper>();
+        typeof(ControllerWrapper).GetMethod("ConnectGamepads", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
     }
 }

@@ -1,0 +1,289 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using XInputDotNetPure;
+using Xunit;
+using static StartMenuLogic.ReadyStates;
+
+public class MenuTests : GameTest
+{
+    /// <summary>The title screen's root objects as its scene file holds them.</summary>
+    static void Title()
+    {
+        new GameObject("Daemons", typeof(AudioSource), typeof(ControllerDaemon), typeof(PauseDaemon), typeof(Permanent), typeof(Omnipresent)).tag = "Daemon";
+        new GameObject("Menu Camera", typeof(Camera));
+        GameObject canvas = new GameObject("StartCanvas", typeof(Canvas), typeof(StartMenuLogic));
+        StartMenuLogic menu = canvas.GetComponent<StartMenuLogic>();
+        menu.ReadyModel = new GameObject("ReadyModel");
+        canvas.GetComponent<ButtonGroup>().ChangesSize = true;
+        UnityAction[] actions = { menu.StartButton, menu.HowToPlayButton, menu.OptionsButton, menu.CreditsScreen, menu.QuitButton };
+        for (int i = 0; i < actions.Length; i++)
+        {
+            GameObject button = new GameObject(actions[i].Method.Name, typeof(NewButton));
+            button.transform.SetParent(canvas.transform);
+            button.transform.localPosition = new Vector3(0, -40 * i, 0);
+            button.GetComponent<Button>().onClick.AddListener(actions[i]);
+        }
+    }
+
+    static void OpenTitle()
+    {
+        Host.DefineScene("TitleScreen", Title);
+        Host.Open("TitleScreen");
+        Host.Step();
+    }
+
+    static void Tap(KeyCode key) { Host.Press(key); Host.Step(); Host.Release(key); Host.Step(); }
+
+    /// <summary>Sets pad i as the player holds it (connected unless told otherwise).</summary>
+    internal static void Pad(int i, bool a = false, bool b = false, bool start = false, float trigger = 0, float x = 0, float y = 0, bool connected = true)
+    {
+        var s = new GamePadState { IsConnected = connected };
+        s.Buttons.A = (ButtonState)(a ? 1 : 0); s.Buttons.B = (ButtonState)(b ? 1 : 0); s.Buttons.Start = (ButtonState)(start ? 1 : 0);
+        s.Triggers.Left = trigger;
+        s.ThumbSticks.Left = new GamePadThumbSticks.StickValue(x, y);
+        GamePad.SetState((PlayerIndex)i, s);
+    }
+
+    /// <summary>Pads plugged in when the game starts.</summary>
+    internal static void PadsAtStart(params int[] pads)
+    {
+        foreach (int i in pads) Pad(i);
+        ReadPads();
+    }
+
+    /// <summary>Presses (then releases) pad 0's buttons or flicks its stick, a frame each.</summary>
+    static void PadTap(bool a = false, bool b = false, bool start = false, float y = 0)
+    {
+        Pad(0, a, b, start, y: y); Host.Step(); Pad(0); Host.Step();
+    }
+
+    static bool Shown(GameObject root, string path) { return root.transform.Find(path).GetComponent<Graphic>().enabled; }
+
+    [Fact]
+    public void TitleJoinsKeyboardPlayerCountsDownAndLoadsLevel()
+    {
+        OpenTitle();
+        Host.Click(GameObject.Find("StartButton"));
+        Host.Step();
+        GameObject join = GameObject.Find("StartGameCanvas(Clone)");
+        Assert.True(Shown(join, "Join Button/JoinText Keyboard"));
+        Assert.True(Shown(join, "Join Button (1)/NotConnected"));
+        Assert.False(GameObject.Find("StartCanvas").GetComponent<ButtonGroup>().enabled);
+
+        Tap(KeyCode.Space);
+        Assert.Equal(Ready, StartMenuLogic.ReadyArray[0]);
+        Assert.True(Shown(join, "Join Button/ReadyText"));
+        Assert.NotNull(join.transform.Find("Join Button/ReadyModel(Clone)"));
+        Assert.True(Shown(join, "PressToStart Keyboard"));
+
+        Tap(KeyCode.Space);
+        Host.RunSeconds(1);
+        Assert.Equal("4", join.transform.Find("CountdownNumber").GetComponent<Text>().text);
+        Assert.True(join.transform.Find("Curtain").GetComponent<Image>().color.a > 0.2f);
+        Assert.True(Shown(join, "PressToCancel Keyboard"));
+        Assert.Empty(Host.Exceptions);
+        Host.RunSeconds(4.1f);
+        Assert.Equal(Scenes.Level, SceneManager.GetActiveScene().name);
+        Assert.Equal(new[] { Ready, NotConnected, NotConnected, NotConnected }, StartMenuLogic.ReadyArray);
+        Assert.Contains(AkSoundEngine.PostedEvents, e => e.EventName == "enterHall");
+        Host.Step();
+        Assert.Single(GameObject.FindGameObjectsWithTag("Daemon"));
+    }
+
+    [Fact]
+    public void GamepadWrappersReadEdgesFlicksDeadZoneAndClaims()
+    {
+        PadsAtStart(0, 1);
+        new GameObject("Daemons", typeof(ControllerDaemon));
+        GamePadWrapper pad = ControllerWrapper.GamePads[0];
+        var lost = new System.Collections.Generic.List<int>();
+        foreach (GamePadWrapper p in ControllerWrapper.GamePads) p.OnDisconnect += lost.Add;
+        Host.Step();
+        var seen = new System.Collections.Generic.List<string>();
+        foreach (bool held in new[] { true, true, false, false })
+        {
+            Pad(0, a: held, trigger: held ? 0.9f : 0.89f, y: held ? -0.7f : 0.002f);
+            Host.Step();
+            seen.Add(pad.Buttons.A + " " + pad.Buttons.LeftTrigger + " " + pad.Sticks.LeftStickFlick);
+        }
+        Assert.Equal(new[] { "Pressed Pressed FlickedDown", "Down Down Untriggered", "Released Released Untriggered", "Up Up Untriggered" }, seen);
+        Assert.Equal(Vector2.zero, pad.Sticks.LeftStick);
+        Pad(0, x: 0.5f);
+        Host.Step();
+        Assert.Equal(0.4985f, pad.Sticks.LeftStick.x, 3);
+
+        Assert.Same(pad, ControllerWrapper.GetFirstAvailableGamePad());
+        Assert.Same(ControllerWrapper.GamePads[1], ControllerWrapper.GetFirstAvailableGamePad());
+        Assert.Null(ControllerWrapper.GetFirstAvailableGamePad());
+        Assert.Null(ControllerWrapper.RequestAvailableGamePad(1));
+        pad.Release();
+        Assert.Same(pad, ControllerWrapper.RequestAvailableGamePad(1));
+        Pad(1, connected: false);
+        Host.Step();
+        Assert.Equal(1, ControllerWrapper.NumActiveGamepads());
+        Assert.Equal(new[] { 1 }, lost);
+    }
+
+    [Fact]
+    public void ButtonGroupMovesByFlickAndHoverAndClicksWithA()
+    {
+        PadsAtStart(0);
+        OpenTitle();
+        ButtonGroup group = GameObject.Find("StartCanvas").GetComponent<ButtonGroup>();
+        Assert.Equal(new[] { "StartButton", "HowToPlayButton", "OptionsButton", "CreditsScreen", "QuitButton" }, group.Buttons.Select(b => b.name));
+        PadTap(y: 0.7f);
+        Assert.Equal("QuitButton", group.CurrButton.name);
+        Assert.Equal(1.5f, group.CurrButton.transform.localScale.x, 3);
+        Assert.Equal(1f, group.Buttons[0].transform.localScale.x, 3);
+        PadTap(y: -0.7f);
+        PadTap(y: -0.7f);
+        Assert.Equal("HowToPlayButton", group.CurrButton.name);
+        Host.Hover(GameObject.Find("CreditsScreen"));
+        Assert.Equal(3, group.CurrIndex);
+
+        PadTap(a: true);
+        GameObject credits = GameObject.Find("CreditsCanvasStart(Clone)");
+        Assert.False(group.Buttons[0].GetComponent<Button>().enabled);
+        PadTap(a: true);
+        Assert.False(credits);
+        Assert.True(group.enabled && group.Buttons[0].GetComponent<Button>().enabled);
+        Assert.Contains(AkSoundEngine.PostedEvents, e => e.EventName == "manuMove");
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TitleScreensShowControlsSetOptionsAndQuit()
+    {
+        OpenTitle();
+        Host.Click(GameObject.Find("HowToPlayButton"));
+        Assert.True(Shown(GameObject.Find("HowToPlayCanvasStart(Clone)"), "Controls/Keyboard Input"));
+        Host.Click(GameObject.Find("ResumeButton"));
+        Host.Step();
+        Pad(0);
+        Host.Step();
+        Host.Click(GameObject.Find("HowToPlayButton"));
+        GameObject howTo = GameObject.Find("HowToPlayCanvasStart(Clone)");
+        Assert.True(Shown(howTo, "Controls/Gamepad Input") && !Shown(howTo, "Controls/Keyboard Input"));
+        Host.Click(GameObject.Find("ResumeButton"));
+        Host.Step();
+
+        Host.Click(GameObject.Find("OptionsButton"));
+        Host.Step();
+        PadTap(y: -0.7f);
+        Pad(0, x: -1);
+        Host.Run(10);
+        Pad(0);
+        Host.Step();
+        float music = AkSoundEngine.RTPCValues["MUSSlider"];
+        Assert.InRange(music, 70, 90);
+        Assert.Equal(100, AkSoundEngine.RTPCValues["SFXSlider"]);
+        Host.Click(GameObject.Find("FullScreen"));
+        Host.Step();
+        Assert.True(Screen.fullScreen && GameObject.Find("OptionsCanvasStart(Clone)/FullScreen/Toggle").GetComponent<Toggle>().isOn);
+        Host.Click(GameObject.Find("ResumeButton"));
+        Host.Step();
+        Host.Click(GameObject.Find("OptionsButton"));
+        Host.Step();
+        Assert.Equal(music, GameObject.Find("OptionsCanvasStart(Clone)/Music/Slider").GetComponent<Slider>().value);
+        Host.Click(GameObject.Find("ResumeButton"));
+        Host.Step();
+
+        Host.Click(GameObject.Find("QuitButton"));
+        Host.Click(GameObject.Find("NoButton"));
+        Host.Step();
+        Assert.False(Host.QuitRequested);
+        Host.Click(GameObject.Find("QuitButton"));
+        Host.Click(GameObject.Find("YesButton"));
+        Assert.True(Host.QuitRequested);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void JoinScreenCancelsAndFollowsPadConnections()
+    {
+        PadsAtStart(0);
+        OpenTitle();
+        PadTap(a: true);
+        GameObject join = GameObject.Find("StartGameCanvas(Clone)");
+        Assert.True(Shown(join, "Join Button/JoinText") && !Shown(join, "Join Button/JoinText Keyboard"));
+        Assert.True(Shown(join, "Join Button (1)/NotConnected"));
+        PadTap(a: true);
+        PadTap(a: true);
+        Assert.Single(join.GetComponentsInChildren<Transform>(), t => t.name == "ReadyModel(Clone)");
+        Assert.True(Shown(join, "PressToStart"));
+
+        PadTap(start: true);
+        Host.RunSeconds(1);
+        Assert.Equal("4", join.transform.Find("CountdownNumber").GetComponent<Text>().text);
+        Assert.True(Shown(join, "PressToCancel"));
+        PadTap(b: true);
+        Assert.False(Shown(join, "CountdownNumber") || Shown(join, "Curtain") || Shown(join, "PressToCancel"));
+        Assert.True(Shown(join, "PressToStart"));
+        PadTap(start: true);
+        Assert.Equal("5", join.transform.Find("CountdownNumber").GetComponent<Text>().text);
+        PadTap(b: true);
+
+        Pad(1);
+        Host.Step();
+        Assert.Equal(NotReady, StartMenuLogic.ReadyArray[1]);
+        Assert.True(Shown(join, "Join Button (1)/JoinText") && !Shown(join, "Join Button (1)/NotConnected"));
+        Pad(0, connected: false);
+        Host.Run(2);
+        Assert.Equal(NotConnected, StartMenuLogic.ReadyArray[0]);
+        Assert.True(Shown(join, "Join Button/NotConnected") && !Shown(join, "Join Button/ReadyText"));
+        Assert.Null(join.transform.Find("Join Button/ReadyModel(Clone)"));
+        Assert.False(Shown(join, "PressToStart"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void StartupScreensMoveOnByTimeOrInput()
+    {
+        Host.DefineScene("Logo", () => new GameObject("Logo", typeof(LogoLogic)));
+        Host.Open("Logo");
+        Host.RunSeconds(3.1f);
+        Assert.Equal("GamepadScreen", SceneManager.GetActiveScene().name);
+        Host.Open("Logo");
+        Tap(KeyCode.Escape);
+        Assert.Equal("TitleScreen", SceneManager.GetActiveScene().name);
+
+        Image curtain = null, gameOver = null;
+        Text gameOverText = null;
+        bool playersFocus = false;
+        Host.DefineScene("GamepadScreen", () =>
+        {
+            SwitchLevels sw = new GameObject("Switch", typeof(Image), typeof(Text)).AddComponent<SwitchLevels>();
+            curtain = playersFocus ? null : sw.GetComponent<Image>();
+            gameOver = sw.GetComponent<Image>();
+            gameOverText = sw.GetComponent<Text>();
+            Host.Set(sw, "Curtain", curtain);
+            Host.Set(sw, "GameOver", gameOver);
+            Host.Set(sw, "GameOverT", gameOverText);
+            Host.Set(sw, "SceneName", "TitleScreen");
+            Host.Set(sw, "FadeDurration", 1f);
+            Host.Set(sw, "PlayersFocus", playersFocus);
+        });
+        Host.Open("GamepadScreen");
+        Tap(KeyCode.A);
+        Host.RunSeconds(1);
+        Tap(KeyCode.A);
+        Assert.Equal("GamepadScreen", SceneManager.GetActiveScene().name);
+        Host.RunSeconds(0.5f);
+        Assert.InRange(curtain.color.a, 0.4f, 0.6f);
+        Host.RunSeconds(0.6f);
+        Assert.Equal("TitleScreen", SceneManager.GetActiveScene().name);
+
+        playersFocus = true;
+        PlayerManager.PlayersAlive = 0;
+        Host.Open("GamepadScreen");
+        Host.RunSeconds(2.1f);
+        Assert.True(gameOver.color.a > 0.95f && gameOverText.color.a > 0.95f);
+        Assert.Equal("GamepadScreen", SceneManager.GetActiveScene().name);
+        Host.RunSeconds(1);
+        Assert.Equal("TitleScreen", SceneManager.GetActiveScene().name);
+        Assert.Empty(Host.Exceptions);
+    }
+}
