@@ -21,6 +21,7 @@ public abstract class GameTest
         foreach (string volume in new[] { "SFXVolume", "MUSVolume" })
             typeof(SliderLogic).GetField(volume, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 100f);
         CommandPrompt.PromptOpen = false; CommandPrompt.NumAutoplayers = 0;
+        HUDScript.EnemiesRemaining = 0;
     }
 
     /// <summary>ControllerWrapper's read of the pads at start-up (once per run), from the pads set now.</summary>
