@@ -16,6 +16,9 @@ public abstract class GameTest
         Host.Reset();
         Scenes.Define();
         ReadPads();
+        GameInfoManager.Difficulty = 1;
+        GameInfoManager.BossRoom = false;
+        BossScript.active = false;
         StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
         PauseLogic.PauseCanvases.Clear(); PauseLogic.IsPaused = false;
         foreach (string volume in new[] { "SFXVolume", "MUSVolume" })
