@@ -233,7 +233,6 @@ public class WeaponTests : GameTest
         player.GetComponent<Inventory>().Primary = held.gameObject;
         Gun seen = Attuned(weapon_type.Magnum, new Weapon { name = "Lvl: 1 Magnum", value = 1, damage = 12.7f, shots = 2, accuracy = 2, melee_damage = 20 });
         seen.transform.position = new Vector3(0, 0.6f, 1.2f);
-        seen.GetComponent<Rigidbody>().useGravity = false;
         Host.Step();
 
         Transform popup = seen.GetComponent<WeaponPickup>().PopupCanvas.transform;
