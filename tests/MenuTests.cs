@@ -60,6 +60,15 @@ public class MenuTests : GameTest
         Pad(0, a, b, start, y: y); Host.Step(); Pad(0); Host.Step();
     }
 
+    /// <summary>A menu object as the old menu scenes hold them: a CanvasGroup shown and hidden by MenuFunctionality.</summary>
+    internal static MenuFunctionality Menu(string name, GameObject system, string tag)
+    {
+        GameObject go = new GameObject(name, typeof(CanvasGroup)) { tag = tag };
+        MenuFunctionality menu = go.AddComponent<MenuFunctionality>();
+        menu.MenuSystem = system;
+        return menu;
+    }
+
     static bool Shown(GameObject root, string path) { return root.transform.Find(path).GetComponent<Graphic>().enabled; }
 
     [Fact]
@@ -84,13 +93,14 @@ public class MenuTests : GameTest
         Assert.Equal("4", join.transform.Find("CountdownNumber").GetComponent<Text>().text);
         Assert.True(join.transform.Find("Curtain").GetComponent<Image>().color.a > 0.2f);
         Assert.True(Shown(join, "PressToCancel Keyboard"));
-        Assert.Empty(Host.Exceptions);
         Host.RunSeconds(4.1f);
         Assert.Equal(Scenes.Level, SceneManager.GetActiveScene().name);
         Assert.Equal(new[] { Ready, NotConnected, NotConnected, NotConnected }, StartMenuLogic.ReadyArray);
         Assert.Contains(AkSoundEngine.PostedEvents, e => e.EventName == "enterHall");
         Host.Step();
         Assert.Single(GameObject.FindGameObjectsWithTag("Daemon"));
+        Assert.Single(PlayerManager.PlayerList);
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
@@ -284,6 +294,31 @@ public class MenuTests : GameTest
         Assert.Equal("GamepadScreen", SceneManager.GetActiveScene().name);
         Host.RunSeconds(1);
         Assert.Equal("TitleScreen", SceneManager.GetActiveScene().name);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void MenusShowThroughTheirCanvasGroupAndHideTheOneBefore()
+    {
+        var subs = new MenuFunctionality[6];
+        Host.DefineScene("TitleScreen", () =>
+        {
+            MenuSystem system = new GameObject("MenuSystem").AddComponent<MenuSystem>();
+            Menu("ChooseNameScreen_Canvas", system.gameObject, "Menu_Primary");
+            for (int i = 0; i < 6; i++)
+                Host.Set(system, "SubMenu" + (i + 1), (subs[i] = Menu("SubMenu" + (i + 1), system.gameObject, "Menu_Secondary")).gameObject);
+        });
+        Host.Open("TitleScreen");
+        Host.Step();
+        Assert.Equal(0, GameObject.Find("ChooseNameScreen_Canvas").GetComponent<CanvasGroup>().alpha);
+        subs[0].Show();
+        CanvasGroup first = subs[0].GetComponent<CanvasGroup>(), second = subs[1].GetComponent<CanvasGroup>();
+        Assert.True(first.alpha == 1 && first.interactable && first.blocksRaycasts);
+        subs[1].Show();
+        Assert.True(first.alpha == 0 && !first.interactable && second.alpha == 1);
+        subs[1].CloseOnSecondClick = true;
+        subs[1].Show();
+        Assert.Equal(0, second.alpha);
         Assert.Empty(Host.Exceptions);
     }
 }

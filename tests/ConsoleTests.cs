@@ -1,0 +1,57 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ConsoleTests : GameTest
+{
+    static void Tap(KeyCode key) { Host.Press(key); Host.Step(); Host.Release(key); Host.Step(); }
+
+    /// <summary>Types a line into the open console and presses Enter.</summary>
+    static void Enter(string line) { Host.Type(line); Host.Submit(); Host.Step(); }
+
+    static OnDamageEffects Drone(string name)
+    {
+        GameObject drone = new GameObject(name, typeof(MeshRenderer)) { tag = "AI" };
+        return drone.AddComponent<OnDamageEffects>();
+    }
+
+    [Fact]
+    public void CommandsIgnoreCaseAndSkipWhatIsUnknown()
+    {
+        new GameObject("CommandStarter", typeof(CommandStarter));
+        OnDamageEffects a = Drone("DroneA"), b = Drone("DroneB");
+        Tap(KeyCode.BackQuote);
+        Assert.True(CommandPrompt.TextField.isFocused);
+        Enter("Kill DroneA");
+        Assert.False(a.Active);
+        Assert.True(b.Active);
+        Enter("KILLBYTAG AI");
+        Assert.False(b.Active);
+        Enter("killbytag Nope");
+        Assert.Contains("ERROR: Invalid tag: Nope", Host.Logs);
+        Enter("dance now");
+        Assert.Equal("", CommandPrompt.TextField.text);
+        Assert.True(CommandPrompt.TextField.isFocused);
+        Tap(KeyCode.BackQuote);
+        Assert.False(CommandPrompt.CmdPrompt);
+
+        Tap(KeyCode.BackQuote);
+        Enter("LoadLevel TitleScreen");
+        Assert.Equal("TitleScreen", SceneManager.GetActiveScene().name);
+        Tap(KeyCode.BackQuote);
+        Tap(KeyCode.BackQuote);
+        Enter("autoplay");
+        Assert.Equal(1, CommandPrompt.NumAutoplayers);
+        Tap(KeyCode.BackQuote);
+        Tap(KeyCode.BackQuote);
+        Enter("autoplay 2");
+        Assert.Equal(Scenes.Level, SceneManager.GetActiveScene().name);
+        Assert.Equal(2, PlayerManager.PlayerCount);
+        Tap(KeyCode.BackQuote);
+        Tap(KeyCode.BackQuote);
+        Enter("WinGame");
+        Assert.Equal("WinScreen", SceneManager.GetActiveScene().name);
+        Assert.Single(Object.FindObjectsOfType<CommandPrompt>());
+        Assert.Empty(Host.Exceptions);
+    }
+}
