@@ -264,8 +264,10 @@ public class PauseMenuLogic : MonoBehaviour
         // carry over.
         ResetMusicState();
         PlayConfirmSound();
+        // Back on the pause page first, so TogglePause unpauses instead of only leaving this screen.
+        CurrCanvas = PauseCanvas;
         PauseLogic.TogglePause(Owner);
-        // Forces normal time even if TogglePause left a different scale, before the game is reset.
+        // Forces normal time before the game is reset.
         Time.timeScale = 1;
         CommandPrompt.Reset();
     }
