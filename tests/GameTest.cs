@@ -19,6 +19,11 @@ public abstract class GameTest
         GameInfoManager.Difficulty = 1;
         GameInfoManager.BossRoom = false;
         BossScript.active = false;
+        WeaponGenerator.StaticOverride = false;
+        WeaponGenerator.StaticLevel = 0;
+        Gun.Shots.Clear();
+        Blackboard.WaypointLists.Clear();
+        GameInfoManager.Difficulty = 1;
         StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
         PauseLogic.PauseCanvases.Clear(); PauseLogic.IsPaused = false;
         foreach (string volume in new[] { "SFXVolume", "MUSVolume" })
