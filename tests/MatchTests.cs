@@ -41,13 +41,11 @@ public class MatchTests : GameTest
         new GameObject("waypointLocation_red", typeof(MeshRenderer), typeof(WaypointLogic));
         new GameObject("Banner", typeof(GameOverEffects));
         Object.Instantiate(Resources.Load<GameObject>("Match/SurgeAI")).name = "Bot";
-        new GameObject("Anna", typeof(Faction), typeof(PlayerController));
-        new GameObject("Bob", typeof(Faction), typeof(PlayerController));
-        GameObject cy = new GameObject("Cy", typeof(Faction), typeof(PlayerController), typeof(SpectatorController));
-        cy.GetComponent<Faction>().Side = Sides.Spectator;
-        cy.GetComponent<SpectatorController>().ControllerNumber = 1;
+        GameObject spectator = new GameObject("Spectator", typeof(SpectatorController));
+        spectator.GetComponent<SpectatorController>().ControllerNumber = 1;
+        spectator.transform.position = new Vector3(10, 0, 0);
         GameObject cam = new GameObject("SpectatorCam", typeof(Camera), typeof(SpectatorCamController));
-        cam.transform.SetParent(cy.transform);
+        cam.transform.SetParent(spectator.transform);
         cam.transform.localPosition = new Vector3(0, 0, -4);
     }
 
@@ -64,9 +62,13 @@ public class MatchTests : GameTest
         Manager.SendMessage(message, who);
     }
 
+    /// <summary>
+    /// A participant joins the match: players come from the player prefab, the AI is the scene's Bot.
+    /// </summary>
     void Join(string name, Sides side)
     {
-        GameObject who = GameObject.Find(name);
+        GameObject who = GameObject.Find(name) ?? Object.Instantiate(Resources.Load<GameObject>("Players/Player"));
+        who.name = name;
         who.GetComponent<Faction>().Side = side;
         Send("OnPlayerCreated", who);
     }
@@ -198,18 +200,18 @@ public class MatchTests : GameTest
     [Fact]
     public void SpectatorMovesByItsAxesWithTheCameraBehindPulledInByWalls()
     {
-        Transform cy = GameObject.Find("Cy").transform, cam = cy.GetChild(0);
+        Transform spectator = GameObject.Find("Spectator").transform, cam = spectator.GetChild(0);
         Host.SetAxis("Horizontal1", 1);
         Host.Step();
         Host.SetAxis("Horizontal1", 0);
-        Assert.Equal(new Vector3(1, 0, 0), cy.position);
+        Assert.Equal(new Vector3(11, 0, 0), spectator.position);
         Host.RunSeconds(10);
-        Assert.InRange(Vector3.Distance(new Vector3(1, 0, -5), cam.position), 0, .01f);
+        Assert.InRange(Vector3.Distance(new Vector3(11, 0, -5), cam.position), 0, .01f);
 
         GameObject wall = new GameObject("Wall", typeof(BoxCollider));
-        wall.transform.position = new Vector3(0, 0, -3);
+        wall.transform.position = new Vector3(10, 0, -3);
         wall.GetComponent<BoxCollider>().size = new Vector3(4, 4, 1);
         Host.RunSeconds(10);
-        Assert.InRange(Vector3.Distance(new Vector3(1, 0, -2), cam.position), 0, .01f);
+        Assert.InRange(Vector3.Distance(new Vector3(11, 0, -2), cam.position), 0, .01f);
     }
 }
