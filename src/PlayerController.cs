@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Drives a player from its own gamepad, or from the keyboard and mouse when it has none: moves,
-/// turns the body and the World Camera, fires, reloads and melees with the primary gun, and pauses.
+/// turns the body and the World Camera, fires, aims, reloads and melees with the primary gun, and
+/// pauses.
 /// </summary>
 public class PlayerController : MonoBehaviour
 {
@@ -37,7 +38,7 @@ public class PlayerController : MonoBehaviour
 		}
 
 		Vector2 move, look;
-		bool fireHeld, firePressed, reload, melee;
+		bool fireHeld, firePressed, reload, melee, aimOn, aimOff;
 		if (MyController != null)
 		{
 			move = MyController.Sticks.LeftStick;
@@ -46,6 +47,8 @@ public class PlayerController : MonoBehaviour
 			fireHeld = firePressed || MyController.Buttons.RightTrigger == ButtonStateWrapper.Down;
 			reload = MyController.Buttons.RightShoulder == ButtonStateWrapper.Pressed;
 			melee = MyController.Buttons.B == ButtonStateWrapper.Pressed;
+			aimOn = MyController.Buttons.LeftTrigger == ButtonStateWrapper.Pressed;
+			aimOff = MyController.Buttons.LeftTrigger == ButtonStateWrapper.Released;
 		}
 		else
 		{
@@ -55,6 +58,8 @@ public class PlayerController : MonoBehaviour
 			fireHeld = Input.GetMouseButton(0);
 			reload = Input.GetKeyDown(KeyCode.R);
 			melee = Input.GetKeyDown(KeyCode.F);
+			aimOn = Input.GetMouseButtonDown(1);
+			aimOff = Input.GetMouseButtonUp(1);
 		}
 
 		transform.position += transform.TransformDirection(new Vector3(move.x, 0, move.y)) * Speed * Time.deltaTime;
@@ -73,6 +78,18 @@ public class PlayerController : MonoBehaviour
 		if (gun.Automatic ? fireHeld : firePressed)
 		{
 			gun.Shoot();
+		}
+		if (reload)
+		{
+			gun.Reload();
+		}
+		if (melee)
+		{
+			gun.Melee();
+		}
+		if (aimOn || aimOff)
+		{
+			gun.SetScope(aimOn);
 		}
 	}
 

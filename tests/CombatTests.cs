@@ -264,7 +264,7 @@ public class CombatTests : GameTest
         int finished = 0;
         melee.MeleeFinished += () => finished++;
         Health player = Target(new Vector3(0, 1, 1));
-        player.gameObject.AddComponent<PlayerController>();
+        player.gameObject.AddComponent<PlayerController>().enabled = false;
         Host.Step();
 
         melee.Swing();

@@ -233,6 +233,7 @@ public class WeaponTests : GameTest
         camera.SetParent(new GameObject("Shaker").transform);
         camera.parent.SetParent(player.transform);
         player.GetComponent<PlayerController>().MyHudCamera = camera.gameObject;
+        player.GetComponent<PlayerController>().enabled = false;
         Gun held = Attuned(weapon_type.SMG, new Weapon { accuracy = 2, melee_damage = 30 });
         player.GetComponent<Inventory>().Primary = held.gameObject;
         Gun seen = Attuned(weapon_type.Magnum, new Weapon { name = "Lvl: 1 Magnum", value = 1, damage = 12.7f, shots = 2, accuracy = 2, melee_damage = 20 });
