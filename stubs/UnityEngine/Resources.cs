@@ -141,6 +141,7 @@ namespace UnityEngine
             asset.name = name;
             s_Cache[file] = asset;
             if (json.ValueKind == JsonValueKind.Object) Serialization.Apply(asset, json, null);
+            Serialization.FillStrings(asset);
             return asset;
         }
     }
@@ -214,6 +215,8 @@ namespace UnityEngine
                     if (c.TryGetProperty("enabled", out JsonElement en) && comp is Behaviour b) b.enabled = en.GetBoolean();
                     Apply(comp, c, ctx);
                 }
+            // Unity's serializer never leaves a string field null.
+            foreach (Component comp in go.m_Components) FillStrings(comp);
             if (e.TryGetProperty("children", out JsonElement children))
                 foreach (JsonElement child in children.EnumerateArray()) BuildObject(child, ctx, go.transform, "GameObject", null);
             return go;
@@ -326,6 +329,11 @@ namespace UnityEngine
                     bool stub = t.Assembly == typeof(Object).Assembly;
                     if (stub || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) yield return f;
                 }
+        }
+        internal static void FillStrings(object target)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+                if (f.FieldType == typeof(string) && f.GetValue(target) == null) f.SetValue(target, "");
         }
         internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
