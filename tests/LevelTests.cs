@@ -95,4 +95,66 @@ public class LevelTests : GameTest
         foreach (var e in Host.Exceptions) System.Console.WriteLine("EXC " + e);
         Assert.Empty(Host.Exceptions);
     }
+
+    [Fact]
+    public void DoorsLeadOnAndNoRoomFollowsItself()
+    {
+        GameInfoManager info = Open(9);
+        ManageLevel level = info.LevelManager.GetComponent<ManageLevel>();
+        for (int i = 0; i < 6; i++)
+            level.LevelStateManager("Create");
+        List<RoomManager> rooms = level.CurrentLevelRooms.Select(r => r.GetComponent<RoomManager>()).ToList();
+        Assert.Equal(8, rooms.Count);
+        Assert.Equal(-1, rooms[0].ChosenEntranceDoor);
+        Assert.All(rooms, room => Assert.NotEqual("SouthDoor", room.randExitDoor));
+        for (int i = 1; i < rooms.Count; i++)
+        {
+            Assert.NotEqual(rooms[i - 1].RoomID, rooms[i].RoomID);
+            Assert.Equal(Opposite(rooms[i - 1].randExitDoor), rooms[i].AllDoors[rooms[i].ChosenEntranceDoor].name);
+            Assert.NotEqual(rooms[i].AllDoors[rooms[i].ChosenEntranceDoor].name, rooms[i].randExitDoor);
+            Assert.Equal(rooms[i - 1].transform.position + Direction(rooms[i - 1].randExitDoor) * 80, rooms[i].transform.position);
+        }
+        // Entered from the south, the side no exit may take.
+        Assert.Contains(rooms, room => room.ChosenEntranceDoor == 1);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ARoomClearsWithItsLastEnemyAndCalms()
+    {
+        GameInfoManager info = Open(5);
+        ManageLevel level = info.LevelManager.GetComponent<ManageLevel>();
+        GameObject player = PlayerManager.PlayerList[0], hazard = new GameObject("Hazard", typeof(HazardBehavior));
+        PointToObjective arrow = player.GetComponentInChildren<PointToObjective>();
+        EnterHallway();
+        RoomManager room = level.CurrentLevelRooms[1].GetComponent<RoomManager>();
+        Assert.Contains(AkSoundEngine.PostedEvents, e => e.EventName == "enterRoom" && e.GameObject == room.AllDoors[room.ChosenEntranceDoor]);
+        Host.Step();
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("AI");
+        Assert.Equal(3, enemies.Length);
+        enemies[0].SendMessage("OnDamage", new DamageInfo(1000, player));
+        enemies[1].SendMessage("OnDamage", new DamageInfo(1000, player));
+        Assert.Equal("ENEMIES REMAINING: 1", Hud(player));
+        Assert.True(room.RoomExit.GetComponent<MeshRenderer>().enabled);
+        Assert.Equal(2, level.CurrentLevelRooms.Count);
+        Assert.False(arrow.Active);
+
+        enemies[2].SendMessage("OnDamage", new DamageInfo(1000, player));
+        Assert.False(room.RoomExit.GetComponent<MeshRenderer>().enabled);
+        Assert.DoesNotContain(AkSoundEngine.PostedEvents, e => e.GameObject == room.RoomExit);
+        Assert.True(arrow.Active);
+        Assert.Equal(room.RoomExit.transform.position, arrow.Target);
+        Assert.Equal(3, level.CurrentLevelRooms.Count);
+        Assert.Equal(4, GameInfoManager.Difficulty);
+        Material calm = Resources.Load<Material>("Levels/Calm");
+        Transform garnish = room.transform.Find("Garnish").GetChild(0);
+        Assert.Equal(calm.color, garnish.GetComponent<MeshRenderer>().material.color);
+        Assert.All(room.AllDoors, door => Assert.Equal(Resources.Load<Material>("Levels/Door").color, door.GetComponent<MeshRenderer>().material.color));
+        Host.Step();
+        Assert.True(hazard == null);
+        player.transform.position = Object.FindObjectsOfType<ArrowTurnOffCollider>().Last().transform.position;
+        Host.Step();
+        Assert.False(arrow.Active);
+        Assert.Empty(Host.Exceptions);
+    }
 }
