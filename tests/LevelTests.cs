@@ -92,7 +92,6 @@ public class LevelTests : GameTest
         // The boss room was the last: clearing it builds nothing more.
         Assert.Equal(4, rooms.Count);
         Assert.Equal(5, GameInfoManager.Difficulty);
-        foreach (var e in Host.Exceptions) System.Console.WriteLine("EXC " + e);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -155,6 +154,22 @@ public class LevelTests : GameTest
         player.transform.position = Object.FindObjectsOfType<ArrowTurnOffCollider>().Last().transform.position;
         Host.Step();
         Assert.False(arrow.Active);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheConsolesBossCommandBuildsTheBossRoomNext()
+    {
+        GameInfoManager info = Open(6);
+        EnterHallway();
+        Host.Step();
+        Host.Press(KeyCode.BackQuote); Host.Step(); Host.Release(KeyCode.BackQuote); Host.Step();
+        Host.Type("boss");
+        Host.Submit();
+        List<Transform> rooms = info.LevelManager.GetComponent<ManageLevel>().CurrentLevelRooms;
+        Assert.Equal(3, rooms.Count);
+        Assert.True(GameInfoManager.BossRoom);
+        Assert.NotNull(rooms[2].GetComponentInChildren<BossScript>());
         Assert.Empty(Host.Exceptions);
     }
 }
