@@ -1,17 +1,176 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
+using XInputDotNetPure;
 using Xunit;
 
 public class PlayerTests : GameTest
 {
     /// <summary>
-    /// One Ready slot and the object holding PlayerManager, as the level scene has it; returns the
-    /// spawned player after its first frame.
+    /// The given slots Ready and the object holding PlayerManager, as the level scene has it;
+    /// returns the spawned players after their first frame.
     /// </summary>
-    internal static GameObject Spawn()
+    internal static GameObject[] Spawn(params int[] slots)
     {
-        StartMenuLogic.ReadyArray[0] = StartMenuLogic.ReadyStates.Ready;
+        foreach (int slot in slots)
+            StartMenuLogic.ReadyArray[slot] = StartMenuLogic.ReadyStates.Ready;
         new GameObject("GameManager", typeof(PlayerManager), typeof(ControllerDaemon));
         Host.Step();
-        return PlayerManager.PlayerList[0];
+        return PlayerManager.PlayerList.ToArray();
+    }
+
+    /// <summary>
+    /// A generated gun lying at the position (kinematic: the stand-in has no floor to stop it).
+    /// </summary>
+    internal static GameObject DroppedGun(Vector3 position)
+    {
+        GameObject gun = WeaponGenerator.Generate_Weapon(1, position);
+        gun.GetComponent<Rigidbody>().isKinematic = true;
+        return gun;
+    }
+
+    internal static void Tap(KeyCode key)
+    {
+        Host.Press(key);
+        Host.Step();
+        Host.Release(key);
+        Host.Step();
+    }
+
+    static void Look(float mouseY)
+    {
+        Host.SetAxis("Mouse Y", mouseY);
+        Host.Step();
+        Host.SetAxis("Mouse Y", 0);
+        Host.Step();
+    }
+
+    [Fact]
+    public void TheLevelSpawnsAPlayerWhoWalksToAGunSeesItsPopupPicksItUpFiresAndSwaps()
+    {
+        StartMenuLogic.ReadyArray[0] = StartMenuLogic.ReadyStates.Ready;
+        Host.Open(Scenes.Level);
+        GameObject player = Assert.Single(PlayerManager.PlayerList);
+        Assert.Equal((1, 1), (PlayerManager.PlayerCount, PlayerManager.PlayersAlive));
+        WeaponPickup pickup = DroppedGun(new Vector3(0, 0.2f, 10)).GetComponent<WeaponPickup>();
+        Inventory inventory = player.GetComponent<Inventory>();
+        Host.Step();
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+
+        Look(-15);
+        Host.SetAxis("Vertical", 1);
+        for (int i = 0; i < 150 && pickup.PopupCanvas == null; i++)
+            Host.Step();
+        Host.SetAxis("Vertical", 0);
+        Assert.NotNull(pickup.PopupCanvas);
+        Assert.InRange(player.transform.position.z, 7, 9);
+        Assert.NotEmpty(Host.OneShots(player.GetComponent<AudioSource>()));
+        Look(30);
+        Assert.True(pickup.PopupCanvas == null);
+        Look(-30);
+        Assert.NotNull(pickup.PopupCanvas);
+
+        Tap(KeyCode.E);
+        Assert.Same(pickup.gameObject, inventory.Primary);
+        Assert.Equal("GunShaker", pickup.transform.parent.name);
+        Assert.True(pickup.Held);
+        Assert.True(pickup.PopupCanvas == null);
+        Transform hud = player.GetComponent<HUDScript>().GetCanvas().transform;
+        Assert.Equal(pickup.name, hud.FindChild("MedText(Clone)").GetComponent<Text>().text);
+        Gun gun = pickup.GetComponent<Gun>();
+        int clip = gun.GetCurrAmmo();
+        Tap(KeyCode.Mouse0);
+        Assert.Equal(clip - 1 + " | " + gun.GetStoredAmmo(), hud.FindChild("AmmoText").GetComponent<Text>().text);
+        Tap(KeyCode.R);
+        Host.RunSeconds(gun.ReloadTime);
+        Assert.Equal(clip, gun.GetCurrAmmo());
+
+        Tap(KeyCode.Q);
+        Assert.Null(inventory.Primary);
+        Assert.Same(gun.gameObject, inventory.Secondary);
+        Tap(KeyCode.Q);
+        Assert.Same(gun.gameObject, inventory.Primary);
+
+        Tap(KeyCode.Escape);
+        Assert.True(PauseLogic.PauseCanvases.ContainsKey(player));
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Tap(KeyCode.Escape);
+        Assert.Empty(PauseLogic.PauseCanvases);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void EachSlotClaimsItsOwnPadAndTheRosterFollowsDeathsAndRestarts()
+    {
+        GamePad.SetState(PlayerIndex.Two, new GamePadState { IsConnected = true });
+        ReadPads();
+        GameObject[] players = Spawn(0, 1);
+        Assert.Equal(new[] { "Player1", "Player2" }, players.Select(p => p.name));
+        Assert.Null(players[0].GetComponent<PlayerController>().MyController);
+        Assert.Same(ControllerWrapper.GamePads[1], players[1].GetComponent<PlayerController>().MyController);
+
+        // The pad moves its own player, the keyboard the other.
+        GamePadState stick = new GamePadState { IsConnected = true };
+        stick.ThumbSticks.Left = new GamePadThumbSticks.StickValue(0, 1);
+        GamePad.SetState(PlayerIndex.Two, stick);
+        Host.SetAxis("Horizontal", 1);
+        Host.Step();
+        Assert.Equal(new Vector3(5f / 60, 1, 0), players[0].transform.position);
+        Assert.Equal(new Vector3(2, 1, 5f / 60), players[1].transform.position);
+        Host.SetAxis("Horizontal", 0);
+
+        // PicksUp got the pad: Y swaps.
+        GameObject gun = DroppedGun(Vector3.zero);
+        players[1].SendMessage("OnPickingUp", gun);
+        GamePadState y = new GamePadState { IsConnected = true };
+        y.Buttons.Y = ButtonState.Pressed;
+        GamePad.SetState(PlayerIndex.Two, y);
+        Host.Step();
+        Assert.Same(gun, players[1].GetComponent<Inventory>().Secondary);
+
+        players[0].SendMessage("OnDeath");
+        players[0].SendMessage("OnDeath");
+        Assert.Equal((2, 1), (PlayerManager.PlayerCount, PlayerManager.PlayersAlive));
+
+        // A restart after the console's autoplay 3: the freed pad is claimed again.
+        StartMenuLogic.ReadyArray = new StartMenuLogic.ReadyStates[4];
+        CommandPrompt.NumAutoplayers = 3;
+        Host.Open(Scenes.Level);
+        Assert.Equal((3, 3), (PlayerManager.PlayerCount, PlayerManager.PlayersAlive));
+        Assert.Same(ControllerWrapper.GamePads[1], PlayerManager.PlayerList[1].GetComponent<PlayerController>().MyController);
+    }
+
+    [Fact]
+    public void PickingUpStowsThenDropsTheOldPrimaryButNeverWhileMeleeingOrWithNothingInView()
+    {
+        GameObject player = Spawn(0)[0];
+        Inventory inventory = player.GetComponent<Inventory>();
+        Tap(KeyCode.E);
+        Assert.Null(inventory.Primary);
+
+        GameObject first = DroppedGun(Vector3.zero), second = DroppedGun(Vector3.zero);
+        player.SendMessage("OnPickingUp", first);
+        player.SendMessage("OnPickingUp", second);
+        Assert.Same(second, inventory.Primary);
+        Assert.Same(first, inventory.Secondary);
+        Assert.Equal(AuthorityWeaponPositions.GetSecondaryWeaponPosition(), first.transform.localPosition);
+
+        GameObject third = DroppedGun(new Vector3(0, 1.6f, 1.2f));
+        Host.Press(KeyCode.F);
+        Host.Step();
+        Assert.True(second.GetComponent<Gun>().IsMeleeing());
+        Tap(KeyCode.E);
+        Assert.Same(second, inventory.Primary);
+
+        Host.Release(KeyCode.F);
+        Host.RunSeconds(1);
+        Tap(KeyCode.E);
+        Assert.Same(third, inventory.Primary);
+        Assert.Same(first, inventory.Secondary);
+        Assert.Null(second.transform.parent);
+        Assert.Equal(1.2f, second.transform.position.z, 3);
+        Assert.False(second.GetComponent<WeaponPickup>().Held);
+        Assert.Empty(Host.Exceptions);
     }
 }
