@@ -84,6 +84,12 @@ public class PlayerTests : GameTest
         Tap(KeyCode.R);
         Host.RunSeconds(gun.ReloadTime);
         Assert.Equal(clip, gun.GetCurrAmmo());
+        // An ammo pickup fills the store again and is used up.
+        GameObject box = new GameObject("Ammo");
+        player.SendMessage("OnAmmoPickup", box);
+        Host.Step();
+        Assert.Equal(gun.MaxAmmo, gun.GetStoredAmmo());
+        Assert.True(box == null);
 
         Tap(KeyCode.Q);
         Assert.Null(inventory.Primary);
@@ -172,5 +178,17 @@ public class PlayerTests : GameTest
         Assert.Equal(1.2f, second.transform.position.z, 3);
         Assert.False(second.GetComponent<WeaponPickup>().Held);
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void APushMovesThePlayerAndFadesOut()
+    {
+        GameObject player = Spawn(0)[0];
+        player.GetComponent<ImpactReciever>().AddForce(new Vector3(30, 0, 0));
+        Host.RunSeconds(1);
+        float x = player.transform.position.x;
+        Assert.InRange(x, 1.9f, 2f);
+        Host.RunSeconds(1);
+        Assert.InRange(player.transform.position.x - x, 0f, 0.02f);
     }
 }
