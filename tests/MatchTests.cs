@@ -19,6 +19,7 @@ public class MatchTests : GameTest
 
     static void BuildMatch()
     {
+        new GameObject("CommandStarter", typeof(CommandStarter));
         GameManager manager = new GameObject("World").AddComponent<GameManager>();
         Host.Set(manager, "EpicMomentObj", Resources.Load<GameObject>("Match/EpicMoment"));
         foreach (Sides side in new[] { Sides.Illuminati, Sides.Good, Sides.Any })
@@ -79,9 +80,23 @@ public class MatchTests : GameTest
         Host.Step();
     }
 
+    /// <summary>Types a line into the in-game console, opening it first when it is shut.</summary>
+    static void Console(string line)
+    {
+        if (!CommandPrompt.PromptOpen)
+        {
+            Host.Press(KeyCode.BackQuote);
+            Host.Step();
+            Host.Release(KeyCode.BackQuote);
+        }
+        Host.Type(line);
+        Host.Submit();
+        Host.Step();
+    }
+
     Light Sun { get { return GameObject.Find("Sun").GetComponent<Light>(); } }
 
-    [Fact(Skip = "needs Health sending OnDeath to World")]
+    [Fact]
     public void MatchRunsFromCountdownToAWinByKillsWithASurgeBetween()
     {
         bool started = false;
@@ -122,7 +137,7 @@ public class MatchTests : GameTest
         Assert.Equal("SpawnGood", Manager.GetRandomSpawn(Sides.Good).gameObject.name);
         Assert.Null(Manager.GetRandomSpawn(Sides.Good));
 
-        Manager.PowerSurgeHelper();
+        Console("powersurge");
         Assert.False(first.Occupied || second.Occupied);
 
         FakeSpawnPoint a = Manager.GetRandomFakeSpawn(), b = Manager.GetRandomFakeSpawn();
@@ -141,14 +156,14 @@ public class MatchTests : GameTest
         Join("Cy", Sides.Spectator);
         Join("Bot", Sides.AI);
         Assert.Equal(4, joined.Count);
-        Manager.PrintTeams();
+        Console("teams");
         Assert.Equal(new[] { "Illuminati : Anna", "Good Guys : Bob", "Spectators : Cy" }, Host.Logs.Skip(Host.Logs.Count - 3));
 
         GameObject bob = GameObject.Find("Bob");
         bob.GetComponent<Faction>().Side = Sides.Illuminati;
         Send("OnChangedSides", bob);
         Send("OnPlayerLeft", GameObject.Find("Anna"));
-        Manager.PrintTeams();
+        Console("teams");
         Assert.Equal(new[] { "Illuminati : Bob", "Good Guys : ", "Spectators : Cy" }, Host.Logs.Skip(Host.Logs.Count - 3));
         Assert.Equal(new[] { "Anna" }, left.Select(p => p.name));
     }
@@ -183,7 +198,7 @@ public class MatchTests : GameTest
         Assert.Equal(new Color(.25f, .25f, .75f, 1), RenderSettings.fogColor);
 
         Send("OnCapture", Manager.CapturePoints[1]);
-        Manager.WinGame(Sides.Illuminati);
+        Console("win Illuminati");
         Assert.Equal(1, captures);
         Assert.Equal(new[] { Sides.AI }, Winners);
     }
