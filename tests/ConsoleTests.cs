@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,6 +14,42 @@ public class ConsoleTests : GameTest
     {
         GameObject drone = new GameObject(name, typeof(MeshRenderer)) { tag = "AI" };
         return drone.AddComponent<OnDamageEffects>();
+    }
+
+    [Fact]
+    public void TypedCommandsArmGuardJumpToTheBossAndWipeInTheLevel()
+    {
+        StartMenuLogic.ReadyArray[0] = StartMenuLogic.ReadyStates.Ready;
+        Host.Open(Scenes.Level);
+        Host.Run(3);
+        ManageLevel level = Object.FindObjectOfType<ManageLevel>();
+        int firstRoom = level.CurrentRoom;
+        Tap(KeyCode.BackQuote);
+        Enter("guns 3");
+        Assert.Equal(Object.FindObjectsOfType<WeaponGenerator>().Length, Object.FindObjectsOfType<Gun>().Count(g => g.name.StartsWith("Lvl: 3")));
+        Enter("G");
+        Health player = GameObject.Find("Player1").GetComponent<Health>();
+        player.SendMessage("OnDamage", new DamageInfo(50, null));
+        Assert.Equal(player.MaxHealth, player.CurrentHealth);
+
+        Enter("boss");
+        Assert.Equal(level.MaximumRooms - 1, level.CurrentRoom);
+        // The player walks into the hallway: the next room's enemies spawn.
+        GameObject.Find("Player1").transform.position = Object.FindObjectOfType<HallwayScript>().transform.position;
+        Host.Run(3);
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("AI");
+        Assert.NotEmpty(enemies);
+        Assert.Null(GameObject.Find("BossRoom(Clone)"));
+        Enter("wipe");
+        Assert.All(enemies, e => Assert.True(e.GetComponent<Health>().CurrentHealth <= 0));
+        Assert.NotNull(GameObject.Find("BossRoom(Clone)"));
+
+        Enter("overridegunlevel 4");
+        Enter("reset");
+        Host.Run(2);
+        Assert.Equal(firstRoom, Object.FindObjectOfType<ManageLevel>().CurrentRoom);
+        Assert.All(Object.FindObjectsOfType<Gun>(), g => Assert.StartsWith("Lvl: 4", g.name));
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
