@@ -2,11 +2,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static MenuTests;
 
 public class ConsoleTests : GameTest
 {
-    static void Tap(KeyCode key) { Host.Press(key); Host.Step(); Host.Release(key); Host.Step(); }
-
     /// <summary>Types a line into the open console and presses Enter.</summary>
     static void Enter(string line) { Host.Type(line); Host.Submit(); Host.Step(); }
 

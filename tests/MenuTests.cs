@@ -35,7 +35,7 @@ public class MenuTests : GameTest
         Host.Step();
     }
 
-    static void Tap(KeyCode key) { Host.Press(key); Host.Step(); Host.Release(key); Host.Step(); }
+    internal static void Tap(KeyCode key) { Host.Press(key); Host.Step(); Host.Release(key); Host.Step(); }
 
     /// <summary>Sets pad i as the player holds it (connected unless told otherwise).</summary>
     internal static void Pad(int i, bool a = false, bool b = false, bool start = false, float trigger = 0, float x = 0, float y = 0, bool connected = true)

@@ -13,8 +13,6 @@ public class PauseTests : GameTest
         Host.Run(3);
     }
 
-    static void Tap(KeyCode key) { Host.Press(key); Host.Step(); Host.Release(key); Host.Step(); }
-
     static void PadTap(int pad, bool a = false, bool start = false, float y = 0)
     {
         Pad(pad, a, start: start, y: y); Host.Step(); Pad(pad); Host.Step();
