@@ -19,6 +19,7 @@ public class MatchTests : GameTest
 
     static void BuildMatch()
     {
+        new GameObject("CommandStarter", typeof(CommandStarter));
         GameManager manager = new GameObject("World").AddComponent<GameManager>();
         Host.Set(manager, "EpicMomentObj", Resources.Load<GameObject>("Match/EpicMoment"));
         foreach (Sides side in new[] { Sides.Illuminati, Sides.Good, Sides.Any })
@@ -41,13 +42,11 @@ public class MatchTests : GameTest
         new GameObject("waypointLocation_red", typeof(MeshRenderer), typeof(WaypointLogic));
         new GameObject("Banner", typeof(GameOverEffects));
         Object.Instantiate(Resources.Load<GameObject>("Match/SurgeAI")).name = "Bot";
-        new GameObject("Anna", typeof(Faction), typeof(PlayerController));
-        new GameObject("Bob", typeof(Faction), typeof(PlayerController));
-        GameObject cy = new GameObject("Cy", typeof(Faction), typeof(PlayerController), typeof(SpectatorController));
-        cy.GetComponent<Faction>().Side = Sides.Spectator;
-        cy.GetComponent<SpectatorController>().ControllerNumber = 1;
+        GameObject spectator = new GameObject("Spectator", typeof(SpectatorController));
+        spectator.GetComponent<SpectatorController>().ControllerNumber = 1;
+        spectator.transform.position = new Vector3(10, 0, 0);
         GameObject cam = new GameObject("SpectatorCam", typeof(Camera), typeof(SpectatorCamController));
-        cam.transform.SetParent(cy.transform);
+        cam.transform.SetParent(spectator.transform);
         cam.transform.localPosition = new Vector3(0, 0, -4);
     }
 
@@ -64,9 +63,13 @@ public class MatchTests : GameTest
         Manager.SendMessage(message, who);
     }
 
+    /// <summary>
+    /// A participant joins the match: players come from the player prefab, the AI is the scene's Bot.
+    /// </summary>
     void Join(string name, Sides side)
     {
-        GameObject who = GameObject.Find(name);
+        GameObject who = GameObject.Find(name) ?? Object.Instantiate(Resources.Load<GameObject>("Players/Player"));
+        who.name = name;
         who.GetComponent<Faction>().Side = side;
         Send("OnPlayerCreated", who);
     }
@@ -77,9 +80,23 @@ public class MatchTests : GameTest
         Host.Step();
     }
 
+    /// <summary>Types a line into the in-game console, opening it first when it is shut.</summary>
+    static void Console(string line)
+    {
+        if (!CommandPrompt.PromptOpen)
+        {
+            Host.Press(KeyCode.BackQuote);
+            Host.Step();
+            Host.Release(KeyCode.BackQuote);
+        }
+        Host.Type(line);
+        Host.Submit();
+        Host.Step();
+    }
+
     Light Sun { get { return GameObject.Find("Sun").GetComponent<Light>(); } }
 
-    [Fact(Skip = "needs Health sending OnDeath to World")]
+    [Fact]
     public void MatchRunsFromCountdownToAWinByKillsWithASurgeBetween()
     {
         bool started = false;
@@ -120,7 +137,7 @@ public class MatchTests : GameTest
         Assert.Equal("SpawnGood", Manager.GetRandomSpawn(Sides.Good).gameObject.name);
         Assert.Null(Manager.GetRandomSpawn(Sides.Good));
 
-        Manager.PowerSurgeHelper();
+        Console("powersurge");
         Assert.False(first.Occupied || second.Occupied);
 
         FakeSpawnPoint a = Manager.GetRandomFakeSpawn(), b = Manager.GetRandomFakeSpawn();
@@ -139,14 +156,14 @@ public class MatchTests : GameTest
         Join("Cy", Sides.Spectator);
         Join("Bot", Sides.AI);
         Assert.Equal(4, joined.Count);
-        Manager.PrintTeams();
+        Console("teams");
         Assert.Equal(new[] { "Illuminati : Anna", "Good Guys : Bob", "Spectators : Cy" }, Host.Logs.Skip(Host.Logs.Count - 3));
 
         GameObject bob = GameObject.Find("Bob");
         bob.GetComponent<Faction>().Side = Sides.Illuminati;
         Send("OnChangedSides", bob);
         Send("OnPlayerLeft", GameObject.Find("Anna"));
-        Manager.PrintTeams();
+        Console("teams");
         Assert.Equal(new[] { "Illuminati : Bob", "Good Guys : ", "Spectators : Cy" }, Host.Logs.Skip(Host.Logs.Count - 3));
         Assert.Equal(new[] { "Anna" }, left.Select(p => p.name));
     }
@@ -181,7 +198,7 @@ public class MatchTests : GameTest
         Assert.Equal(new Color(.25f, .25f, .75f, 1), RenderSettings.fogColor);
 
         Send("OnCapture", Manager.CapturePoints[1]);
-        Manager.WinGame(Sides.Illuminati);
+        Console("win Illuminati");
         Assert.Equal(1, captures);
         Assert.Equal(new[] { Sides.AI }, Winners);
     }
@@ -198,18 +215,18 @@ public class MatchTests : GameTest
     [Fact]
     public void SpectatorMovesByItsAxesWithTheCameraBehindPulledInByWalls()
     {
-        Transform cy = GameObject.Find("Cy").transform, cam = cy.GetChild(0);
+        Transform spectator = GameObject.Find("Spectator").transform, cam = spectator.GetChild(0);
         Host.SetAxis("Horizontal1", 1);
         Host.Step();
         Host.SetAxis("Horizontal1", 0);
-        Assert.Equal(new Vector3(1, 0, 0), cy.position);
+        Assert.Equal(new Vector3(11, 0, 0), spectator.position);
         Host.RunSeconds(10);
-        Assert.InRange(Vector3.Distance(new Vector3(1, 0, -5), cam.position), 0, .01f);
+        Assert.InRange(Vector3.Distance(new Vector3(11, 0, -5), cam.position), 0, .01f);
 
         GameObject wall = new GameObject("Wall", typeof(BoxCollider));
-        wall.transform.position = new Vector3(0, 0, -3);
+        wall.transform.position = new Vector3(10, 0, -3);
         wall.GetComponent<BoxCollider>().size = new Vector3(4, 4, 1);
         Host.RunSeconds(10);
-        Assert.InRange(Vector3.Distance(new Vector3(1, 0, -2), cam.position), 0, .01f);
+        Assert.InRange(Vector3.Distance(new Vector3(11, 0, -2), cam.position), 0, .01f);
     }
 }
