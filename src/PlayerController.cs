@@ -14,9 +14,10 @@ public class PlayerController : MonoBehaviour
 	/// </summary>
 	public GamePadWrapper MyController;
 
-	public float Speed = 5f;
-	public float MouseSensitivity = 3f;
-	public float StickSensitivity = 180f;
+	float Speed = 5f;
+	float MouseSensitivity = 3f;
+	// Degrees per second at full stick.
+	float StickSensitivity = 180f;
 
 	float Pitch;
 	bool Paused;

@@ -17,7 +17,7 @@ public class PlayerManager : MonoBehaviour
 	/// <summary>
 	/// Where the first player stands; the others follow 2 units apart along x.
 	/// </summary>
-	public Vector3 SpawnPosition = new Vector3(0, 1, 0);
+	Vector3 SpawnPosition = new Vector3(0, 1, 0);
 
 	void Awake()
 	{
