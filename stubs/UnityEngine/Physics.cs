@@ -245,10 +245,12 @@ public static partial class Physics
         }
         var old = s_Pairs;
         s_Pairs = now;
-        foreach (var p in old) if (!now.Contains(p)) Send(p, "OnTriggerExit");
+        // As in Unity, a pair ended by disabling, deactivating or destroying a side gets no exit.
+        foreach (var p in old) if (!now.Contains(p) && Alive(p.Item1) && Alive(p.Item2)) Send(p, "OnTriggerExit");
         foreach (var p in now.ToList()) Send(p, old.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
         s_Ignored.RemoveWhere(p => !p.Item1 || !p.Item2);
     }
+    static bool Alive(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
     static void Send((Collider a, Collider b) p, string message) { Deliver(p.a, p.b, message); Deliver(p.b, p.a, message); }
     static void Deliver(Collider self, Collider other, string message)
     {
