@@ -15,6 +15,25 @@ public class GameInfoManager : MonoBehaviour
 
     private int PlayerRoomLocation;
 
+    /// <summary>
+    /// A new level (also after a reload) starts from the first difficulty with no boss room yet:
+    /// these statics outlive the scene.
+    /// </summary>
+    void Awake()
+    {
+        Difficulty = 1;
+        BossRoom = false;
+        BossScript.active = false;
+    }
+
+    /// <summary>
+    /// The level is unloaded: its waypoints leave the shared lists with it.
+    /// </summary>
+    void OnDestroy()
+    {
+        Blackboard.WaypointLists.Clear();
+    }
+
     public void IncrementEnemyCount(int count)
     {
         EnemyNum += count;

@@ -48,6 +48,10 @@ public class ConsoleTests : GameTest
         Host.Run(2);
         Assert.Equal(firstRoom, Object.FindObjectOfType<ManageLevel>().CurrentRoom);
         Assert.All(Object.FindObjectsOfType<Gun>(), g => Assert.StartsWith("Lvl: 4", g.name));
+        // The reloaded level goes on: the first room's enemies spawn and patrol.
+        GameObject.Find("Player1").transform.position = Object.FindObjectOfType<HallwayScript>().transform.position;
+        Host.RunSeconds(10, 0.05f);
+        Assert.NotEmpty(GameObject.FindGameObjectsWithTag("AI"));
         Assert.Empty(Host.Exceptions);
     }
 

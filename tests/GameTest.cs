@@ -20,7 +20,6 @@ public abstract class GameTest
         GameInfoManager.BossRoom = false;
         BossScript.active = false;
         WeaponGenerator.StaticOverride = false;
-        Blackboard.WaypointLists.Clear();
         WeaponGenerator.StaticLevel = 0;
         Gun.Shots.Clear();
         Blackboard.WaypointLists.Clear();
@@ -29,8 +28,6 @@ public abstract class GameTest
         foreach (string volume in new[] { "SFXVolume", "MUSVolume" })
             typeof(SliderLogic).GetField(volume, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 100f);
         CommandPrompt.PromptOpen = false; CommandPrompt.NumAutoplayers = 0;
-        WeaponGenerator.StaticOverride = false;
-        Blackboard.WaypointLists.Clear();
         HUDScript.EnemiesRemaining = 0;
     }
 
