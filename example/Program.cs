@@ -7,16 +7,18 @@ using UnityEngine;
 Scenes.Define();
 Host.Open(Scenes.Level);
 Host.Run(120);
-Host.Press(KeyCode.BackQuote); Host.Step(); Host.Release(KeyCode.BackQuote); Host.Step();
 string line;
 while ((line = Console.ReadLine()) != null)
 {
+    // Back-quote until the console shows (a scene load closes it), then the line and Enter.
+    for (int i = 0; i < 2 && !(CommandPrompt.TextField != null && CommandPrompt.TextField.isFocused); i++)
+    {
+        Host.Press(KeyCode.BackQuote); Host.Step(); Host.Release(KeyCode.BackQuote); Host.Step();
+    }
     Console.WriteLine("> " + line);
     Host.Type(line);
     Host.Submit();
     Host.Run(60);
 }
-Host.Press(KeyCode.BackQuote); Host.Step(); Host.Release(KeyCode.BackQuote);
-Host.Run(60);
 Console.WriteLine("--- scene objects ---");
 Console.Write(Host.DumpScene());
