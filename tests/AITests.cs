@@ -369,13 +369,14 @@ public class AITests : GameTest
         Host.RunSeconds(4f);
         Assert.NotNull(cannon.transform.Find("Shield(Clone)"));
 
-        // The bouncer wanders slowly, runs fast while scared, and calms down.
+        // The bouncer wanders slowly, turns magenta and runs fast while scared, and calms down.
         Steering steering = bouncer.GetComponent<Steering>();
         Assert.Equal(2f, steering.Speed);
         FearInfo info = new FearInfo(60f, player, Sides.Good);
         Fear.CauseFear(bouncer.transform.position, 1f, ref info);
         Host.RunSeconds(3f);
         Assert.Equal(8f, steering.Speed);
+        Assert.Equal(Color.magenta, bouncer.GetComponent<Renderer>().material.color);
         Host.RunSeconds(5f);
         Assert.Equal(2f, steering.Speed);
         Assert.Empty(Host.Exceptions);
