@@ -258,6 +258,47 @@ public class CombatTests : GameTest
     }
 
     [Fact]
+    public void DeathFadesStripsReapsAndMessagesThenRespawnRestores()
+    {
+        Health unit = Target(Vector3.zero);
+        unit.gameObject.AddComponent<MeshRenderer>();
+        Animator animator = unit.gameObject.AddComponent<Animator>();
+        unit.gameObject.AddComponent<Faction>();
+        GameObject child = new GameObject("Part", typeof(Recorder), typeof(MeshRenderer));
+        child.transform.SetParent(unit.transform);
+        OnDeathEffects effects = unit.gameObject.AddComponent<OnDeathEffects>();
+        effects.DeathSound = "";
+        effects.ChangesColor = true;
+        effects.FadeCurve = AnimationCurve.Linear(0, 0, 1, 1);
+        effects.DeathColor = Color.black;
+        effects.RemovesComponents = true;
+        effects.ComponentNames.Add("Faction");
+        effects.ReapsChildren = true;
+        Host.Set(effects, "SendsMessageToChildren", true);
+        Host.Set(effects, "Message", "OnDeath");
+        Host.Set(effects, "MessageDelay", 0.5f);
+        Host.Set(effects, "SendsAnimationTrigger", true);
+        Host.Step();
+
+        unit.SendMessage("OnDamage", new DamageInfo(200, null));
+        Host.Step();
+        Assert.Null(unit.GetComponent<Faction>());
+        Assert.Equal(1, child.GetComponent<Recorder>().Deaths);
+        Assert.True(animator.GetBool("OnDeath"));
+        Host.RunSeconds(0.5f);
+        Color half = child.GetComponent<Renderer>().material.color;
+        Assert.True(half.r < 1 && half.r > 0);
+        Assert.Equal(2, child.GetComponent<Recorder>().Deaths);
+        Host.RunSeconds(0.6f);
+        Assert.Equal(Color.black, unit.GetComponent<Renderer>().material.color);
+
+        effects.OnRespawn();
+        Assert.Equal(Color.white, unit.GetComponent<Renderer>().material.color);
+        Assert.True(effects.Active);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void AnEnemySwingHitsThePlayerInReachAtItsPeak()
     {
         GameObject enemy = new GameObject("Meleer", typeof(Animator), typeof(Melee));
