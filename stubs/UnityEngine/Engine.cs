@@ -21,8 +21,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float fixedTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - Engine.s_LevelLoadTime; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -30,7 +28,6 @@ namespace UnityEngine
     internal static class Engine
     {
         internal static int Building;
-        internal static float s_LevelLoadTime;
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<(Object obj, float at)> s_DestroyQueue = new List<(Object, float)>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
@@ -403,7 +400,6 @@ namespace UnityEngine
                 if (go.transform.m_Parent == null && !go.m_Persistent && !go.m_Destroyed) DestroyNow(go);
             s_DestroyQueue.Clear();
             s_CurrentScene = name;
-            s_LevelLoadTime = Time.time;
             if (s_SceneBuilders.TryGetValue(name, out Action build))
             {
                 s_SceneObjects = new List<GameObject>();
@@ -424,7 +420,7 @@ namespace UnityEngine
             foreach (GameObject go in s_Objects.ToList()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyNow(go);
             s_Objects.Clear(); s_DestroyQueue.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Timers.Clear();
             s_SceneBuilders.Clear();
-            s_PendingScene = null; s_CurrentScene = ""; s_FixedAccumulator = 0; s_LevelLoadTime = 0;
+            s_PendingScene = null; s_CurrentScene = ""; s_FixedAccumulator = 0;
             Time.time = Time.unscaledTime = Time.fixedTime = 0; Time.frameCount = 0; Time.timeScale = 1f;
             Time.s_DeltaTime = Time.s_UnscaledDeltaTime = 0;
         }
@@ -474,7 +470,6 @@ namespace UnityEngine
         public static void Press(KeyCode key) { Input.s_Held.Add(key); }
         public static void Release(KeyCode key) { Input.s_Held.Remove(key); }
         public static void SetAxis(string axis, float value) { Input.SetAxis(axis, value); }
-        public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
 
         /// <summary>Every scene object with its position and components, one line each.</summary>
         public static string DumpScene()

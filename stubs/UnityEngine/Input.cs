@@ -44,14 +44,12 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static bool anyKey { get { return s_LastFrame.Count > 0; } }
-        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
         public static Vector3 mousePosition { get; set; }
         public static float GetAxis(string axisName)
         {
             CheckAxis(axisName);
             return s_Axes.TryGetValue(axisName, out float v) ? v : 0f;
         }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -76,7 +74,6 @@ namespace UnityEngine
         // As in Unity, a change applies at the end of the frame.
         public static bool fullScreen { get { return s_FullScreen; } set { s_PendingFullScreen = value; } }
         internal static void EndFrame() { if (s_PendingFullScreen.HasValue) s_FullScreen = s_PendingFullScreen.Value; s_PendingFullScreen = null; }
-        public static Resolution currentResolution { get { return s_Current; } }
         public static Resolution[] resolutions { get; } =
         {
             new Resolution { width = 1280, height = 720, refreshRate = 60 },
@@ -94,10 +91,8 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate { get; set; } = -1;
         public static void Quit() { Host.QuitRequested = true; Debug.Log("Application.Quit"); }
         public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
-        public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
         public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
     }

@@ -115,12 +115,6 @@ public struct Vector3
         if (den < 1e-15f) return 0;
         return MathF.Acos(Mathf.Clamp(Dot(from, to) / den, -1, 1)) * Mathf.Rad2Deg;
     }
-    public static Vector3 Project(Vector3 v, Vector3 onNormal)
-    {
-        float sq = Dot(onNormal, onNormal);
-        return sq < Mathf.Epsilon ? zero : onNormal * (Dot(v, onNormal) / sq);
-    }
-    public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) => v - Project(v, planeNormal);
     public static Vector3 ClampMagnitude(Vector3 v, float maxLength) => v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z));
@@ -184,7 +178,7 @@ public struct Vector4
 // Unit quaternion in Unity's convention (left-handed, +Z forward, +Y up, +X right; Euler angles in degrees,
 // applied Z, then X, then Y: Euler(x,y,z) = Y * X * Z).
 // NOTE: default(Quaternion) / new Quaternion() is all zeros, and game code passes it to Instantiate. Wherever a
-// quaternion is used to rotate (q * v, q * q, Inverse, eulerAngles, Slerp/Lerp/RotateTowards, normalized), an
+// quaternion is used to rotate (q * v, q * q, Inverse, eulerAngles, Lerp/RotateTowards, normalized), an
 // all-zero quaternion is treated as identity. ==, Dot and Angle stay plain Unity maths (so default != identity).
 [Serializable]
 public struct Quaternion
@@ -310,7 +304,6 @@ public struct Quaternion
         return Normalize(new Quaternion(c.x, c.y, c.z, 1 + d));
     }
 
-    public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
     public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
     {
         a = Normalize(a); b = Normalize(b);
@@ -372,32 +365,17 @@ public static class Mathf
     public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-    public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
     public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
     public static float Sqrt(float f) => MathF.Sqrt(f);
     public static float Sin(float f) => MathF.Sin(f);
     public static float Cos(float f) => MathF.Cos(f);
-    public static float Tan(float f) => MathF.Tan(f);
-    public static float Asin(float f) => MathF.Asin(f);
-    public static float Acos(float f) => MathF.Acos(f);
-    public static float Atan(float f) => MathF.Atan(f);
     public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-    public static float Pow(float f, float p) => MathF.Pow(f, p);
-    public static float Exp(float p) => MathF.Exp(p);
     public static float Log(float f) => MathF.Log(f);
     public static float Log(float f, float p) => MathF.Log(f, p);
     public static float Sign(float f) => f >= 0f ? 1f : -1f;
     public static float Floor(float f) => MathF.Floor(f);
-    public static float Ceil(float f) => MathF.Ceiling(f);
     public static float Round(float f) => MathF.Round(f);   // halves go to the even number, as in Unity
-    public static int FloorToInt(float f) => (int)MathF.Floor(f);
     public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
-    public static int RoundToInt(float f) => (int)MathF.Round(f);
-    public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
-    public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
-    public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Math.Abs(t - length); }
-    public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
-    public static float DeltaAngle(float current, float target) { float d = Repeat(target - current, 360f); return d > 180f ? d - 360f : d; }
 }
 
 [Serializable]
@@ -442,31 +420,8 @@ public struct Color
 [Serializable]
 public struct Rect
 {
-    float m_X, m_Y, m_Width, m_Height;
-    public Rect(float x, float y, float width, float height) { m_X = x; m_Y = y; m_Width = width; m_Height = height; }
-    public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-    public static Rect zero => new Rect(0, 0, 0, 0);
-
-    public float x { get => m_X; set => m_X = value; }
-    public float y { get => m_Y; set => m_Y = value; }
-    public float width { get => m_Width; set => m_Width = value; }
-    public float height { get => m_Height; set => m_Height = value; }
-    public float xMin { get => m_X; set { float mx = xMax; m_X = value; m_Width = mx - m_X; } }
-    public float yMin { get => m_Y; set { float my = yMax; m_Y = value; m_Height = my - m_Y; } }
-    public float xMax { get => m_X + m_Width; set => m_Width = value - m_X; }
-    public float yMax { get => m_Y + m_Height; set => m_Height = value - m_Y; }
-    public Vector2 position { get => new Vector2(m_X, m_Y); set { m_X = value.x; m_Y = value.y; } }
-    public Vector2 size { get => new Vector2(m_Width, m_Height); set { m_Width = value.x; m_Height = value.y; } }
-    public Vector2 center { get => new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f); set { m_X = value.x - m_Width / 2f; m_Y = value.y - m_Height / 2f; } }
-
-    public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-    public bool Contains(Vector3 p) => Contains(new Vector2(p.x, p.y));
-
-    public static bool operator ==(Rect l, Rect r) => l.m_X == r.m_X && l.m_Y == r.m_Y && l.m_Width == r.m_Width && l.m_Height == r.m_Height;
-    public static bool operator !=(Rect l, Rect r) => !(l == r);
-    public override bool Equals(object o) => o is Rect r && this == r;
-    public override int GetHashCode() => HashCode.Combine(m_X, m_Y, m_Width, m_Height);
-    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_X, m_Y, m_Width, m_Height);
+    public float x, y, width, height;
+    public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 }
 
 [Serializable]
@@ -476,7 +431,6 @@ public struct Ray
     public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
     public Vector3 origin { get => m_Origin; set => m_Origin = value; }
     public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
-    public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
     public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
 }
 
@@ -506,17 +460,6 @@ public class AnimationCurve
     public int length => m_Curve == null ? 0 : m_Curve.Length;
     public Keyframe this[int index] => m_Curve[index];
 
-    public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-    public int AddKey(Keyframe key)
-    {
-        var list = new List<Keyframe>(m_Curve ?? new Keyframe[0]);
-        int i = 0;
-        while (i < list.Count && list[i].time < key.time) i++;
-        if (i < list.Count && list[i].time == key.time) return -1;
-        list.Insert(i, key);
-        m_Curve = list.ToArray();
-        return i;
-    }
 
     public float Evaluate(float time)
     {
@@ -567,7 +510,6 @@ public static class Random
             return new Vector3((float)(r * Math.Cos(phi)), (float)(r * Math.Sin(phi)), (float)z);
         }
     }
-    public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Cbrt(s_Rng.NextDouble());
     public static Vector2 insideUnitCircle
     {
         get

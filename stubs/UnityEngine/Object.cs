@@ -21,7 +21,6 @@ namespace UnityEngine
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None }
 
     public class UnityException : Exception { public UnityException(string message) : base(message) { } }
 
@@ -33,7 +32,6 @@ namespace UnityEngine
         readonly int m_Id = s_NextId++;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { return m_Id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_Destroyed); }
@@ -58,7 +56,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -119,7 +116,6 @@ namespace UnityEngine
         {
             get { return m_ActiveSelf && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool isStatic { get; set; }
         public bool CompareTag(string tag)
         {
             if (!ProjectSettings.Tags.Contains(tag)) throw new UnityException("Tag: " + tag + " is not defined.");
@@ -223,8 +219,6 @@ namespace UnityEngine
             if (!ProjectSettings.Tags.Contains(tag)) throw new UnityException("Tag: " + tag + " is not defined.");
             return Engine.Live().Where(g => g.activeInHierarchy && g.m_Tag == tag).ToArray();
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
     }
 
     public class Component : Object
@@ -289,7 +283,6 @@ namespace UnityEngine
         internal bool m_Awoken, m_Started, m_OnEnableCalled;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
@@ -302,7 +295,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines) c.m_Done = true; }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
@@ -324,6 +316,5 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Host.Exceptions.Add(exception); Host.Write("Exception: " + exception); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
     }
 }

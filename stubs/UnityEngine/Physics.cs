@@ -82,7 +82,6 @@ public class CapsuleCollider : Collider
 public class MeshCollider : Collider
 {
     public Mesh sharedMesh;
-    public bool convex;
 }
 
 public struct RaycastHit
@@ -104,11 +103,8 @@ public class Rigidbody : Component
 
     public Vector3 position { get => transform.position; set => transform.position = value; }
     public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-    public void MovePosition(Vector3 p) { position = p; }
-    public void MoveRotation(Quaternion r) { rotation = r; }
     public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { m_Dv += Change(force, mode); }
     public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
-    public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
     // Torque turns by torque / mass (the stand-in's inertia).
     public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { m_Dw += Change(torque, mode); }
     public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
@@ -154,10 +150,6 @@ public static partial class Physics
     }
     public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask);
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-    public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Hits(origin, direction, maxDistance, layerMask).ToArray();
-    public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
-    public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
-    public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) => Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
 
     public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
         All<Collider>().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Touches(c, c.bounds, position, radius)).ToArray();

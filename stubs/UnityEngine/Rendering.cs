@@ -29,7 +29,6 @@ namespace UnityEngine
         internal Material() { }
         public Material(Material source) { name = source.name; color = source.color; m_Textures = new Dictionary<string, Texture>(source.m_Textures); }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
         public Texture GetTexture(string name) { return m_Textures.TryGetValue(name, out Texture t) ? t : null; }
     }
@@ -73,13 +72,11 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] m_Positions = { Vector3.zero, new Vector3(0, 0, 1) };
-        public bool useWorldSpace { get; set; } = true;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, Math.Max(0, value)); } }
-        public void SetVertexCount(int count) { positionCount = count; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public void SetPosition(int index, Vector3 position)
@@ -93,7 +90,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
     }
     public class ReflectionProbe : Behaviour { }
@@ -111,7 +107,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public RenderTexture targetTexture { get; set; }
-        public float fieldOfView { get; set; } = 60f;
         public float depth { get; set; }
         // The first enabled camera on an active object tagged MainCamera.
         public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
@@ -121,7 +116,6 @@ namespace UnityEngine
     {
         static string s_Focused = "";
         public static void FocusControl(string name) { s_Focused = name ?? ""; }
-        public static string GetNameOfFocusedControl() { return s_Focused; }
         public static void DrawTexture(Rect position, Texture image) { }
         internal static void Reset() { s_Focused = ""; }
     }
@@ -130,9 +124,8 @@ namespace UnityEngine
     {
         public static bool fog { get; set; }
         public static Color fogColor { get; set; }
-        public static Color ambientLight { get; set; }
         static RenderSettings() { Reset(); }
-        internal static void Reset() { fog = false; fogColor = Color.gray; ambientLight = new Color(0.212f, 0.227f, 0.259f); }
+        internal static void Reset() { fog = false; fogColor = Color.gray; }
     }
 
     public class AudioClip : Object { }
@@ -163,12 +156,7 @@ namespace UnityEngine
 
         T Get<T>(string name) { return m_Params.TryGetValue(name, out object v) && v is T t ? t : default(T); }
         public bool GetBool(string name) { return Get<bool>(name); }
-        public float GetFloat(string name) { return Get<float>(name); }
-        public int GetInteger(string name) { return Get<int>(name); }
         public void SetBool(string name, bool value) { m_Params[name] = value; }
-        public void SetFloat(string name, float value) { m_Params[name] = value; }
-        public void SetInteger(string name, int value) { m_Params[name] = value; }
-        public void ResetTrigger(string name) { m_Params[name] = false; }
         // A trigger the controller lists events for is taken at once (the animation starts) and each event
         // is sent to this object at its time; any other trigger stays set (GetBool reads it).
         public void SetTrigger(string name)

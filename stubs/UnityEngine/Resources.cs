@@ -35,13 +35,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) { return mask.value; }
         public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
         public static int NameToLayer(string layerName) { return Array.IndexOf(ProjectSettings.Layers, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? ProjectSettings.Layers[layer] : ""; }
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
-        }
     }
 
     public static class Resources

@@ -30,7 +30,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Fix(value); } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -55,8 +54,6 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(Vector3 p) { return Div(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
@@ -81,18 +78,11 @@ namespace UnityEngine
             if (relativeTo == Space.Self) m_LocalRotation = Fix(m_LocalRotation * q);
             else rotation = q * rotation;
         }
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-        public void SetAsLastSibling() { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Add(this); } }
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -111,7 +101,6 @@ namespace UnityEngine
             if (p != null && p.gameObject.m_Persistent) gameObject.m_Persistent = false;
             Engine.ApplyActiveChanges(before);
         }
-        public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null); }
 
         public Transform Find(string name)
         {

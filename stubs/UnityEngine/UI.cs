@@ -1,7 +1,7 @@
 // Stand-in for Unity's UI (UnityEngine.Events, UnityEngine.EventSystems, UnityEngine.UI, and Canvas and
 // CanvasGroup in UnityEngine): events, selection, pointer handlers and the controls' values, written
 // from Unity's documented behaviour. Nothing is drawn; a host sends the pointer and keyboard input
-// (Host.Click/Hover/Unhover/Type/Submit at the bottom).
+// (Host.Click/Hover/Type/Submit at the bottom).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,20 +20,17 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<Delegate> m_Calls;
         internal List<Delegate> Calls => m_Calls ??= new List<Delegate>();
-        public void RemoveAllListeners() { Calls.Clear(); }
     }
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { Calls.RemoveAll(d => d.Equals(call)); }
         public void Invoke() { foreach (UnityAction a in Calls.ToArray()) a(); }
     }
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Calls.RemoveAll(d => d.Equals(call)); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls.ToArray()) a(arg0); }
     }
 }
@@ -112,13 +109,10 @@ namespace UnityEngine.UI
     {
         string m_Text = "";
         public string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize { get; set; } = 14;
     }
     public class Image : Graphic
     {
-        float m_FillAmount = 1f;
         public Sprite sprite { get; set; }
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -239,12 +233,10 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public float planeDistance { get; set; } = 100f;
     }
@@ -290,11 +282,6 @@ namespace UnityEngine
         {
             var e = new PointerEventData(EventSystem.current);
             for (Transform t = go.transform; t != null; t = t.parent) EventSystem.Send<IPointerEnterHandler>(t.gameObject, h => h.OnPointerEnter(e));
-        }
-        public static void Unhover(GameObject go)
-        {
-            var e = new PointerEventData(EventSystem.current);
-            for (Transform t = go.transform; t != null; t = t.parent) EventSystem.Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(e));
         }
     }
 }
