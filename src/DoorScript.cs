@@ -29,7 +29,7 @@ public class DoorScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivates the door's mesh (making it transparent), allowing people to pass through it.
+    /// Deactivates the door's mesh (making it transparent) and its collider, allowing people to pass through it.
     /// </summary>
     public void Open()
     {
@@ -37,6 +37,7 @@ public class DoorScript : MonoBehaviour
         // straight to its end height.
         transform.localPosition = new Vector3(0, Mathf.Lerp(ClosedPosition, OpenPosition, Time.time), 0);
         this.gameObject.GetComponent<MeshRenderer>().enabled = false;
+        GetComponent<Collider>().enabled = false;
 
         // Exit doors never post music; other doors post boss or room music.
         if (!ExitDoor)
@@ -59,6 +60,7 @@ public class DoorScript : MonoBehaviour
     {
         transform.localPosition = new Vector3(0, Mathf.Lerp(transform.localPosition.y, -1, Time.time), 0);
         this.gameObject.GetComponent<MeshRenderer>().enabled = true;
+        GetComponent<Collider>().enabled = true;
     }
 
     private void TriggerHallMusic()

@@ -35,8 +35,9 @@ public static class Explosion
             }
             hit.Add(obj);
             obj.SendMessage("OnDamage", info, SendMessageOptions.DontRequireReceiver);
+            // A body with an ImpactReciever is pushed by it alone, below.
             Rigidbody rb = obj.GetComponent<Rigidbody>();
-            if (rb != null)
+            if (rb != null && obj.GetComponent<ImpactReciever>() == null)
             {
                 rb.AddExplosionForce(force, position, radius, 0f, ForceMode.Impulse);
             }

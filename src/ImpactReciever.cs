@@ -1,21 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Pushes its object by the forces it is given; each push fades out over a fraction of a second.
+/// Pushes its object's Rigidbody by the forces it is given, as a change of its velocity that the
+/// object's own walking and gravity take out again.
 /// </summary>
 public class ImpactReciever : MonoBehaviour
 {
 	float Mass = 3f;
-	Vector3 Impact;
 
 	public void AddForce(Vector3 force)
 	{
-		Impact += force / Mass;
-	}
-
-	void Update()
-	{
-		transform.position += Impact * Time.deltaTime;
-		Impact = Vector3.Lerp(Impact, Vector3.zero, 5f * Time.deltaTime);
+		GetComponent<Rigidbody>().AddForce(force / Mass, ForceMode.VelocityChange);
 	}
 }

@@ -15,6 +15,8 @@ public class PlayerController : MonoBehaviour
 	public GamePadWrapper MyController;
 
 	float Speed = 5f;
+	// Units per second squared at which the body takes up the walk and sheds pushes.
+	float Acceleration = 20f;
 	float MouseSensitivity = 3f;
 	// Degrees per second at full stick.
 	float StickSensitivity = 180f;
@@ -63,7 +65,10 @@ public class PlayerController : MonoBehaviour
 			aimOff = Input.GetMouseButtonUp(1);
 		}
 
-		transform.position += transform.TransformDirection(new Vector3(move.x, 0, move.y)) * Speed * Time.deltaTime;
+		Rigidbody body = GetComponent<Rigidbody>();
+		Vector3 walk = transform.TransformDirection(new Vector3(move.x, 0, move.y)) * Speed;
+		walk.y = body.velocity.y;
+		body.velocity = Vector3.MoveTowards(body.velocity, walk, Acceleration * Time.deltaTime);
 		// The body turns left and right; the World Camera alone looks up and down.
 		transform.Rotate(0, look.x, 0);
 		Pitch = Mathf.Clamp(Pitch - look.y, -80f, 80f);
@@ -103,6 +108,7 @@ public class PlayerController : MonoBehaviour
 	void OnTogglePause()
 	{
 		Paused = !Paused;
+		GetComponent<Rigidbody>().velocity = Vector3.zero;
 	}
 
 	void OnDeath()
@@ -112,6 +118,7 @@ public class PlayerController : MonoBehaviour
 			return;
 		}
 		enabled = false;
+		GetComponent<Rigidbody>().velocity = Vector3.zero;
 		PlayerManager.PlayersAlive--;
 	}
 

@@ -8,8 +8,9 @@ public enum LookEnum
 }
 
 /// <summary>
-/// Walks the owner straight to its destination over the ground (the navmesh agent's part), facing
-/// the way it walks while Oriented, and raises ArrivalEvent once within ArrivalRadius.
+/// Walks the owner straight to its destination over the ground (the navmesh agent's part) through
+/// its Rigidbody's velocity, facing the way it walks while Oriented, and raises ArrivalEvent once
+/// within ArrivalRadius.
 /// </summary>
 public class Steering : MonoBehaviour
 {
@@ -22,7 +23,6 @@ public class Steering : MonoBehaviour
 
 	private Vector3 Destination;
 	private bool Moving;
-	private Vector3 Velocity;
 
 	public void SetDestination(Vector3 destination)
 	{
@@ -41,10 +41,10 @@ public class Steering : MonoBehaviour
 	/// </summary>
 	public IEnumerator BrakingCoroutine()
 	{
-		while (!Moving && Velocity != Vector3.zero)
+		Rigidbody body = GetComponent<Rigidbody>();
+		while (!Moving && body.velocity != Vector3.zero)
 		{
-			Velocity = Vector3.MoveTowards(Velocity, Vector3.zero, Deceleration * Time.deltaTime);
-			transform.position += Velocity * Time.deltaTime;
+			body.velocity = Vector3.MoveTowards(body.velocity, Vector3.zero, Deceleration * Time.deltaTime);
 			yield return null;
 		}
 	}
@@ -53,18 +53,18 @@ public class Steering : MonoBehaviour
 	{
 		if (!Moving)
 			return;
+		Rigidbody body = GetComponent<Rigidbody>();
 		Vector3 toGo = Destination - transform.position;
 		toGo.y = 0;
 		if (toGo.magnitude <= ArrivalRadius)
 		{
 			Moving = false;
-			Velocity = Vector3.zero;
+			body.velocity = Vector3.up * body.velocity.y;
 			if (ArrivalEvent != null)
 				ArrivalEvent(Destination);
 			return;
 		}
-		Velocity = toGo.normalized * Speed;
-		transform.position += Vector3.ClampMagnitude(Velocity * Time.deltaTime, toGo.magnitude);
+		body.velocity = toGo.normalized * Speed + Vector3.up * body.velocity.y;
 		if (LookMode == LookEnum.Oriented)
 			transform.forward = toGo;
 	}

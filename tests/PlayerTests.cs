@@ -7,14 +7,17 @@ using Xunit;
 public class PlayerTests : GameTest
 {
     /// <summary>
-    /// The given slots Ready and the object holding PlayerManager, as the level scene has it;
-    /// returns the spawned players after their first frame.
+    /// The given slots Ready, the object holding PlayerManager and a floor, as the level scene has
+    /// them; returns the spawned players after their first frame.
     /// </summary>
     internal static GameObject[] Spawn(params int[] slots)
     {
         foreach (int slot in slots)
             StartMenuLogic.ReadyArray[slot] = StartMenuLogic.ReadyStates.Ready;
         new GameObject("GameManager", typeof(PlayerManager), typeof(ControllerDaemon));
+        GameObject floor = new GameObject("Floor", typeof(BoxCollider));
+        floor.transform.position = Vector3.down * 0.5f;
+        floor.transform.localScale = new Vector3(40, 1, 40);
         Host.Step();
         return PlayerManager.PlayerList.ToArray();
     }
@@ -97,6 +100,19 @@ public class PlayerTests : GameTest
         Tap(KeyCode.Q);
         Assert.Same(gun.gameObject, inventory.Primary);
 
+        // Backing off, the player stops at the starting room's south door (never its exit), and
+        // sidestepping, at the wall beside it.
+        player.transform.position = new Vector3(0, 1, -16);
+        Host.SetAxis("Vertical", -1);
+        Host.RunSeconds(1);
+        Assert.Equal(-19f, player.transform.position.z, 3);
+        Host.SetAxis("Horizontal", -1);
+        Host.RunSeconds(1);
+        Host.SetAxis("Horizontal", 0);
+        Host.SetAxis("Vertical", 0);
+        Assert.True(player.transform.position.x < -3);
+        Assert.Equal(-19f, player.transform.position.z, 3);
+
         Tap(KeyCode.Escape);
         Assert.True(PauseLogic.PauseCanvases.ContainsKey(player));
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
@@ -121,9 +137,9 @@ public class PlayerTests : GameTest
         stick.ThumbSticks.Left = new GamePadThumbSticks.StickValue(0, 1);
         GamePad.SetState(PlayerIndex.Two, stick);
         Host.SetAxis("Horizontal", 1);
-        Host.Step();
-        Assert.Equal(new Vector3(5f / 60, 1, 0), players[0].transform.position);
-        Assert.Equal(new Vector3(2, 1, 5f / 60), players[1].transform.position);
+        Host.Run(6);
+        Vector3 keyboard = players[0].transform.position, pad = players[1].transform.position;
+        Assert.True(keyboard.x > 0 && keyboard.z == 0 && pad.x == 2 && pad.z > 0);
         Host.SetAxis("Horizontal", 0);
 
         // PicksUp got the pad: Y swaps.
@@ -177,6 +193,12 @@ public class PlayerTests : GameTest
         Assert.Null(second.transform.parent);
         Assert.Equal(1.2f, second.transform.position.z, 3);
         Assert.False(second.GetComponent<WeaponPickup>().Held);
+        // The dropped gun lands on the floor, where the player looks down at it and takes it again.
+        Host.RunSeconds(1);
+        Assert.Equal(0.3f, second.transform.position.y, 2);
+        Look(-17);
+        Tap(KeyCode.E);
+        Assert.Same(second, inventory.Primary);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -187,7 +209,7 @@ public class PlayerTests : GameTest
         player.GetComponent<ImpactReciever>().AddForce(new Vector3(30, 0, 0));
         Host.RunSeconds(1);
         float x = player.transform.position.x;
-        Assert.InRange(x, 1.9f, 2f);
+        Assert.InRange(x, 2.6f, 2.7f);
         Host.RunSeconds(1);
         Assert.InRange(player.transform.position.x - x, 0f, 0.02f);
     }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics (UnityEngine): Physics queries, colliders as world axis-aligned boxes or
-// spheres, Rigidbody integration (no collision response), trigger messages, and a NavMesh sampled over
-// the "Floor" colliders. Written for this project from Unity's documented behaviour.
+// spheres, Rigidbody integration (a body stops at solid surfaces, no other collision response), trigger
+// messages, and a NavMesh sampled over the "Floor" colliders. Written for this project from Unity's
+// documented behaviour.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -127,7 +128,9 @@ public class Rigidbody : Component
         int c = (int)constraints;
         velocity = Free((velocity + dv + (useGravity ? Physics.gravity * dt : Vector3.zero)) * Math.Max(0f, 1f - drag * dt), c >> 1);
         angularVelocity = Free(Vector3.ClampMagnitude((angularVelocity + dw) * Math.Max(0f, 1f - angularDrag * dt), maxAngularVelocity), c >> 4);
-        transform.position += velocity * dt;
+        Vector3 d = velocity * dt, m = Physics.Stop(this, d);
+        velocity = new Vector3(m.x == d.x ? velocity.x : 0, m.y == d.y ? velocity.y : 0, m.z == d.z ? velocity.z : 0);
+        transform.position += m;
         float w = angularVelocity.magnitude;
         if (w > 0) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
     }
@@ -218,10 +221,43 @@ public static partial class Physics
         c is SphereCollider ? (b.center - p).magnitude <= b.extents.x + r : (b.ClosestPoint(p) - p).magnitude <= r;
     static bool Overlap(Collider a, Bounds ba, Collider b, Bounds bb) =>
         a is SphereCollider ? Touches(b, bb, ba.center, ba.extents.x) : b is SphereCollider ? Touches(a, ba, bb.center, bb.extents.x) : ba.Intersects(bb);
+    // A solid: a non-trigger collider that physics does not move (no body, or a kinematic one), taken once a step.
+    static List<(Collider c, Rigidbody rb, Bounds b)> s_Solids;
+    static bool Sunk(Bounds a, Bounds b)
+    {
+        for (int i = 0; i < 3; i++) if (At(a.min, i) >= At(b.max, i) - 1e-3f || At(a.max, i) <= At(b.min, i) + 1e-3f) return false;
+        return true;
+    }
+    // The motion d of a body along x, then y, then z, each cut at the surface of a solid outside the body that its
+    // own non-trigger colliders move into (one they are already sunk in does not stop them).
+    internal static Vector3 Stop(Rigidbody rb, Vector3 d)
+    {
+        if (d == Vector3.zero) return d;
+        s_Solids ??= All<Collider>().Where(c => !c.isTrigger).Select(c => (c, c.attachedRigidbody, c.bounds)).ToList();
+        var own = s_Solids.Where(s => s.rb == rb).Select(s => s.b).ToList();
+        if (own.Count == 0) return d;
+        var solid = s_Solids.Where(s => (!s.rb || s.rb.isKinematic) && !s.c.transform.IsChildOf(rb.transform)).Select(s => s.b).ToList();
+        Vector3 done = Vector3.zero;
+        for (int i = 0; i < 3; i++)
+        {
+            Vector3 axis = new Vector3(i == 0 ? 1 : 0, i == 1 ? 1 : 0, i == 2 ? 1 : 0);
+            float s = At(d, i);
+            foreach (Bounds a in own)
+                foreach (Bounds b in solid)
+                {
+                    Bounds from = new Bounds(a.center + done, a.size);
+                    if (!Sunk(from, b) && Sunk(new Bounds(from.center + axis * s, a.size), b))
+                        s = s > 0 ? Math.Max(0, At(b.min, i) - At(from.max, i)) : Math.Min(0, At(b.max, i) - At(from.min, i));
+                }
+            done += axis * s;
+        }
+        return done;
+    }
     static (Collider, Collider) Key(Collider a, Collider b) => a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
 
     internal static void Simulate(float dt)
     {
+        s_Solids = null;
         foreach (Rigidbody rb in All<Rigidbody>()) rb.Step(dt);
         List<Collider> cs = All<Collider>();
         Rigidbody[] rbs = cs.Select(c => c.attachedRigidbody).ToArray();
