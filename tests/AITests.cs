@@ -31,20 +31,8 @@ public class AITests : GameTest
     public AITests()
     {
         Probe.Log.Clear();
-        Host.DefineScene("AI", Build);
-        Host.Open("AI");
-    }
-
-    /// <summary>
-    /// The test room as a scene file holds it: the GameManager, a floor and the gunners' waypoints.
-    /// </summary>
-    static void Build()
-    {
-        new GameObject("GameManager", typeof(GameInfoManager));
-        GameObject floor = new GameObject("Floor", typeof(BoxCollider));
-        floor.tag = "Floor";
-        floor.transform.position = new Vector3(0, -0.5f, 0);
-        floor.GetComponent<BoxCollider>().size = new Vector3(40, 1, 40);
+        StartMenuLogic.ReadyArray[0] = StartMenuLogic.ReadyStates.Ready;
+        Host.Open(Scenes.Level);
         Object.Instantiate(Resources.Load("Enemies/Waypoints"));
     }
 
@@ -100,11 +88,10 @@ public class AITests : GameTest
         Assert.Contains(Host.Logs, line => line.EndsWith(error));
     }
 
+    /// <summary>The level's player, moved to the given place.</summary>
     static GameObject Player(Vector3 at)
     {
-        GameObject player = new GameObject("Player", typeof(PlayerTag), typeof(Faction), typeof(Sensable), typeof(BoxCollider));
-        player.tag = "Player";
-        player.GetComponent<Faction>().Side = Sides.Good;
+        GameObject player = PlayerManager.PlayerList[0];
         player.transform.position = at;
         return player;
     }
@@ -112,10 +99,7 @@ public class AITests : GameTest
     [Fact]
     public void GunnerPatrolsSpotsAPlayerEquipsAGunAndShootsAtIt()
     {
-        StartMenuLogic.ReadyArray[0] = StartMenuLogic.ReadyStates.Ready;
-        new GameObject("Players", typeof(PlayerManager));
-        GameObject player = PlayerManager.PlayerList[0];
-        player.transform.position = new Vector3(0, 1, -30);
+        GameObject player = Player(new Vector3(0, 1, -30));
         GameObject gunner = Spawn("Gunner", Vector3.zero);
         Transform gunShaker = gunner.transform.Find("Shaker/World Camera/GunShaker");
 

@@ -90,8 +90,13 @@ public class ConsoleTests : GameTest
         Tap(KeyCode.BackQuote);
         Tap(KeyCode.BackQuote);
         Enter("WinGame");
-        Assert.Equal("WinScreen", SceneManager.GetActiveScene().name);
+        Assert.Equal(Scenes.Win, SceneManager.GetActiveScene().name);
         Assert.Single(Object.FindObjectsOfType<CommandPrompt>());
+        Tap(KeyCode.BackQuote);
+        Host.RunSeconds(1);
+        Tap(KeyCode.Space);
+        Host.RunSeconds(3.1f);
+        Assert.Equal(Scenes.Title, SceneManager.GetActiveScene().name);
         Assert.Empty(Host.Exceptions);
     }
 }

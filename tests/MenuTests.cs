@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using XInputDotNetPure;
@@ -9,29 +8,9 @@ using static StartMenuLogic.ReadyStates;
 
 public class MenuTests : GameTest
 {
-    /// <summary>The title screen's root objects as its scene file holds them.</summary>
-    static void Title()
-    {
-        new GameObject("Daemons", typeof(AudioSource), typeof(ControllerDaemon), typeof(PauseDaemon), typeof(Permanent), typeof(Omnipresent)).tag = "Daemon";
-        new GameObject("Menu Camera", typeof(Camera));
-        GameObject canvas = new GameObject("StartCanvas", typeof(Canvas), typeof(StartMenuLogic));
-        StartMenuLogic menu = canvas.GetComponent<StartMenuLogic>();
-        menu.ReadyModel = new GameObject("ReadyModel");
-        canvas.GetComponent<ButtonGroup>().ChangesSize = true;
-        UnityAction[] actions = { menu.StartButton, menu.HowToPlayButton, menu.OptionsButton, menu.CreditsScreen, menu.QuitButton };
-        for (int i = 0; i < actions.Length; i++)
-        {
-            GameObject button = new GameObject(actions[i].Method.Name, typeof(NewButton));
-            button.transform.SetParent(canvas.transform);
-            button.transform.localPosition = new Vector3(0, -40 * i, 0);
-            button.GetComponent<Button>().onClick.AddListener(actions[i]);
-        }
-    }
-
     static void OpenTitle()
     {
-        Host.DefineScene("TitleScreen", Title);
-        Host.Open("TitleScreen");
+        Host.Open(Scenes.Title);
         Host.Step();
     }
 
@@ -252,48 +231,35 @@ public class MenuTests : GameTest
     [Fact]
     public void StartupScreensMoveOnByTimeOrInput()
     {
-        Host.DefineScene("Logo", () => new GameObject("Logo", typeof(LogoLogic)));
-        Host.Open("Logo");
+        // The player starts at build index 0; the logo's daemons read the pads, so a pad's A skips it.
+        SceneManager.LoadScene(0);
+        Host.Step();
+        Assert.Equal(Scenes.Logo, SceneManager.GetActiveScene().name);
         Host.RunSeconds(3.1f);
-        Assert.Equal("GamepadScreen", SceneManager.GetActiveScene().name);
-        Host.Open("Logo");
-        Tap(KeyCode.Escape);
-        Assert.Equal("TitleScreen", SceneManager.GetActiveScene().name);
+        Assert.Equal(Scenes.GamepadScreen, SceneManager.GetActiveScene().name);
+        PadsAtStart(0);
+        Host.Open(Scenes.Logo);
+        Host.Step();
+        PadTap(a: true);
+        Assert.Equal(Scenes.Title, SceneManager.GetActiveScene().name);
 
-        Image curtain = null, gameOver = null;
-        Text gameOverText = null;
-        bool playersFocus = false;
-        Host.DefineScene("GamepadScreen", () =>
-        {
-            SwitchLevels sw = new GameObject("Switch", typeof(Image), typeof(Text)).AddComponent<SwitchLevels>();
-            curtain = playersFocus ? null : sw.GetComponent<Image>();
-            gameOver = sw.GetComponent<Image>();
-            gameOverText = sw.GetComponent<Text>();
-            Host.Set(sw, "Curtain", curtain);
-            Host.Set(sw, "GameOver", gameOver);
-            Host.Set(sw, "GameOverT", gameOverText);
-            Host.Set(sw, "SceneName", "TitleScreen");
-            Host.Set(sw, "FadeDurration", 1f);
-            Host.Set(sw, "PlayersFocus", playersFocus);
-        });
-        Host.Open("GamepadScreen");
+        Host.Open(Scenes.GamepadScreen);
         Tap(KeyCode.A);
         Host.RunSeconds(1);
         Tap(KeyCode.A);
-        Assert.Equal("GamepadScreen", SceneManager.GetActiveScene().name);
-        Host.RunSeconds(0.5f);
-        Assert.InRange(curtain.color.a, 0.4f, 0.6f);
-        Host.RunSeconds(0.6f);
-        Assert.Equal("TitleScreen", SceneManager.GetActiveScene().name);
+        Assert.Equal(Scenes.GamepadScreen, SceneManager.GetActiveScene().name);
+        Host.RunSeconds(1.5f);
+        Assert.InRange(GameObject.Find("Curtain").GetComponent<Image>().color.a, 0.4f, 0.6f);
+        Host.RunSeconds(1.6f);
+        Assert.Equal(Scenes.Title, SceneManager.GetActiveScene().name);
 
-        playersFocus = true;
-        PlayerManager.PlayersAlive = 0;
-        Host.Open("GamepadScreen");
-        Host.RunSeconds(2.1f);
-        Assert.True(gameOver.color.a > 0.95f && gameOverText.color.a > 0.95f);
-        Assert.Equal("GamepadScreen", SceneManager.GetActiveScene().name);
-        Host.RunSeconds(1);
-        Assert.Equal("TitleScreen", SceneManager.GetActiveScene().name);
+        // The level with no player alive fades to game over, then loads the title.
+        Host.Open(Scenes.Level);
+        Host.RunSeconds(4.1f);
+        Assert.True(GameObject.Find("GameOver").GetComponent<Image>().color.a > 0.95f && GameObject.Find("GameOverText").GetComponent<Text>().color.a > 0.95f);
+        Assert.Equal(Scenes.Level, SceneManager.GetActiveScene().name);
+        Host.RunSeconds(3);
+        Assert.Equal(Scenes.Title, SceneManager.GetActiveScene().name);
         Assert.Empty(Host.Exceptions);
     }
 

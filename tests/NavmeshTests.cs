@@ -7,13 +7,14 @@ public class NavmeshTests : GameTest
     [Fact]
     public void TickingTestRebuildsTheNavmeshOnTheNextUpdate()
     {
-        GameObject level = new GameObject("Navmesh", typeof(NavMeshRig), typeof(RuntimeNavmeshGeneration));
+        Host.Open(Scenes.Level);
+        GameObject level = GameObject.Find("Navmesh");
         RuntimeNavmeshGeneration generation = level.GetComponent<RuntimeNavmeshGeneration>();
         NavMeshRig rig = level.GetComponent<NavMeshRig>();
         Host.Step();
         Assert.False(rig.NavMesh.Registered);
 
-        generation.Test = true;
+        Host.Set(generation, "Test", true);
         Host.Step();
 
         Assert.True(rig.NavMesh.Registered);

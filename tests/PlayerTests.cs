@@ -7,14 +7,14 @@ using Xunit;
 public class PlayerTests : GameTest
 {
     /// <summary>
-    /// The given slots Ready and the object holding PlayerManager, as the level scene has it;
-    /// returns the spawned players after their first frame.
+    /// The given slots Ready and the level scene opened; returns the spawned players after their
+    /// first frame.
     /// </summary>
     internal static GameObject[] Spawn(params int[] slots)
     {
         foreach (int slot in slots)
             StartMenuLogic.ReadyArray[slot] = StartMenuLogic.ReadyStates.Ready;
-        new GameObject("GameManager", typeof(PlayerManager), typeof(ControllerDaemon));
+        Host.Open(Scenes.Level);
         Host.Step();
         return PlayerManager.PlayerList.ToArray();
     }
