@@ -13,7 +13,7 @@ Scenes.Define();
 string[] lines = Console.In.ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToArray();
 int next = 0;
 // Pads given before the first frame are plugged in when the game starts.
-for (; next < lines.Length && lines[next].StartsWith("!pad "); next++) Play(lines[next]);
+for (; next < lines.Length && lines[next].StartsWith("!pad ") && lines[next].EndsWith(" on"); next++) Play(lines[next]);
 if (args.Length > 0) Host.Open(args[0]);
 else { SceneManager.LoadScene(0); Host.Step(); }
 Host.Run(120);
