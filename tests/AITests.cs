@@ -31,20 +31,8 @@ public class AITests : GameTest
     public AITests()
     {
         Probe.Log.Clear();
-        Host.DefineScene("AI", Build);
-        Host.Open("AI");
-    }
-
-    /// <summary>
-    /// The test room as a scene file holds it: the GameManager, a floor and the gunners' waypoints.
-    /// </summary>
-    static void Build()
-    {
-        new GameObject("GameManager", typeof(GameInfoManager));
-        GameObject floor = new GameObject("Floor", typeof(BoxCollider));
-        floor.tag = "Floor";
-        floor.transform.position = new Vector3(0, -0.5f, 0);
-        floor.GetComponent<BoxCollider>().size = new Vector3(40, 1, 40);
+        StartMenuLogic.ReadyArray[0] = StartMenuLogic.ReadyStates.Ready;
+        Host.Open(Scenes.Level);
         Object.Instantiate(Resources.Load("Enemies/Waypoints"));
     }
 
@@ -100,11 +88,10 @@ public class AITests : GameTest
         Assert.Contains(Host.Logs, line => line.EndsWith(error));
     }
 
+    /// <summary>The level's player, moved to the given place.</summary>
     static GameObject Player(Vector3 at)
     {
-        GameObject player = new GameObject("Player", typeof(PlayerTag), typeof(Faction), typeof(Sensable), typeof(BoxCollider));
-        player.tag = "Player";
-        player.GetComponent<Faction>().Side = Sides.Good;
+        GameObject player = PlayerManager.PlayerList[0];
         player.transform.position = at;
         return player;
     }
@@ -112,10 +99,7 @@ public class AITests : GameTest
     [Fact]
     public void GunnerPatrolsSpotsAPlayerEquipsAGunAndShootsAtIt()
     {
-        StartMenuLogic.ReadyArray[0] = StartMenuLogic.ReadyStates.Ready;
-        new GameObject("Players", typeof(PlayerManager));
-        GameObject player = PlayerManager.PlayerList[0];
-        player.transform.position = new Vector3(0, 1, -30);
+        GameObject player = Player(new Vector3(0, 1, -30));
         GameObject gunner = Spawn("Gunner", Vector3.zero);
         Transform gunShaker = gunner.transform.Find("Shaker/World Camera/GunShaker");
 
@@ -224,7 +208,7 @@ public class AITests : GameTest
         GameObject first = Gunner("SEL_Selector 1 2 3", "Probe|Name=a;Results=R", "Probe|Name=b;Results=R", receiver);
         Host.Run(2);
         Assert.Equal("aR", Frame());
-        GameObject player = Player(new Vector3(0, 0.5f, 5));
+        GameObject player = Player(new Vector3(0, 1, 5));
         Assert.Equal("-a +a bR", Frame());
         Assert.Equal("bR", Frame());
 
@@ -257,7 +241,7 @@ public class AITests : GameTest
         GameObject ally = new GameObject("Ally", typeof(Faction), typeof(Sensable));
         ally.transform.position = new Vector3(0, 0, 4);
         ally.GetComponent<Faction>().Side = Sides.AI;
-        GameObject player = Player(new Vector3(0, 0.5f, 30));
+        GameObject player = Player(new Vector3(0, 1, 30));
         Host.Step();
         // Out of range, then behind, then an ally: no aggro; the tree fails each frame.
         player.transform.position = new Vector3(0, 0.5f, -5);
@@ -302,7 +286,7 @@ public class AITests : GameTest
     {
         GameObject gunner = Gunner("DEC_RepeatWhilePanicked 1", "LEF_PanicWildly|Speed=6");
         Fear fear = gunner.GetComponent<Fear>();
-        GameObject player = Player(new Vector3(0, 0.5f, -2));
+        GameObject player = Player(new Vector3(0, 1, -4));
         Host.Run(2);
         BTNode root = gunner.GetComponent<BTAgent>().Tree.Root;
         Assert.Equal(BT_Status.Fail, root.CurrStatus);
@@ -348,7 +332,7 @@ public class AITests : GameTest
     [Fact]
     public void CannonShootsClericShieldsAndBouncerPanics()
     {
-        GameObject player = Player(new Vector3(0, 0.5f, -15));
+        GameObject player = Player(new Vector3(0, 1, -15));
         GameObject cannon = Spawn("Cannon", Vector3.zero);
         GameObject cleric = Spawn("Cleric", new Vector3(4, 0, 0));
         GameObject bouncer = Spawn("Bouncer", new Vector3(-12, 0, 0));

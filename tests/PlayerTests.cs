@@ -7,17 +7,14 @@ using Xunit;
 public class PlayerTests : GameTest
 {
     /// <summary>
-    /// The given slots Ready, the object holding PlayerManager and a floor, as the level scene has
-    /// them; returns the spawned players after their first frame.
+    /// The given slots Ready and the level scene opened; returns the spawned players after their
+    /// first frame.
     /// </summary>
     internal static GameObject[] Spawn(params int[] slots)
     {
         foreach (int slot in slots)
             StartMenuLogic.ReadyArray[slot] = StartMenuLogic.ReadyStates.Ready;
-        new GameObject("GameManager", typeof(PlayerManager), typeof(ControllerDaemon));
-        GameObject floor = new GameObject("Floor", typeof(BoxCollider));
-        floor.transform.position = Vector3.down * 0.5f;
-        floor.transform.localScale = new Vector3(40, 1, 40);
+        Host.Open(Scenes.Level);
         Host.Step();
         return PlayerManager.PlayerList.ToArray();
     }
