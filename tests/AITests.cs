@@ -316,6 +316,16 @@ public class AITests : GameTest
         Host.Step();
         WaypointLogic[] waypoints = Object.FindObjectsOfType<WaypointLogic>();
         WaypointLogic claimed = Assert.Single(waypoints, w => w.InUse);
+        // Frozen, it walks slower: Slowed brakes the body Steering drives (frames of one physics step).
+        Host.Step(0.02f);
+        Vector3 start = gunner.transform.position;
+        Host.Run(5, 0.02f);
+        float free = Vector3.Distance(start, gunner.transform.position);
+        gunner.SendMessage("OnDamage", new DamageInfo(1, null) { Type = damage_type.Ice });
+        Host.Step(0.02f);
+        start = gunner.transform.position;
+        Host.Run(5, 0.02f);
+        Assert.Equal(0.9f * free, Vector3.Distance(start, gunner.transform.position), 3);
         Host.RunSeconds(1f);
         Assert.False(claimed.InUse);
         Vector3 offset = claimed.transform.position - gunner.transform.position;
@@ -349,6 +359,7 @@ public class AITests : GameTest
         LineRenderer beam = cleric.GetComponent<LineRenderer>();
         Assert.True(beam.enabled);
         Assert.Equal(cannon.transform.position, beam.GetPosition(1));
+        shield.SendMessage("OnDamage", new DamageInfo(1, player) { Type = damage_type.Ice });
         Object.Destroy(shield.gameObject);
         Host.RunSeconds(4f);
         Assert.NotNull(cannon.transform.Find("Shield(Clone)"));

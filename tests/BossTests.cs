@@ -98,7 +98,7 @@ public class BossTests : GameTest
         Assert.Equal(100, health.CurrentHealth);
 
         Host.RunSeconds(5.5f);
-        Boss.SendMessage("OnDamage", new DamageInfo(10, Player));
+        Boss.SendMessage("OnDamage", new DamageInfo(10, Player) { Type = damage_type.Ice });
         Assert.Equal(90, health.CurrentHealth);
         OnCollideEffects[] before = Object.FindObjectsOfType<OnCollideEffects>(), volley;
         do

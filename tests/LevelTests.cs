@@ -89,7 +89,9 @@ public class LevelTests : GameTest
             Assert.False(current.RoomExit.GetComponent<MeshRenderer>().enabled);
             Host.Step();
         }
-        // The boss room was the last: clearing it builds nothing more.
+        // The boss room was the last: clearing it builds nothing more. The hallways' pushes are over:
+        // the player stands on the floor.
+        Assert.Equal(1f, player.transform.position.y, 3);
         Assert.Equal(4, rooms.Count);
         Assert.Equal(5, GameInfoManager.Difficulty);
         Assert.Empty(Host.Exceptions);

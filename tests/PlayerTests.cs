@@ -106,9 +106,16 @@ public class PlayerTests : GameTest
         Host.SetAxis("Horizontal", -1);
         Host.RunSeconds(1);
         Host.SetAxis("Horizontal", 0);
-        Host.SetAxis("Vertical", 0);
         Assert.True(player.transform.position.x < -3);
         Assert.Equal(-19f, player.transform.position.z, 3);
+        // The room's open exit lets it through.
+        Vector3 exit = Vector3.Scale(Object.FindObjectOfType<RoomManager>().RoomExit.transform.position, new Vector3(1, 0, 1)).normalized;
+        player.transform.position = exit * 17 + Vector3.up;
+        player.transform.rotation = Quaternion.LookRotation(exit);
+        Host.SetAxis("Vertical", 1);
+        Host.RunSeconds(1.5f);
+        Host.SetAxis("Vertical", 0);
+        Assert.True(Vector3.Dot(player.transform.position, exit) > 21f);
 
         Tap(KeyCode.Escape);
         Assert.True(PauseLogic.PauseCanvases.ContainsKey(player));
