@@ -210,7 +210,8 @@ public class PlayerTests : GameTest
     public void APushMovesThePlayerAndFadesOut()
     {
         GameObject player = Spawn(0)[0];
-        player.GetComponent<ImpactReciever>().AddForce(new Vector3(30, 0, 0));
+        // A blast beside it pushes its body through its ImpactReciever alone.
+        Explosion.At(player.transform.position + Vector3.left, 2, 0, 30, null, "", null);
         Host.RunSeconds(1);
         float x = player.transform.position.x;
         Assert.InRange(x, 2.6f, 2.7f);
