@@ -165,7 +165,10 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform.m_Children.ToList()) DestroyNow(child.gameObject);
-                foreach (Component c in go.m_Components.ToList()) if (!(c is Transform)) DestroyNow(c);
+                // As in Unity, each component's OnDestroy still finds the others on the object.
+                List<Component> components = go.m_Components.Where(c => !(c is Transform)).ToList();
+                foreach (Component c in components) WillDestroy(c);
+                foreach (Component c in components) { c.m_Destroyed = true; go.m_Components.Remove(c); }
                 if (go.transform.m_Parent != null) go.transform.m_Parent.m_Children.Remove(go.transform);
                 go.m_Destroyed = true;
                 go.transform.m_Destroyed = true;
@@ -174,20 +177,24 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 if (c is Transform) return;
-                if (c is MonoBehaviour mb)
-                {
-                    mb.StopAllCoroutines();
-                    CancelInvoke(mb, null);
-                    if (mb.gameObject.m_Live)
-                    {
-                        Deactivate(mb, false);
-                        if (mb.m_Awoken) Call(mb, "OnDestroy");
-                    }
-                }
+                WillDestroy(c);
                 c.m_Destroyed = true;
                 c.gameObject.m_Components.Remove(c);
             }
             else obj.m_Destroyed = true;
+        }
+        static void WillDestroy(Component c)
+        {
+            if (c is MonoBehaviour mb)
+            {
+                mb.StopAllCoroutines();
+                CancelInvoke(mb, null);
+                if (mb.gameObject.m_Live)
+                {
+                    Deactivate(mb, false);
+                    if (mb.m_Awoken) Call(mb, "OnDestroy");
+                }
+            }
         }
         static void ProcessDestroyQueue()
         {
