@@ -1,11 +1,11 @@
-// The example host: does what the Unity player does for the level scene. It loads the scene, runs
+// The example host: does what the Unity player does for the level scene (or the scene named by its argument). It loads the scene, runs
 // frames, types each line of standard input into the in-game console (back-quote, the text, Enter) and
 // prints the log as it goes and the scene's objects at the end.
 using System;
 using UnityEngine;
 
 Scenes.Define();
-Host.Open(Scenes.Level);
+Host.Open(args.Length > 0 ? args[0] : Scenes.Level);
 Host.Run(120);
 string line;
 while ((line = Console.ReadLine()) != null)

@@ -1,16 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// The level scene's root objects as its scene file holds them. Scene files are not written: this host
+/// The scenes' root objects as their scene files hold them. Scene files are not written: this host
 /// builds the objects when the scene loads (the tests link this file too).
 /// </summary>
 public static class Scenes
 {
     public const string Level = "LevelGenerationTest";
+    public const string Match = "Match";
 
     public static void Define()
     {
         Host.DefineScene(Level, BuildLevel);
+        Host.DefineScene(Match, BuildMatch);
     }
 
     static void BuildLevel()
@@ -25,5 +27,69 @@ public static class Scenes
         GenerateLevel generator = levelManager.AddComponent<GenerateLevel>();
         Host.Set(generator, "StartingRoom", Resources.Load<GameObject>("Levels/StartingRoom"));
         Host.Set(generator, "BossRoom", Resources.Load<GameObject>("Levels/BossRoom"));
+    }
+
+    /// <summary>
+    /// The capture-point match: World's GameManager, the spawns, capture points and surge parts that
+    /// register with it, three players (the first is found by PauseGameManager) and the older menus.
+    /// </summary>
+    static void BuildMatch()
+    {
+        new GameObject("CommandStarter", typeof(CommandStarter));
+        GameManager manager = new GameObject("World").AddComponent<GameManager>();
+        Host.Set(manager, "EpicMomentObj", Resources.Load<GameObject>("Match/EpicMoment"));
+        // One lane along z: the sides' spawns at -10, the AI's fake spawns at 4, capture points at 10 and
+        // -20, so that a walk forward or back brings one side's players onto a point and not the other's.
+        foreach (var (side, x) in new[] { (Sides.Illuminati, -1.5f), (Sides.Good, 1.5f), (Sides.Any, 0f) })
+            Host.Set(Place(new GameObject("Spawn" + side), x, -10).AddComponent<SpawnPointLogic>(), "side_", side);
+        Place(new GameObject("FakeSpawnA", typeof(FakeSpawnPointLogic)), -1.5f, 4);
+        Place(new GameObject("FakeSpawnB", typeof(FakeSpawnPointLogic)), 1.5f, 4);
+        foreach (float z in new[] { 10f, -20f })
+        {
+            GameObject point = Place(new GameObject("CapturePoint", typeof(CaptureSFXHandler), typeof(CapturePointLogic)), 0, z);
+            BoxCollider area = point.AddComponent<BoxCollider>();
+            area.isTrigger = true;
+            area.size = new Vector3(6, 2, 4);
+            new GameObject("Capturing", typeof(ParticleSystem)).transform.SetParent(point.transform, false);
+            new GameObject("Captured", typeof(ParticleSystem)).transform.SetParent(point.transform, false);
+            new GameObject("Glow", typeof(Light)).transform.SetParent(point.transform, false);
+        }
+        manager.LightList.Add(new GameObject("Sun", typeof(Light)).GetComponent<Light>());
+        PrefabSurgeSpawner spawner = Place(new GameObject("SurgeSpawner"), -4, 0).AddComponent<PrefabSurgeSpawner>();
+        Host.Set(spawner, "Prefab", Resources.Load<GameObject>("Match/SurgeAI"));
+        manager.PrefabSurgeSpawners.Add(spawner);
+        new GameObject("Dropoff", typeof(DropoffPoint));
+        new GameObject("waypointLocation_red", typeof(MeshRenderer), typeof(WaypointLogic));
+        new GameObject("Banner", typeof(GameOverEffects));
+        GameObject spectator = Place(new GameObject("Spectator", typeof(SpectatorController)), 10, 0);
+        spectator.GetComponent<SpectatorController>().ControllerNumber = 1;
+        GameObject cam = new GameObject("SpectatorCam", typeof(Camera), typeof(SpectatorCamController));
+        cam.transform.SetParent(spectator.transform);
+        cam.transform.localPosition = new Vector3(0, 0, -4);
+        foreach (string name in new[] { "PlayerController", "PlayerController (1)", "PlayerController (2)" })
+            Object.Instantiate(Resources.Load<GameObject>("Players/Player")).name = name;
+
+        MenuSystem system = new GameObject("MenuSystem").AddComponent<MenuSystem>();
+        Menu("ChooseNameScreen_Canvas", system.gameObject, "Menu_Primary");
+        for (int i = 1; i <= 6; i++)
+            Host.Set(system, "SubMenu" + i, Menu("SubMenu" + i, system.gameObject, "Menu_Secondary"));
+        GameObject pauseMenus = new GameObject("Menus", typeof(PauseMenuScript));
+        PauseGameManager pause = new GameObject("PauseGameManager").AddComponent<PauseGameManager>();
+        pause.pauseMenu = Menu("PauseMenu", pauseMenus, "Menu_Secondary");
+        pause.confirmdestroyMenu = Menu("ConfirmMenu", pauseMenus, "Menu_Secondary");
+    }
+
+    static GameObject Place(GameObject go, float x, float z)
+    {
+        go.transform.position = new Vector3(x, 0, z);
+        return go;
+    }
+
+    /// <summary>A menu of the older menu system: a CanvasGroup that MenuFunctionality shows and hides.</summary>
+    static GameObject Menu(string name, GameObject system, string tag)
+    {
+        GameObject menu = new GameObject(name, typeof(CanvasGroup), typeof(MenuFunctionality)) { tag = tag };
+        menu.GetComponent<MenuFunctionality>().MenuSystem = system;
+        return menu;
     }
 }

@@ -26,6 +26,10 @@ public class GameManager : MonoBehaviour {
     [System.NonSerialized]
     public GameState CurrState;
 
+    // Faction.GetOpenFaction's counts for the players who join this match.
+    [System.NonSerialized]
+    public byte[] SideCounts = new byte[4];
+
     private int IlluminatiDeaths = 0;
     private int GoodDeaths = 0;
     private int PointsCapped = 0;
@@ -265,13 +269,12 @@ public class GameManager : MonoBehaviour {
     {
 
         // Pre-increment counts this capture before comparing, so the last capture wins for the AI
-        // instead of raising PointCaptured. PointCaptured has no null check and throws without
-        // subscribers.
+        // instead of raising PointCaptured.
         if (++PointsCapped == CapturePoints.Count){
 
             WinGame(Sides.AI);
         }
-        else {
+        else if (PointCaptured != null) {
             PointCaptured();
         }
 
@@ -382,7 +385,7 @@ public class GameManager : MonoBehaviour {
 
     /// <summary>
     /// Power surge: lights off, all real spawns freed, surge spawners fire, then the visual effect
-    /// plays.
+    /// plays; the lights come back after EpicTimer.
     /// </summary>
     public void PowerSurgeHelper()
     {
@@ -396,6 +399,7 @@ public class GameManager : MonoBehaviour {
             PrefabSurgeSpawner.OnPowerSurge();
         }
         EpicMoment();
+        StartCoroutine(WaitAndCall(EpicTimer, () => ShutDownLights(false)));
 
     }
     /// <summary>

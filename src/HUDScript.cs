@@ -111,6 +111,7 @@ public class HUDScript : MonoBehaviour
 		SheenRed = HUDCanvas.transform.FindChild("FaceSheenRed").GetComponent<Image>();
 		
 		HealthBar = HUDCanvas.transform.FindChild("HealthBar").GetComponent<Text>();
+		ObjectiveIndicator = HUDCanvas.transform.FindChild("ObjectiveIndicator").GetComponent<Slider>();
 		
 		SecondaryWeapon = HUDCanvas.transform.FindChild("SecondarySlot").gameObject;
 		PrimaryWeapon = HUDCanvas.transform.FindChild("PrimarySlot").gameObject;

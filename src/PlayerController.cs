@@ -21,10 +21,24 @@ public class PlayerController : MonoBehaviour
 
 	float Pitch;
 	bool Paused;
+	// The match's World, when the scene holds one.
+	GameObject World;
 
 	void Start()
 	{
 		SwitchCursorLockState("on");
+		// In a match the player joins as the spawn points do: a side from the match's counts, then a
+		// free spawn of that side (a fake spawn for the AI).
+		World = GameObject.Find("World");
+		if (World != null)
+		{
+			GameManager match = World.GetComponent<GameManager>();
+			Faction faction = GetComponent<Faction>();
+			faction.Side = Faction.GetOpenFaction(ref match.SideCounts);
+			GameObject spawn = faction.Side == Sides.AI ? match.GetRandomFakeSpawn().gameObject : match.GetRandomSpawn(faction.Side).gameObject;
+			transform.position = spawn.transform.position;
+			World.SendMessage("OnPlayerCreated", gameObject);
+		}
 	}
 
 	void Update()
@@ -116,13 +130,17 @@ public class PlayerController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Frees the pad so the next spawn (after a restart) can claim it again.
+	/// Frees the pad so the next spawn (after a restart) can claim it again, and leaves the match.
 	/// </summary>
 	void OnDestroy()
 	{
 		if (MyController != null)
 		{
 			MyController.Release();
+		}
+		if (World != null)
+		{
+			World.SendMessage("OnPlayerLeft", gameObject);
 		}
 	}
 }

@@ -1,77 +1,39 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The capture-point match: World's GameManager in a match scene built as its scene file would hold it.
+/// The capture-point match: World's GameManager in the example's match scene, with its three players.
 /// </summary>
 public class MatchTests : GameTest
 {
+    // The scene's players as they join: dealt the AI side first, then Illuminati and Good.
+    const string AI = "PlayerController", Illuminati = "PlayerController (1)", Good = "PlayerController (2)";
     GameManager Manager;
     readonly List<Sides> Winners = new List<Sides>();
+    readonly List<GameObject> Joined = new List<GameObject>();
 
     public MatchTests()
     {
-        Host.DefineScene("Match", BuildMatch);
         Open();
-    }
-
-    static void BuildMatch()
-    {
-        new GameObject("CommandStarter", typeof(CommandStarter));
-        GameManager manager = new GameObject("World").AddComponent<GameManager>();
-        Host.Set(manager, "EpicMomentObj", Resources.Load<GameObject>("Match/EpicMoment"));
-        foreach (Sides side in new[] { Sides.Illuminati, Sides.Good, Sides.Any })
-            Host.Set(new GameObject("Spawn" + side).AddComponent<SpawnPointLogic>(), "side_", side);
-        new GameObject("FakeSpawnA", typeof(FakeSpawnPointLogic));
-        new GameObject("FakeSpawnB", typeof(FakeSpawnPointLogic));
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject point = new GameObject("CapturePoint", typeof(CaptureSFXHandler));
-            new GameObject("Capturing", typeof(ParticleSystem)).transform.SetParent(point.transform);
-            new GameObject("Captured", typeof(ParticleSystem)).transform.SetParent(point.transform);
-            new GameObject("Glow", typeof(Light)).transform.SetParent(point.transform);
-            manager.CapturePoints.Add(point);
-        }
-        manager.LightList.Add(new GameObject("Sun", typeof(Light)).GetComponent<Light>());
-        PrefabSurgeSpawner spawner = new GameObject("SurgeSpawner").AddComponent<PrefabSurgeSpawner>();
-        Host.Set(spawner, "Prefab", Resources.Load<GameObject>("Match/SurgeAI"));
-        manager.PrefabSurgeSpawners.Add(spawner);
-        new GameObject("Dropoff", typeof(DropoffPoint));
-        new GameObject("waypointLocation_red", typeof(MeshRenderer), typeof(WaypointLogic));
-        new GameObject("Banner", typeof(GameOverEffects));
-        Object.Instantiate(Resources.Load<GameObject>("Match/SurgeAI")).name = "Bot";
-        GameObject spectator = new GameObject("Spectator", typeof(SpectatorController));
-        spectator.GetComponent<SpectatorController>().ControllerNumber = 1;
-        spectator.transform.position = new Vector3(10, 0, 0);
-        GameObject cam = new GameObject("SpectatorCam", typeof(Camera), typeof(SpectatorCamController));
-        cam.transform.SetParent(spectator.transform);
-        cam.transform.localPosition = new Vector3(0, 0, -4);
     }
 
     void Open()
     {
-        Host.Open("Match");
+        Host.Open(Scenes.Match);
         Manager = GameObject.Find("World").GetComponent<GameManager>();
         Manager.GameOver += Winners.Add;
+        Manager.PlayerJoined += Joined.Add;
         Host.Step();
     }
 
-    void Send(string message, object who)
+    /// <summary>The spawn point or fake spawn a player stands on.</summary>
+    string SpawnOf(string player)
     {
-        Manager.SendMessage(message, who);
-    }
-
-    /// <summary>
-    /// A participant joins the match: players come from the player prefab, the AI is the scene's Bot.
-    /// </summary>
-    void Join(string name, Sides side)
-    {
-        GameObject who = GameObject.Find(name) ?? Object.Instantiate(Resources.Load<GameObject>("Players/Player"));
-        who.name = name;
-        who.GetComponent<Faction>().Side = side;
-        Send("OnPlayerCreated", who);
+        Vector3 at = GameObject.Find(player).transform.position;
+        return Manager.SpawnPoints.Select(s => s.gameObject).Concat(Manager.FakeSpawnPoints).Single(s => s.transform.position == at).name;
     }
 
     void Kill(string name, string killer)
@@ -106,20 +68,18 @@ public class MatchTests : GameTest
         Host.RunSeconds(0.3f);
         Assert.True(started);
         Assert.Equal(GameState.Playing, Manager.CurrState);
+        Assert.Equal(new[] { Sides.AI, Sides.Illuminati, Sides.Good }, new[] { AI, Illuminati, Good }.Select(p => GameObject.Find(p).GetComponent<Faction>().Side));
 
-        // Participants are dealt the AI side first, then Illuminati and Good in turn.
-        byte[] counts = new byte[4];
-        foreach (string name in new[] { "Bot", "Anna", "Bob" })
-            Join(name, Faction.GetOpenFaction(ref counts));
-        Assert.Equal(Sides.Illuminati, GameObject.Find("Anna").GetComponent<Faction>().Side);
-        Assert.Equal(Sides.Good, GameObject.Find("Bob").GetComponent<Faction>().Side);
-
-        Kill("Bot", "Anna");
+        Kill(AI, Illuminati);
         Assert.False(Sun.enabled);
         Assert.NotNull(GameObject.Find("EpicMoment(Clone)"));
-        Kill("SurgeAI0", "Anna");
+        // The surge's AI can be aimed at: the reticle sees an enemy.
+        GameObject.Find(Illuminati).transform.LookAt(GameObject.Find("SurgeAI0").transform);
+        Host.Step();
+        Assert.Equal(Color.red, GameObject.Find(Illuminati + "HUDnew/Reticle").GetComponent<Image>().color);
+        Kill("SurgeAI0", Illuminati);
         Assert.Empty(Winners);
-        Kill("SurgeAI1", "Bob");
+        Kill("SurgeAI1", Good);
 
         Assert.Equal(new[] { Sides.Illuminati }, Winners);
         Assert.Empty(Blackboard.WaypointLists);
@@ -128,79 +88,79 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void SpawnsGoToTheirSideOrAnyUntilASurgeFreesThem()
+    public void PlayersSpawnOnTheirSideOrAnyUntilASurgeFreesTheSpawns()
     {
-        SpawnPoint first = Manager.GetRandomSpawn(Sides.Illuminati), second = Manager.GetRandomSpawn(Sides.Illuminati);
-        Assert.Equal(new[] { "SpawnAny", "SpawnIlluminati" }, new[] { first.gameObject.name, second.gameObject.name }.OrderBy(n => n));
+        Assert.Contains(SpawnOf(AI), new[] { "FakeSpawnA", "FakeSpawnB" });
+        Assert.True(GameObject.Find(SpawnOf(AI)).GetComponent<FakeSpawnPointLogic>().Occupied);
+        Assert.Contains(SpawnOf(Illuminati), new[] { "SpawnIlluminati", "SpawnAny" });
+        Assert.Contains(SpawnOf(Good), new[] { "SpawnGood", "SpawnAny" });
+        Assert.Equal(2, Manager.SpawnPoints.Count(s => s.Occupied));
+        Manager.GetRandomSpawn(Sides.Illuminati);
         Assert.Null(Manager.GetRandomSpawn(Sides.Illuminati));
         Assert.Contains("No spawns for side Illuminati", Host.Logs);
-        Assert.Equal("SpawnGood", Manager.GetRandomSpawn(Sides.Good).gameObject.name);
-        Assert.Null(Manager.GetRandomSpawn(Sides.Good));
 
         Console("powersurge");
-        Assert.False(first.Occupied || second.Occupied);
-
-        FakeSpawnPoint a = Manager.GetRandomFakeSpawn(), b = Manager.GetRandomFakeSpawn();
-        Assert.NotSame(a.gameObject, b.gameObject);
-        Assert.True(a.gameObject.GetComponent<FakeSpawnPointLogic>().Occupied);
+        Assert.DoesNotContain(Manager.SpawnPoints, s => s.Occupied);
+        Assert.NotEqual(SpawnOf(AI), Manager.GetRandomFakeSpawn().gameObject.name);
     }
 
     [Fact]
-    public void RostersFollowJoinsSideChangesAndLeaves()
+    public void RostersFollowThePlayersJoinsSideChangesAndLeaves()
     {
-        List<GameObject> joined = new List<GameObject>(), left = new List<GameObject>();
-        Manager.PlayerJoined += joined.Add;
+        List<GameObject> left = new List<GameObject>();
         Manager.PlayerLeft += left.Add;
-        Join("Anna", Sides.Illuminati);
-        Join("Bob", Sides.Good);
-        Join("Cy", Sides.Spectator);
-        Join("Bot", Sides.AI);
-        Assert.Equal(4, joined.Count);
+        Assert.Equal(new[] { AI, Illuminati, Good }, Joined.Select(p => p.name));
         Console("teams");
-        Assert.Equal(new[] { "Illuminati : Anna", "Good Guys : Bob", "Spectators : Cy" }, Host.Logs.Skip(Host.Logs.Count - 3));
+        Assert.Equal(new[] { "Illuminati : " + Illuminati, "Good Guys : " + Good, "Spectators : " }, Host.Logs.Skip(Host.Logs.Count - 3));
 
-        GameObject bob = GameObject.Find("Bob");
-        bob.GetComponent<Faction>().Side = Sides.Illuminati;
-        Send("OnChangedSides", bob);
-        Send("OnPlayerLeft", GameObject.Find("Anna"));
+        GameObject good = GameObject.Find(Good);
+        good.GetComponent<Faction>().Side = Sides.Illuminati;
+        Manager.SendMessage("OnChangedSides", good);
+        Object.Destroy(GameObject.Find(Illuminati));
+        Host.Step();
         Console("teams");
-        Assert.Equal(new[] { "Illuminati : Bob", "Good Guys : ", "Spectators : Cy" }, Host.Logs.Skip(Host.Logs.Count - 3));
-        Assert.Equal(new[] { "Anna" }, left.Select(p => p.name));
+        Assert.Equal(new[] { "Illuminati : " + Good, "Good Guys : ", "Spectators : " }, Host.Logs.Skip(Host.Logs.Count - 3));
+        Assert.Equal(new[] { Illuminati }, left.Select(p => p.name));
     }
 
     [Fact]
-    public void CapturingEveryPointWinsForTheAIOnceAfterSurgesThatTintTheLights()
+    public void TheAIsPlayerCapturesEveryPointToWinOnceWhileOthersOnAPointTakeNothing()
     {
         Manager.PowerSurgeHelper();
         Open();
         Assert.Equal(new[] { "CapturePoint0", "CapturePoint1" }, Manager.CapturePoints.Select(p => p.name));
         Assert.NotNull(GameObject.Find("Dropoff0"));
+        Transform ai = GameObject.Find(AI).transform, point = Manager.CapturePoints[0].transform;
+        ParticleSystem capturing = point.GetChild(0).GetComponent<ParticleSystem>(), captured = point.GetChild(1).GetComponent<ParticleSystem>();
+        Slider slider = GameObject.Find(AI + "HUDnew").transform.Find("ObjectiveIndicator").GetComponent<Slider>();
 
-        GameObject point = Manager.CapturePoints[0];
-        ParticleSystem capturing = point.transform.GetChild(0).GetComponent<ParticleSystem>();
-        ParticleSystem captured = point.transform.GetChild(1).GetComponent<ParticleSystem>();
-        Assert.False(capturing.enableEmission || captured.enableEmission);
-        point.SendMessage("OnSteppedOn");
+        GameObject.Find(Good).transform.position = point.position;
+        Host.RunSeconds(6);
         Assert.True(capturing.enableEmission);
-        point.SendMessage("OnCapture");
-        Assert.False(capturing.enableEmission);
-        Assert.True(captured.enableEmission);
-
-        int captures = 0;
-        Manager.PointCaptured += () => captures++;
-        Send("OnCapture", point);
-        Assert.Equal(1, captures);
+        Assert.False(captured.enableEmission);
+        ai.position = point.position;
+        Host.RunSeconds(2.5f);
+        Assert.True(slider.gameObject.activeSelf);
+        Assert.InRange(slider.value, .4f, .6f);
+        Host.RunSeconds(2.6f);
+        Assert.True(captured.enableEmission && !capturing.enableEmission);
+        Assert.Equal(Color.blue, point.GetChild(2).GetComponent<Light>().color);
         Assert.False(Sun.enabled);
         Assert.NotNull(GameObject.Find("SurgeAI0"));
-        Manager.ShutDownLights(false);
+        Host.RunSeconds(3);
         Assert.True(Sun.enabled);
         Assert.Equal(new Color(.5f, .5f, 1, 1), Sun.color);
         Assert.Equal(new Color(.25f, .25f, .75f, 1), RenderSettings.fogColor);
+        Assert.Null(GameObject.Find("SurgeAI1"));
 
-        Send("OnCapture", Manager.CapturePoints[1]);
+        ai.position = Vector3.zero;
+        Host.Step();
+        Assert.False(slider.gameObject.activeSelf);
+        ai.position = Manager.CapturePoints[1].transform.position;
+        Host.RunSeconds(5.1f);
         Console("win Illuminati");
-        Assert.Equal(1, captures);
         Assert.Equal(new[] { Sides.AI }, Winners);
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]

@@ -60,15 +60,6 @@ public class MenuTests : GameTest
         Pad(0, a, b, start, y: y); Host.Step(); Pad(0); Host.Step();
     }
 
-    /// <summary>A menu object as the old menu scenes hold them: a CanvasGroup shown and hidden by MenuFunctionality.</summary>
-    internal static MenuFunctionality Menu(string name, GameObject system, string tag)
-    {
-        GameObject go = new GameObject(name, typeof(CanvasGroup)) { tag = tag };
-        MenuFunctionality menu = go.AddComponent<MenuFunctionality>();
-        menu.MenuSystem = system;
-        return menu;
-    }
-
     static bool Shown(GameObject root, string path) { return root.transform.Find(path).GetComponent<Graphic>().enabled; }
 
     [Fact]
@@ -300,16 +291,9 @@ public class MenuTests : GameTest
     [Fact]
     public void MenusShowThroughTheirCanvasGroupAndHideTheOneBefore()
     {
-        var subs = new MenuFunctionality[6];
-        Host.DefineScene("TitleScreen", () =>
-        {
-            MenuSystem system = new GameObject("MenuSystem").AddComponent<MenuSystem>();
-            Menu("ChooseNameScreen_Canvas", system.gameObject, "Menu_Primary");
-            for (int i = 0; i < 6; i++)
-                Host.Set(system, "SubMenu" + (i + 1), (subs[i] = Menu("SubMenu" + (i + 1), system.gameObject, "Menu_Secondary")).gameObject);
-        });
-        Host.Open("TitleScreen");
+        Host.Open(Scenes.Match);
         Host.Step();
+        var subs = new[] { "SubMenu1", "SubMenu2" }.Select(n => GameObject.Find(n).GetComponent<MenuFunctionality>()).ToArray();
         Assert.Equal(0, GameObject.Find("ChooseNameScreen_Canvas").GetComponent<CanvasGroup>().alpha);
         subs[0].Show();
         CanvasGroup first = subs[0].GetComponent<CanvasGroup>(), second = subs[1].GetComponent<CanvasGroup>();

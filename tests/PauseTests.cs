@@ -126,11 +126,8 @@ public class PauseTests : GameTest
     [Fact]
     public void PauseGameManagerShowsItsMenuSwitchesTheCursorAndAsksBeforeQuitting()
     {
-        GameObject system = new GameObject("Menus", typeof(PauseMenuScript));
-        PauseGameManager manager = new GameObject("PauseGameManager").AddComponent<PauseGameManager>();
-        manager.pauseMenu = Menu("PauseMenu", system, "Menu_Secondary").gameObject;
-        manager.confirmdestroyMenu = Menu("ConfirmMenu", system, "Menu_Secondary").gameObject;
-        Object.Instantiate(Resources.Load("Players/Player")).name = "PlayerController";
+        Host.Open(Scenes.Match);
+        PauseGameManager manager = Object.FindObjectOfType<PauseGameManager>();
         Host.Step();
         CanvasGroup pause = manager.pauseMenu.GetComponent<CanvasGroup>();
         Assert.Equal(0, pause.alpha);
