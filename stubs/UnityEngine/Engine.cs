@@ -14,13 +14,10 @@ namespace UnityEngine
     public static class Time
     {
         internal static bool s_InFixed;
-        internal static float s_DeltaTime, s_UnscaledDeltaTime;
+        internal static float s_DeltaTime;
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_DeltaTime; } }
-        public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float fixedTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -31,7 +28,7 @@ namespace UnityEngine
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<(Object obj, float at)> s_DestroyQueue = new List<(Object, float)>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        class Invocation { public MonoBehaviour target; public string method; public float at, repeat; public bool cancelled; }
+        class Invocation { public MonoBehaviour target; public string method; public float at; public bool cancelled; }
         static readonly List<Invocation> s_Invokes = new List<Invocation>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static float s_FixedAccumulator;
@@ -177,7 +174,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     mb.StopAllCoroutines();
-                    CancelInvoke(mb, null);
+                    CancelInvoke(mb);
                     if (mb.gameObject.m_Live)
                     {
                         Deactivate(mb, false);
@@ -219,7 +216,7 @@ namespace UnityEngine
             if (!more) { Finish(co); return; }
             object y = co.m_Routine.Current;
             co.m_YieldFrame = Time.frameCount;
-            co.m_Waiting = y is WaitForSeconds w ? (object)(Time.time + w.m_Seconds) : y;
+            co.m_Waiting = y;
         }
         static void Finish(Coroutine co)
         {
@@ -227,30 +224,25 @@ namespace UnityEngine
             co.m_Owner.m_Coroutines.Remove(co);
             s_Coroutines.Remove(co);
         }
-        static void RunCoroutines(bool fixedStep)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in s_Coroutines.ToList())
             {
                 if (co.m_Done || co.m_Owner.m_Destroyed) { Finish(co); continue; }
                 object w = co.m_Waiting;
-                if (fixedStep != (w is WaitForFixedUpdate) || co.m_YieldFrame >= Time.frameCount) continue;
-                if (w is float until && Time.time < until) continue;
+                if (co.m_YieldFrame >= Time.frameCount) continue;
                 if (w is Coroutine inner && !inner.m_Done) continue;
                 Advance(co);
             }
         }
-        internal static void Invoke(MonoBehaviour mb, string method, float delay, float repeat)
+        internal static void Invoke(MonoBehaviour mb, string method, float delay)
         {
-            s_Invokes.Add(new Invocation { target = mb, method = method, at = Time.time + delay, repeat = repeat });
+            s_Invokes.Add(new Invocation { target = mb, method = method, at = Time.time + delay });
         }
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
+        internal static void CancelInvoke(MonoBehaviour mb)
         {
-            foreach (Invocation i in s_Invokes) if (i.target == (object)mb && (method == null || i.method == method)) i.cancelled = true;
+            foreach (Invocation i in s_Invokes) if (i.target == (object)mb) i.cancelled = true;
             s_Invokes.RemoveAll(i => i.cancelled);
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return s_Invokes.Any(i => !i.cancelled && i.target == (object)mb && i.method == method);
         }
         static readonly List<(float at, Object owner, Action action)> s_Timers = new List<(float, Object, Action)>();
         /// <summary>Runs the action after the delay (scaled time), unless the owner is destroyed by then.</summary>
@@ -266,7 +258,7 @@ namespace UnityEngine
             {
                 if (i.cancelled || Time.time + 1e-6f < i.at) continue;
                 if (i.target.m_Destroyed) { i.cancelled = true; continue; }
-                if (i.repeat > 0) i.at += i.repeat; else i.cancelled = true;
+                i.cancelled = true;
                 Call(i.target, i.method);
             }
             s_Invokes.RemoveAll(i => i.cancelled);
@@ -298,9 +290,7 @@ namespace UnityEngine
         }
         internal static void Frame(float dt)
         {
-            Time.s_UnscaledDeltaTime = dt;
             Time.s_DeltaTime = dt * Time.timeScale;
-            Time.unscaledTime += dt;
             Time.time += Time.s_DeltaTime;
             Time.frameCount++;
             Input.BeginFrame();
@@ -310,20 +300,18 @@ namespace UnityEngine
             while (s_FixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
                 s_FixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Time.s_InFixed = true;
                 try
                 {
                     Each("FixedUpdate", fixedUpdates);
                     Guard(() => Physics.Simulate(Time.fixedDeltaTime));
-                    RunCoroutines(true);
                 }
                 finally { Time.s_InFixed = false; }
             }
             RunStarts();
             Each("Update");
             RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             Each("LateUpdate");
             Each("OnGUI");
             ProcessDestroyQueue();
@@ -421,8 +409,8 @@ namespace UnityEngine
             s_Objects.Clear(); s_DestroyQueue.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Timers.Clear();
             s_SceneBuilders.Clear();
             s_PendingScene = null; s_CurrentScene = ""; s_FixedAccumulator = 0;
-            Time.time = Time.unscaledTime = Time.fixedTime = 0; Time.frameCount = 0; Time.timeScale = 1f;
-            Time.s_DeltaTime = Time.s_UnscaledDeltaTime = 0;
+            Time.time = 0; Time.frameCount = 0; Time.timeScale = 1f;
+            Time.s_DeltaTime = 0;
         }
     }
 
@@ -461,7 +449,6 @@ namespace UnityEngine
             Random.InitState(seed);
             AkSoundEngine.Reset();
             XInputDotNetPure.GamePad.Reset();
-            GUI.Reset();
             RenderSettings.Reset();
             EventSystems.EventSystem.Reset();
             SceneManagement.SceneManager.Reset();

@@ -30,7 +30,7 @@ namespace UnityEngine
             s_Up = new HashSet<KeyCode>(s_LastFrame.Except(s_Held));
             s_LastFrame = new HashSet<KeyCode>(s_Held);
         }
-        internal static void Reset() { s_Held.Clear(); s_LastFrame.Clear(); s_Down.Clear(); s_Up.Clear(); s_Axes.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { s_Held.Clear(); s_LastFrame.Clear(); s_Down.Clear(); s_Up.Clear(); s_Axes.Clear(); }
         internal static void SetAxis(string axis, float value) { CheckAxis(axis); s_Axes[axis] = value; }
         static void CheckAxis(string axis)
         {
@@ -44,7 +44,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static bool anyKey { get { return s_LastFrame.Count > 0; } }
-        public static Vector3 mousePosition { get; set; }
         public static float GetAxis(string axisName)
         {
             CheckAxis(axisName);
@@ -90,7 +89,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool isPlaying { get { return true; } }
         public static void Quit() { Host.QuitRequested = true; Debug.Log("Application.Quit"); }
         public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
         public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }

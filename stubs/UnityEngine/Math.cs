@@ -14,38 +14,13 @@ public struct Vector2
     public Vector2(float x, float y) { this.x = x; this.y = y; }
 
     public static Vector2 zero => new Vector2(0, 0);
-    public static Vector2 one => new Vector2(1, 1);
-    public static Vector2 up => new Vector2(0, 1);
-    public static Vector2 down => new Vector2(0, -1);
-    public static Vector2 left => new Vector2(-1, 0);
-    public static Vector2 right => new Vector2(1, 0);
 
-    public float sqrMagnitude => x * x + y * y;
     public float magnitude => MathF.Sqrt(x * x + y * y);
     public Vector2 normalized { get { var v = this; v.Normalize(); return v; } }
     public void Normalize() { float m = magnitude; this = m > kEpsilon ? this / m : zero; }
 
-    public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-    public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-    public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-    public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta) => Vector3.MoveTowards(current, target, maxDistanceDelta);
-    public static float Angle(Vector2 from, Vector2 to) => Vector3.Angle(from, to);
-    public static Vector2 ClampMagnitude(Vector2 v, float maxLength) => Vector3.ClampMagnitude(v, maxLength);
-    public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
-    public static Vector2 Min(Vector2 a, Vector2 b) => new Vector2(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y));
-    public static Vector2 Max(Vector2 a, Vector2 b) => new Vector2(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y));
-
-    public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-    public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-    public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < kEpsilon * kEpsilon;
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 
     public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
     public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
@@ -138,36 +113,8 @@ public struct Vector3
 [Serializable]
 public struct Vector4
 {
-    public const float kEpsilon = 1e-5f;
     public float x, y, z, w;
     public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-    public Vector4(float x, float y, float z) : this(x, y, z, 0) { }
-    public Vector4(float x, float y) : this(x, y, 0, 0) { }
-
-    public static Vector4 zero => new Vector4(0, 0, 0, 0);
-    public static Vector4 one => new Vector4(1, 1, 1, 1);
-    public float sqrMagnitude => Dot(this, this);
-    public float magnitude => MathF.Sqrt(Dot(this, this));
-    public Vector4 normalized => Normalize(this);
-    public void Normalize() { this = Normalize(this); }
-    public static Vector4 Normalize(Vector4 v) { float m = v.magnitude; return m > kEpsilon ? v / m : zero; }
-
-    public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-    public static Vector4 Lerp(Vector4 a, Vector4 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-    public static Vector4 LerpUnclamped(Vector4 a, Vector4 b, float t) => a + (b - a) * t;
-
-    public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
-    public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-    public static Vector4 operator -(Vector4 a) => new Vector4(-a.x, -a.y, -a.z, -a.w);
-    public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-    public static Vector4 operator *(float d, Vector4 a) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-    public static Vector4 operator /(Vector4 a, float d) => new Vector4(a.x / d, a.y / d, a.z / d, a.w / d);
-    public static bool operator ==(Vector4 a, Vector4 b) => (a - b).sqrMagnitude < kEpsilon * kEpsilon;
-    public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
-    public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
-    public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
-    public static implicit operator Vector4(Vector2 v) => new Vector4(v.x, v.y, 0, 0);
-    public static implicit operator Vector2(Vector4 v) => new Vector2(v.x, v.y);
 
     public override bool Equals(object o) => o is Vector4 v && x == v.x && y == v.y && z == v.z && w == v.w;
     public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
@@ -178,8 +125,8 @@ public struct Vector4
 // Unit quaternion in Unity's convention (left-handed, +Z forward, +Y up, +X right; Euler angles in degrees,
 // applied Z, then X, then Y: Euler(x,y,z) = Y * X * Z).
 // NOTE: default(Quaternion) / new Quaternion() is all zeros, and game code passes it to Instantiate. Wherever a
-// quaternion is used to rotate (q * v, q * q, Inverse, eulerAngles, Lerp/RotateTowards, normalized), an
-// all-zero quaternion is treated as identity. ==, Dot and Angle stay plain Unity maths (so default != identity).
+// quaternion is used to rotate (q * v, q * q, Inverse, eulerAngles, RotateTowards), an
+// all-zero quaternion is treated as identity. Dot and Angle stay plain Unity maths.
 [Serializable]
 public struct Quaternion
 {
@@ -211,8 +158,6 @@ public struct Quaternion
             (xy + wz) * v.x + (1 - (xx + zz)) * v.y + (yz - wx) * v.z,
             (xz - wy) * v.x + (yz + wx) * v.y + (1 - (xx + yy)) * v.z);
     }
-    public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - kEpsilon;
-    public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
     public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
     public static float Angle(Quaternion a, Quaternion b)
@@ -226,8 +171,6 @@ public struct Quaternion
         float m = MathF.Sqrt(Dot(q, q));
         return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
     }
-    public Quaternion normalized => Normalize(this);
-    public void Normalize() { this = Normalize(this); }
 
     public static Quaternion AngleAxis(float angle, Vector3 axis)
     {
@@ -283,7 +226,6 @@ public struct Quaternion
         return FromMatrix(r.x, u.x, f.x, r.y, u.y, f.y, r.z, u.z, f.z);
     }
     public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-    public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
     static Quaternion FromMatrix(float m00, float m01, float m02, float m10, float m11, float m12, float m20, float m21, float m22)
     {
         float t = m00 + m11 + m22, s; Quaternion q;
@@ -312,13 +254,6 @@ public struct Quaternion
         double ka = 1 - t, kb = t, th = Math.Acos(Math.Min(d, 1)), s = Math.Sin(th);
         if (d <= 0.9995) { ka = Math.Sin((1 - t) * th) / s; kb = Math.Sin(t * th) / s; }
         return Normalize(new Quaternion((float)(ka * a.x + kb * b.x), (float)(ka * a.y + kb * b.y), (float)(ka * a.z + kb * b.z), (float)(ka * a.w + kb * b.w)));
-    }
-    public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-    public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-    {
-        a = Z(a); b = Z(b);
-        if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-        return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
     }
     public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
     {
@@ -349,31 +284,20 @@ public static class Mathf
     public const float Deg2Rad = MathF.PI / 180f;
     public const float Rad2Deg = 180f / MathF.PI;
     public const float Infinity = float.PositiveInfinity;
-    public const float NegativeInfinity = float.NegativeInfinity;
     public static readonly float Epsilon = float.Epsilon;
 
     public static float Min(float a, float b) => a < b ? a : b;
     public static int Min(int a, int b) => a < b ? a : b;
-    public static float Min(params float[] v) { if (v.Length == 0) return 0; float m = v[0]; foreach (float f in v) if (f < m) m = f; return m; }
     public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
     public static float Max(params float[] v) { if (v.Length == 0) return 0; float m = v[0]; foreach (float f in v) if (f > m) m = f; return m; }
     public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int i) => Math.Abs(i);
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-    public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
     public static float Sqrt(float f) => MathF.Sqrt(f);
-    public static float Sin(float f) => MathF.Sin(f);
     public static float Cos(float f) => MathF.Cos(f);
-    public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     public static float Log(float f) => MathF.Log(f);
-    public static float Log(float f, float p) => MathF.Log(f, p);
-    public static float Sign(float f) => f >= 0f ? 1f : -1f;
-    public static float Floor(float f) => MathF.Floor(f);
     public static float Round(float f) => MathF.Round(f);   // halves go to the even number, as in Unity
     public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 }
@@ -399,12 +323,8 @@ public struct Color
 
     public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
     public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-    public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
     public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
     public static Color operator *(float d, Color x) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-    public static Color operator /(Color x, float d) => new Color(x.r / d, x.g / d, x.b / d, x.a / d);
-    public static bool operator ==(Color x, Color y) => (Vector4)x == (Vector4)y;
-    public static bool operator !=(Color x, Color y) => !(x == y);
     public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
     public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
 
@@ -449,7 +369,6 @@ public struct Keyframe
 public class AnimationCurve
 {
     public Keyframe[] m_Curve = new Keyframe[0];
-    public AnimationCurve() { }
     public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
     public Keyframe[] keys
@@ -457,9 +376,6 @@ public class AnimationCurve
         get => (Keyframe[])(m_Curve ?? new Keyframe[0]).Clone();
         set { var k = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(k, (p, q) => p.time.CompareTo(q.time)); m_Curve = k; }
     }
-    public int length => m_Curve == null ? 0 : m_Curve.Length;
-    public Keyframe this[int index] => m_Curve[index];
-
 
     public float Evaluate(float time)
     {
@@ -508,23 +424,6 @@ public static class Random
         {
             double z = s_Rng.NextDouble() * 2 - 1, phi = s_Rng.NextDouble() * 2 * Math.PI, r = Math.Sqrt(1 - z * z);
             return new Vector3((float)(r * Math.Cos(phi)), (float)(r * Math.Sin(phi)), (float)z);
-        }
-    }
-    public static Vector2 insideUnitCircle
-    {
-        get
-        {
-            double phi = s_Rng.NextDouble() * 2 * Math.PI, r = Math.Sqrt(s_Rng.NextDouble());
-            return new Vector2((float)(r * Math.Cos(phi)), (float)(r * Math.Sin(phi)));
-        }
-    }
-    public static Quaternion rotation
-    {
-        get
-        {
-            double u1 = s_Rng.NextDouble(), u2 = s_Rng.NextDouble() * 2 * Math.PI, u3 = s_Rng.NextDouble() * 2 * Math.PI;
-            double a = Math.Sqrt(1 - u1), b = Math.Sqrt(u1);
-            return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
         }
     }
 }

@@ -5,12 +5,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class RequireComponent : Attribute
     {
@@ -48,11 +46,8 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Clone(original, position, rotation, parent); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, null, null, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, position, rotation, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, null, null, parent); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
@@ -88,7 +83,6 @@ namespace UnityEngine
         internal bool m_Persistent;  // DontDestroyOnLoad
         string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Engine.Building == 0) { }
         public GameObject(string name, params Type[] components) : this(name, Engine.Building == 0)
         {
@@ -103,7 +97,6 @@ namespace UnityEngine
             else if (live) { m_Live = true; Engine.Register(this); }
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
         public int layer { get; set; }
         public string tag
@@ -162,11 +155,9 @@ namespace UnityEngine
             foreach (Component c in m_Components) if (c.GetType().Name == type) return c;
             return null;
         }
-        public Component[] GetComponents(Type type) { return m_Components.Where(type.IsInstanceOfType).ToArray(); }
         public T[] GetComponents<T>() { return m_Components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren<Component>(false).FirstOrDefault(type.IsInstanceOfType); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -228,15 +219,10 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
@@ -270,13 +256,6 @@ namespace UnityEngine
         internal object m_Waiting;   // what the routine yielded last
         internal int m_YieldFrame;
     }
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float m_Seconds;
-        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-    }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -286,18 +265,9 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Engine.FindMethod(GetType(), methodName);
-            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_Coroutines) if (c.m_Routine == routine) c.m_Done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines) c.m_Done = true; }
-        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
     }
 
     public class ScriptableObject : Object
@@ -309,11 +279,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Write(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Host.Write("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Host.Write("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Host.Exceptions.Add(exception); Host.Write("Exception: " + exception); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
     }

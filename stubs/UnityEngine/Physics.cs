@@ -89,8 +89,6 @@ public struct RaycastHit
     public Vector3 point, normal;
     public float distance;
     public Collider collider;
-    public Transform transform => collider ? collider.transform : null;
-    public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
 }
 
 public class Rigidbody : Component
@@ -102,7 +100,6 @@ public class Rigidbody : Component
     public RigidbodyConstraints constraints;
 
     public Vector3 position { get => transform.position; set => transform.position = value; }
-    public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
     public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { m_Dv += Change(force, mode); }
     public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
     // Torque turns by torque / mass (the stand-in's inertia).
@@ -141,14 +138,12 @@ public static partial class Physics
     static HashSet<(Collider, Collider)> s_Pairs = new HashSet<(Collider, Collider)>();
     static readonly HashSet<(Collider, Collider)> s_Ignored = new HashSet<(Collider, Collider)>();
 
-    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(origin, direction, out _, maxDistance, layerMask);
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
     {
         List<RaycastHit> hits = Hits(origin, direction, maxDistance, layerMask);
         hitInfo = hits.FirstOrDefault();
         return hits.Count > 0;
     }
-    public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask);
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 
     public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
@@ -265,7 +260,6 @@ public struct NavMeshHit
 // The walkable surface is the top of every enabled collider tagged "Floor" on an active object.
 public static class NavMesh
 {
-    public const int AllAreas = -1;
     public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
     {
         hit = default;

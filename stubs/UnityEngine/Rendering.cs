@@ -76,7 +76,6 @@ namespace UnityEngine
         public float endWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, Math.Max(0, value)); } }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public void SetPosition(int index, Vector3 position)
@@ -90,7 +89,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public float range { get; set; } = 10f;
     }
     public class ReflectionProbe : Behaviour { }
 
@@ -99,44 +97,30 @@ namespace UnityEngine
         public bool enableEmission { get; set; } = true;
         public float emissionRate { get; set; } = 10f;
         public Color startColor { get; set; } = Color.white;
-        public bool isPlaying { get; private set; } = true;  // play on awake
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Camera : Behaviour
     {
         public RenderTexture targetTexture { get; set; }
-        public float depth { get; set; }
-        // The first enabled camera on an active object tagged MainCamera.
-        public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
     }
 
     public static class GUI
     {
-        static string s_Focused = "";
-        public static void FocusControl(string name) { s_Focused = name ?? ""; }
+        public static void FocusControl(string name) { }
         public static void DrawTexture(Rect position, Texture image) { }
-        internal static void Reset() { s_Focused = ""; }
     }
 
     public static class RenderSettings
     {
-        public static bool fog { get; set; }
         public static Color fogColor { get; set; }
         static RenderSettings() { Reset(); }
-        internal static void Reset() { fog = false; fogColor = Color.gray; }
+        internal static void Reset() { fogColor = Color.gray; }
     }
 
     public class AudioClip : Object { }
     public class AudioSource : Behaviour
     {
         [NonSerialized] internal readonly List<AudioClip> m_OneShots = new List<AudioClip>();
-        public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {

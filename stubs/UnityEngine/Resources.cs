@@ -31,9 +31,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
         public static int NameToLayer(string layerName) { return Array.IndexOf(ProjectSettings.Layers, layerName); }
     }
 
@@ -79,8 +76,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             string prefix = path.Trim('/').ToLowerInvariant();

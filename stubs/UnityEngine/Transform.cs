@@ -53,10 +53,8 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p) { return Div(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
@@ -71,13 +69,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) m_LocalRotation = Fix(m_LocalRotation * q);
-            else rotation = q * rotation;
-        }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
@@ -120,12 +111,10 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f), sizeDelta;
         public Vector2 anchoredPosition
         {
             get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
             set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
         }
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 }

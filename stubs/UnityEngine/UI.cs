@@ -146,14 +146,13 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
-        float m_MinValue, m_MaxValue = 1f, m_Value;
+        float m_MaxValue = 1f, m_Value;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
         public float value { get => m_Value; set => Set(value); }
         void Set(float v)
         {
-            v = Mathf.Clamp(v, m_MinValue, m_MaxValue);
+            v = Mathf.Clamp(v, 0, m_MaxValue);
             if (v == m_Value) return;
             m_Value = v;
             onValueChanged.Invoke(v);
@@ -175,7 +174,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text { get; set; }
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -202,15 +200,13 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         string m_Text = "";
         [NonSerialized] bool m_AllowInput;
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public string text
         {
             get => m_Text;
-            set { value ??= ""; if (m_Text == value) return; m_Text = value; onValueChanged?.Invoke(value); }
+            set { m_Text = value ?? ""; }
         }
         public bool isFocused => m_AllowInput;
         public void ActivateInputField()
