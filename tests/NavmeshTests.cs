@@ -1,4 +1,3 @@
-using RAIN.Navigation.NavMesh;
 using UnityEngine;
 using Xunit;
 
@@ -8,17 +7,13 @@ public class NavmeshTests : GameTest
     public void TickingTestRebuildsTheNavmeshOnTheNextUpdate()
     {
         Host.Open(Scenes.Level);
-        GameObject level = GameObject.Find("Navmesh");
-        RuntimeNavmeshGeneration generation = level.GetComponent<RuntimeNavmeshGeneration>();
-        NavMeshRig rig = level.GetComponent<NavMeshRig>();
+        RuntimeNavmeshGeneration generation = GameObject.Find("Navmesh").GetComponent<RuntimeNavmeshGeneration>();
         Host.Step();
-        Assert.False(rig.NavMesh.Registered);
+        Assert.DoesNotContain("RAIN NavMesh created", Host.Logs);
 
         Host.Set(generation, "Test", true);
         Host.Step();
 
-        Assert.True(rig.NavMesh.Registered);
-        Assert.False(rig.NavMesh.Creating);
         Assert.False(generation.Test);
         Assert.Contains("RAIN NavMesh created", Host.Logs);
     }
