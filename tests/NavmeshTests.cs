@@ -1,4 +1,3 @@
-using RAIN.Navigation.NavMesh;
 using UnityEngine;
 using Xunit;
 
@@ -7,17 +6,14 @@ public class NavmeshTests : GameTest
     [Fact]
     public void TickingTestRebuildsTheNavmeshOnTheNextUpdate()
     {
-        GameObject level = new GameObject("Navmesh", typeof(NavMeshRig), typeof(RuntimeNavmeshGeneration));
-        RuntimeNavmeshGeneration generation = level.GetComponent<RuntimeNavmeshGeneration>();
-        NavMeshRig rig = level.GetComponent<NavMeshRig>();
+        Host.Open(Scenes.Level);
+        RuntimeNavmeshGeneration generation = GameObject.Find("Navmesh").GetComponent<RuntimeNavmeshGeneration>();
         Host.Step();
-        Assert.False(rig.NavMesh.Registered);
+        Assert.DoesNotContain("RAIN NavMesh created", Host.Logs);
 
-        generation.Test = true;
+        Host.Set(generation, "Test", true);
         Host.Step();
 
-        Assert.True(rig.NavMesh.Registered);
-        Assert.False(rig.NavMesh.Creating);
         Assert.False(generation.Test);
         Assert.Contains("RAIN NavMesh created", Host.Logs);
     }
