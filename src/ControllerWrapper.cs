@@ -64,8 +64,8 @@ public static class ControllerWrapper
 
 
     /// <summary>
-    /// Pads connected at startup start out available; pads connected later stay unavailable until
-    /// released.
+    /// Pads connected at startup start out available; pads connected later become available when
+    /// they connect.
     /// </summary>
     private static void ConnectGamepads()
     {

@@ -44,7 +44,7 @@ public class GamePadWrapper
     {
         // The previous connection flag is saved before the states shift, so connect and disconnect
         // events fire only on the frame it changes.
-        bool prev_ = PrevState.IsConnected;
+        bool prev_ = CurrState.IsConnected;
         PrevState = CurrState;
         CurrState = GamePad.GetState((PlayerIndex)Index);
 
@@ -61,6 +61,8 @@ public class GamePadWrapper
         if (CurrState.IsConnected)
         {
             Connected = true;
+            // A pad plugged in after start-up is free to claim like one present at start.
+            Available |= !prev_;
             if (!prev_ && OnConnect != null)
             {
                 OnConnect(Index);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Takes hits sent with the OnDamage message. Shows them (OnHealthUpdate, OnDamagePopup), applies the
@@ -19,6 +20,15 @@ public class Health : MonoBehaviour
         CurrentHealth = MaxHealth;
     }
 
+    /// <summary>
+    /// Tells the HUD the starting health once the object's other components have started.
+    /// </summary>
+    IEnumerator Start()
+    {
+        yield return null;
+        SendMessage("OnHealthUpdate", CurrentHealth, SendMessageOptions.DontRequireReceiver);
+    }
+
     void OnDamage(DamageInfo info)
     {
         if (Invulnerable || GodMode || Dead)
@@ -28,7 +38,11 @@ public class Health : MonoBehaviour
         CurrentHealth -= info.Damage;
         KilledBy = info.Damager;
         SendMessage("OnHealthUpdate", CurrentHealth, SendMessageOptions.DontRequireReceiver);
-        SendMessage("OnDamagePopup", info, SendMessageOptions.DontRequireReceiver);
+        // The popup faces the damager; a hit without one (the console's wipe) shows none.
+        if (info.Damager != null)
+        {
+            SendMessage("OnDamagePopup", info, SendMessageOptions.DontRequireReceiver);
+        }
         if (info.Type == damage_type.Fire)
         {
             // One burn per object: a new fire hit restarts it.

@@ -23,6 +23,8 @@ public class PlayerManager : MonoBehaviour
 	{
 		PlayerList.Clear();
 		PlayerCount = PlayersAlive = 0;
+		// Pause state is kept per player and starts over with them.
+		PauseLogic.PauseCanvases.Clear(); PauseLogic.IsPaused = false;
 		for (int i = 0; i < StartMenuLogic.ReadyArray.Length; ++i)
 		{
 			if (StartMenuLogic.ReadyArray[i] != StartMenuLogic.ReadyStates.Ready && i >= CommandPrompt.NumAutoplayers)

@@ -19,6 +19,8 @@ public class HUDTests : GameTest
     public void APlayersHudShowsItsGunsAmmoAHitAndAQueuedMedText()
     {
         GameObject player = PlayerTests.Spawn(0)[0];
+        Host.Step();
+        Assert.Equal("HP: 100", Part<Text>(player, "HealthBar").text);
         Gun gun = PlayerTests.DroppedGun(Vector3.zero).GetComponent<Gun>();
         player.SendMessage("OnPickingUp", gun.gameObject);
         Assert.Equal(gun.GetCurrAmmo() + " | " + gun.GetStoredAmmo(), Part<Text>(player, "AmmoText").text);
@@ -76,6 +78,7 @@ public class HUDTests : GameTest
         Assert.Equal(second.GetComponent<Gun>().RayEndColor + half, Part<Image>(player, "SecondaryElement").color);
         Assert.Equal(first.GetComponent<WeaponPickup>().NameTextColor + half, Part<Image>(player, "PrimaryRarity").color);
         Assert.Same(second.GetComponent<WeaponPickup>().Picture, Part<Image>(player, "SecondarySlot").sprite);
+        Assert.All(new[] { "PrimarySlot", "SecondarySlot" }, slot => Assert.NotNull(Part<Image>(player, slot).sprite));
         Assert.Equal(new Color(0, 0, 0, 0.5f), Part<Image>(player, "SecondaryBackdrop").color);
     }
     [Fact]

@@ -109,8 +109,8 @@ public class MenuTests : GameTest
         PadsAtStart(0, 1);
         new GameObject("Daemons", typeof(ControllerDaemon));
         GamePadWrapper pad = ControllerWrapper.GamePads[0];
-        var lost = new System.Collections.Generic.List<int>();
-        foreach (GamePadWrapper p in ControllerWrapper.GamePads) p.OnDisconnect += lost.Add;
+        var changes = new System.Collections.Generic.List<int>();
+        foreach (GamePadWrapper p in ControllerWrapper.GamePads) { p.OnDisconnect += changes.Add; p.OnConnect += changes.Add; }
         Host.Step();
         var seen = new System.Collections.Generic.List<string>();
         foreach (bool held in new[] { true, true, false, false })
@@ -131,10 +131,13 @@ public class MenuTests : GameTest
         Assert.Null(ControllerWrapper.RequestAvailableGamePad(1));
         pad.Release();
         Assert.Same(pad, ControllerWrapper.RequestAvailableGamePad(1));
+        // Pad 1 leaves and pad 2 arrives late: each fires once, and the late pad can be claimed.
         Pad(1, connected: false);
-        Host.Step();
-        Assert.Equal(1, ControllerWrapper.NumActiveGamepads());
-        Assert.Equal(new[] { 1 }, lost);
+        Pad(2);
+        Host.Run(2);
+        Assert.Equal(2, ControllerWrapper.NumActiveGamepads());
+        Assert.Equal(new[] { 1, 2 }, changes);
+        Assert.Same(ControllerWrapper.GamePads[2], ControllerWrapper.RequestAvailableGamePad(3));
     }
 
     [Fact]

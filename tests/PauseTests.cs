@@ -90,8 +90,15 @@ public class PauseTests : GameTest
         PadTap(0, start: true);
         Assert.Equal(1, Time.timeScale);
         Assert.False(PauseLogic.PauseCanvases.ContainsKey(one));
-        PadTap(1, start: true);
-        Assert.Empty(PauseLogic.PauseCanvases);
+
+        // A restart while the other player is paused: afterwards one pause keeps time running.
+        PadTap(0, start: true);
+        Host.Click(Find(PauseLogic.PauseCanvases[one], "Restart"));
+        Host.Click(Find(one, "ConfirmationCanvas(Clone)/YesButton"));
+        Host.Run(2);
+        PadTap(0, start: true);
+        Assert.Single(PauseLogic.PauseCanvases);
+        Assert.Equal(1, Time.timeScale);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -84,12 +84,27 @@ public class PlayerTests : GameTest
         Tap(KeyCode.R);
         Host.RunSeconds(gun.ReloadTime);
         Assert.Equal(clip, gun.GetCurrAmmo());
-        // An ammo pickup fills the store again and is used up.
-        GameObject box = new GameObject("Ammo");
-        player.SendMessage("OnAmmoPickup", box);
+        // Enemies killed drop guns of the level's difficulty and health or ammo pickups; a hit shows
+        // its damage and flashes the enemy.
+        GameObject[] foes = Enumerable.Range(0, 12).Select(i => (GameObject)Object.Instantiate(Resources.Load("Enemies/Cleric"), new Vector3(3 * i - 16, 0, -10), Quaternion.identity)).ToArray();
         Host.Step();
+        foes[0].SendMessage("OnDamage", new DamageInfo(10, player));
+        Host.Step();
+        Assert.Equal("10", foes[0].GetComponent<DamagePopUp>().PopupCanvas.GetComponentInChildren<Text>().text);
+        Assert.NotEqual(Color.white, foes[0].GetComponent<Renderer>().material.color);
+        foreach (GameObject foe in foes) foe.SendMessage("OnDamage", new DamageInfo(100, player));
+        Assert.Contains(Object.FindObjectsOfType<WeaponAttuner>(), w => (int)w.wepdata.value == GameInfoManager.Difficulty - 1 && w.transform.position.z == -10);
+        // Walking over them heals the hurt player and fills the store again; they are used up.
+        player.SendMessage("OnDamage", new DamageInfo(50, null));
+        WeaponPickup[] drops = Object.FindObjectsOfType<WeaponPickup>().Where(p => p.PickupType != PickupType.Weapon).ToArray();
+        foreach (PickupType type in new[] { PickupType.PICKUP_Health, PickupType.PICKUP_Ammo })
+        {
+            player.transform.position = drops.First(p => p.PickupType == type).transform.position;
+            Host.Step();
+        }
+        Assert.Equal(75, player.GetComponent<Health>().CurrentHealth);
         Assert.Equal(gun.MaxAmmo, gun.GetStoredAmmo());
-        Assert.True(box == null);
+        Assert.Equal(drops.Length - 2, Object.FindObjectsOfType<WeaponPickup>().Count(p => p.PickupType != PickupType.Weapon));
 
         Tap(KeyCode.Q);
         Assert.Null(inventory.Primary);
