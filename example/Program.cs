@@ -39,7 +39,7 @@ static void Command(string line)
     Host.Run(60);
 }
 
-// !key K [seconds] (tap, or hold), !axis Name value seconds, !click Name, !hover Name, !wait seconds,
+// !key K [seconds] (tap, or hold), !axis Name value seconds (the name may hold spaces), !click Name, !hover Name, !wait seconds,
 // !pad N on|off|A|B|Start|stick X Y [seconds]
 static void Play(string line)
 {
@@ -54,7 +54,8 @@ static void Play(string line)
                 Host.Press(key); Host.RunSeconds(At(2, 1f / 60)); Host.Release(key); Host.Step();
                 break;
             case "axis":
-                Host.SetAxis(w[1], At(2)); Host.RunSeconds(At(3)); Host.SetAxis(w[1], 0); Host.Step();
+                string axis = string.Join(" ", w[1..^2]); // a name may hold spaces ("Mouse X")
+                Host.SetAxis(axis, At(w.Length - 2)); Host.RunSeconds(At(w.Length - 1)); Host.SetAxis(axis, 0); Host.Step();
                 break;
             case "click":
             case "hover":
