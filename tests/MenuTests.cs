@@ -39,15 +39,6 @@ public class MenuTests : GameTest
         Pad(0, a, b, start, y: y); Host.Step(); Pad(0); Host.Step();
     }
 
-    /// <summary>A menu object as the old menu scenes hold them: a CanvasGroup shown and hidden by MenuFunctionality.</summary>
-    internal static MenuFunctionality Menu(string name, GameObject system, string tag)
-    {
-        GameObject go = new GameObject(name, typeof(CanvasGroup)) { tag = tag };
-        MenuFunctionality menu = go.AddComponent<MenuFunctionality>();
-        menu.MenuSystem = system;
-        return menu;
-    }
-
     static bool Shown(GameObject root, string path) { return root.transform.Find(path).GetComponent<Graphic>().enabled; }
 
     [Fact]
@@ -88,8 +79,8 @@ public class MenuTests : GameTest
         PadsAtStart(0, 1);
         new GameObject("Daemons", typeof(ControllerDaemon));
         GamePadWrapper pad = ControllerWrapper.GamePads[0];
-        var lost = new System.Collections.Generic.List<int>();
-        foreach (GamePadWrapper p in ControllerWrapper.GamePads) p.OnDisconnect += lost.Add;
+        var changes = new System.Collections.Generic.List<int>();
+        foreach (GamePadWrapper p in ControllerWrapper.GamePads) { p.OnDisconnect += changes.Add; p.OnConnect += changes.Add; }
         Host.Step();
         var seen = new System.Collections.Generic.List<string>();
         foreach (bool held in new[] { true, true, false, false })
@@ -110,10 +101,13 @@ public class MenuTests : GameTest
         Assert.Null(ControllerWrapper.RequestAvailableGamePad(1));
         pad.Release();
         Assert.Same(pad, ControllerWrapper.RequestAvailableGamePad(1));
+        // Pad 1 leaves and pad 2 arrives late: each fires once, and the late pad can be claimed.
         Pad(1, connected: false);
-        Host.Step();
-        Assert.Equal(1, ControllerWrapper.NumActiveGamepads());
-        Assert.Equal(new[] { 1 }, lost);
+        Pad(2);
+        Host.Run(2);
+        Assert.Equal(2, ControllerWrapper.NumActiveGamepads());
+        Assert.Equal(new[] { 1, 2 }, changes);
+        Assert.Same(ControllerWrapper.GamePads[2], ControllerWrapper.RequestAvailableGamePad(3));
     }
 
     [Fact]
@@ -266,16 +260,9 @@ public class MenuTests : GameTest
     [Fact]
     public void MenusShowThroughTheirCanvasGroupAndHideTheOneBefore()
     {
-        var subs = new MenuFunctionality[6];
-        Host.DefineScene("TitleScreen", () =>
-        {
-            MenuSystem system = new GameObject("MenuSystem").AddComponent<MenuSystem>();
-            Menu("ChooseNameScreen_Canvas", system.gameObject, "Menu_Primary");
-            for (int i = 0; i < 6; i++)
-                Host.Set(system, "SubMenu" + (i + 1), (subs[i] = Menu("SubMenu" + (i + 1), system.gameObject, "Menu_Secondary")).gameObject);
-        });
-        Host.Open("TitleScreen");
+        Host.Open(Scenes.Match);
         Host.Step();
+        var subs = new[] { "SubMenu1", "SubMenu2" }.Select(n => GameObject.Find(n).GetComponent<MenuFunctionality>()).ToArray();
         Assert.Equal(0, GameObject.Find("ChooseNameScreen_Canvas").GetComponent<CanvasGroup>().alpha);
         subs[0].Show();
         CanvasGroup first = subs[0].GetComponent<CanvasGroup>(), second = subs[1].GetComponent<CanvasGroup>();

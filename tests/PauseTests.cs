@@ -90,8 +90,15 @@ public class PauseTests : GameTest
         PadTap(0, start: true);
         Assert.Equal(1, Time.timeScale);
         Assert.False(PauseLogic.PauseCanvases.ContainsKey(one));
-        PadTap(1, start: true);
-        Assert.Empty(PauseLogic.PauseCanvases);
+
+        // A restart while the other player is paused: afterwards one pause keeps time running.
+        PadTap(0, start: true);
+        Host.Click(Find(PauseLogic.PauseCanvases[one], "Restart"));
+        Host.Click(Find(one, "ConfirmationCanvas(Clone)/YesButton"));
+        Host.Run(2);
+        PadTap(0, start: true);
+        Assert.Single(PauseLogic.PauseCanvases);
+        Assert.Equal(1, Time.timeScale);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -126,11 +133,8 @@ public class PauseTests : GameTest
     [Fact]
     public void PauseGameManagerShowsItsMenuSwitchesTheCursorAndAsksBeforeQuitting()
     {
-        GameObject system = new GameObject("Menus", typeof(PauseMenuScript));
-        PauseGameManager manager = new GameObject("PauseGameManager").AddComponent<PauseGameManager>();
-        manager.pauseMenu = Menu("PauseMenu", system, "Menu_Secondary").gameObject;
-        manager.confirmdestroyMenu = Menu("ConfirmMenu", system, "Menu_Secondary").gameObject;
-        Object.Instantiate(Resources.Load("Players/Player")).name = "PlayerController";
+        Host.Open(Scenes.Match);
+        PauseGameManager manager = Object.FindObjectOfType<PauseGameManager>();
         Host.Step();
         CanvasGroup pause = manager.pauseMenu.GetComponent<CanvasGroup>();
         Assert.Equal(0, pause.alpha);
