@@ -20,7 +20,7 @@ public class PlayerTests : GameTest
     }
 
     /// <summary>
-    /// A generated gun lying at the position (kinematic: the stand-in has no floor to stop it).
+    /// A generated gun lying at the position (kinematic: nothing moves it).
     /// </summary>
     internal static GameObject DroppedGun(Vector3 position)
     {
