@@ -53,6 +53,9 @@ public class DEC_RepeatWhilePanicked : BTNode
 	
 	public override BT_Status Update()
 	{
+		// Failed at entry or calmed: the child is left alone.
+		if(CurrStatus == BT_Status.Fail)
+			return CurrStatus;
 		BT_Status ret = Children[0].Update();
 		// A finished child is restarted. The node returns CurrStatus, which stays Running until
 		// calming sets Fail.

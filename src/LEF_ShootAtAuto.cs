@@ -27,6 +27,7 @@ public class LEF_ShootAtAuto : BTNode
     public int BurstDeviation = 3;
 
     private bool Shooting;
+    private IEnumerator Burst;
 
 	public LEF_ShootAtAuto()
 	{
@@ -78,7 +79,7 @@ public class LEF_ShootAtAuto : BTNode
     /// </summary>
     public override void ExitBehavior()
     {
-        BTree.Agent.StopCoroutine(BurstFire());
+        BTree.Agent.StopCoroutine(Burst);
         SetStatus(BT_Status.Fail);
         // Clearing the flag lets the next entry or Update start a fresh burst.
         Shooting = false;
@@ -144,7 +145,7 @@ public class LEF_ShootAtAuto : BTNode
         {
             // StartCoroutine runs BurstFire up to its first yield, so Shooting is already true
             // when this returns. This allows only one burst at a time.
-            BTree.Agent.StartCoroutine(BurstFire());
+            BTree.Agent.StartCoroutine(Burst = BurstFire());
         }
         return CurrStatus;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using RAIN;
 using RAIN.Navigation.NavMesh;
@@ -119,8 +120,8 @@ public class ManageLevel : MonoBehaviour
 
 	/// <summary>
 	/// Generation moves through Create, then Adjust, then Finalize, and each step is chosen by the
-	/// enum name as a string. When CurrentRoom reaches MaximumRooms, Create builds nothing, which
-	/// ends the chain.
+	/// enum name as a string. When CurrentRoom reaches MaximumRooms, Create builds nothing and
+	/// loads the win screen, which ends the chain.
 	/// </summary>
 	public void LevelStateManager(string State)
 	{
@@ -144,9 +145,10 @@ public class ManageLevel : MonoBehaviour
 					gameObject.GetComponent<GenerateLevel>().SendMessage("RoomSelector");
 				}
 			}
-
-			if (CurrentRoom == MaximumRooms)
+			// An else: building the boss room counts CurrentRoom up to MaximumRooms in this call.
+			else if (CurrentRoom == MaximumRooms)
 			{
+				SceneManager.LoadScene("WinScreen");
 			}
 		}
 		else if (State == GenerationStep.Adjust.ToString())

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns the attached mesh to face Target each frame while Active; the mesh is hidden from Start
+/// Turns the attached mesh to face Target each frame while Active; the mesh is hidden from Awake
 /// onward.
 /// </summary>
 public class PointToObjective : MonoBehaviour {
@@ -14,7 +14,7 @@ public class PointToObjective : MonoBehaviour {
     private Vector3 Direction;
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
         TurnOffObjective();
 	}
 

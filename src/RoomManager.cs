@@ -103,10 +103,13 @@ public class RoomManager : MonoBehaviour
 
     /// <summary>
     /// One enemy of a random kind on each of the room's spawn places under Spawns, up to the
-    /// difficulty; each counts itself through MustDie.
+    /// difficulty; each counts itself through MustDie, as do the room's own (the boss's, disabled
+    /// until now).
     /// </summary>
     void SpawnEnemies(int difficulty)
     {
+        foreach (MustDie enemy in GetComponentsInChildren<MustDie>())
+            enemy.enabled = true;
         Transform spawns = transform.FindChild("Spawns");
         for (int i = 0; i < spawns.childCount && i < difficulty; i++)
         {

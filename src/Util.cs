@@ -42,12 +42,15 @@ public static class Util
 	}
 
 	/// <summary>
-	/// Parses a number, bool, string or enum name into the type; no type gives null.
+	/// Parses a number, bool, string, enum name or colour name ("white") into the type; no type
+	/// gives null.
 	/// </summary>
 	public static object StringToValue(string value, Type type)
 	{
 		if (type == null)
 			return null;
+		if (type == typeof(Color))
+			return typeof(Color).GetProperty(value).GetValue(null);
 		if (type.IsEnum)
 			return Enum.Parse(type, value);
 		return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);

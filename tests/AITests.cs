@@ -119,11 +119,11 @@ public class AITests : GameTest
         GameObject gunner = Spawn("Gunner", Vector3.zero);
         Transform gunShaker = gunner.transform.Find("Shaker/World Camera/GunShaker");
 
-        // Patrol: it claims a free waypoint and walks toward it, unarmed.
+        // Patrol: it claims a free waypoint and walks toward it, armed with a generated gun.
         Host.RunSeconds(0.5f);
         WaypointLogic waypoint = Assert.Single(Object.FindObjectsOfType<WaypointLogic>(), w => w.InUse);
         Assert.True(gunner.transform.position.magnitude > 1f);
-        Assert.Null(gunShaker.GetComponentInChildren<Gun>());
+        Gun gun = gunShaker.GetComponentInChildren<Gun>();
 
         // Spot: a player coming into view breaks off the patrol, is marked and targeted.
         player.transform.position = gunner.transform.position + gunner.transform.forward * 8 + Vector3.up;
@@ -132,13 +132,26 @@ public class AITests : GameTest
         Assert.Same(player, gunner.GetComponent<Aggro>().Target);
         Assert.NotNull(gunner.transform.Find("Exclamation(Clone)"));
 
-        // Equip and shoot: a generated gun in its hand fires bursts that hurt the player.
-        Gun gun = gunShaker.GetComponentInChildren<Gun>();
+        // Shoot: the gun in its hand fires bursts that hurt the player.
         Assert.Same(gunner, gun.Owner);
-        Host.RunSeconds(1f);
+        Host.RunSeconds(2f);
         Assert.True(gun.GetCurrAmmo() < gun.AmmoPerClip);
         Health health = player.GetComponent<Health>();
         Assert.True(health.CurrentHealth < health.MaxHealth);
+
+        // Out of sight its burst stops; it forgets, patrols, and spotting the player again as a walk
+        // ends keeps the same gun.
+        player.transform.position = new Vector3(0, 1, -60);
+        Host.Step();
+        int ammo = gun.GetCurrAmmo() + gun.GetStoredAmmo();
+        Host.RunSeconds(5.5f);
+        Assert.Equal(ammo, gun.GetCurrAmmo() + gun.GetStoredAmmo());
+        BTNode walk = gunner.GetComponent<BTAgent>().Tree.FindNodeByID(14);
+        for (int i = 0; i < 1000 && walk.CurrIndex < 2; i++)
+            Host.Step();
+        player.transform.position = gunner.transform.position + gunner.transform.forward * 8 + Vector3.up;
+        Host.RunSeconds(1f);
+        Assert.Same(gun, Assert.Single(gunShaker.GetComponentsInChildren<Gun>()));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -352,6 +365,8 @@ public class AITests : GameTest
         GameObject cannon = Spawn("Cannon", Vector3.zero);
         GameObject cleric = Spawn("Cleric", new Vector3(4, 0, 0));
         GameObject bouncer = Spawn("Bouncer", new Vector3(-12, 0, 0));
+        Host.Step();
+        Assert.Equal(Color.white, bouncer.GetComponent<Renderer>().material.color);
         Host.RunSeconds(0.9f);
         // The cannon turns to the player it senses and fires a ball at it.
         Assert.True(Vector3.Dot(cannon.transform.forward, Vector3.back) > 0.99f);
@@ -369,7 +384,8 @@ public class AITests : GameTest
         Host.RunSeconds(4f);
         Assert.NotNull(cannon.transform.Find("Shield(Clone)"));
 
-        // The bouncer wanders slowly, turns magenta and runs fast while scared, and calms down.
+        // The bouncer wanders slowly in its own colour, turns magenta and runs fast while scared, and
+        // calms down.
         Steering steering = bouncer.GetComponent<Steering>();
         Assert.Equal(2f, steering.Speed);
         FearInfo info = new FearInfo(60f, player, Sides.Good);
@@ -379,6 +395,7 @@ public class AITests : GameTest
         Assert.Equal(Color.magenta, bouncer.GetComponent<Renderer>().material.color);
         Host.RunSeconds(5f);
         Assert.Equal(2f, steering.Speed);
+        Assert.Equal(Color.white, bouncer.GetComponent<Renderer>().material.color);
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -34,7 +34,8 @@ public class BossTests : GameTest
         Host.RunSeconds(3);
         Assert.True(Boss.transform.Find("Shield").gameObject.activeSelf);
         Assert.True(Boss.GetComponent<Health>().Invulnerable);
-        Assert.Equal(1, Info.EnemyNum);
+        // The boss counts only once its room starts, with the first wave: 1 + 4.
+        Assert.Equal(0, Info.EnemyNum);
 
         EnterBossRoom();
         Assert.True(BossScript.active);

@@ -89,9 +89,10 @@ public class LevelTests : GameTest
             Assert.False(current.RoomExit.GetComponent<MeshRenderer>().enabled);
             Host.Step();
         }
-        // The boss room was the last: clearing it builds nothing more.
+        // The boss room was the last: clearing it builds nothing more and shows the win screen.
         Assert.Equal(4, rooms.Count);
         Assert.Equal(5, GameInfoManager.Difficulty);
+        Assert.Equal("WinScreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -125,6 +126,11 @@ public class LevelTests : GameTest
         ManageLevel level = info.LevelManager.GetComponent<ManageLevel>();
         GameObject player = PlayerManager.PlayerList[0], hazard = new GameObject("Hazard", typeof(HazardBehavior));
         PointToObjective arrow = player.GetComponentInChildren<PointToObjective>();
+        // The arrow shows the starting room's exit until the player walks past it.
+        Assert.True(arrow.Active);
+        Assert.Equal(level.CurrentLevelRooms[0].GetComponent<RoomManager>().RoomExit.transform.position, arrow.Target);
+        player.transform.position = Object.FindObjectOfType<ArrowTurnOffCollider>().transform.position;
+        Host.Step();
         EnterHallway();
         RoomManager room = level.CurrentLevelRooms[1].GetComponent<RoomManager>();
         Assert.Contains(AkSoundEngine.PostedEvents, e => e.EventName == "enterRoom" && e.GameObject == room.AllDoors[room.ChosenEntranceDoor]);
