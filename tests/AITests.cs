@@ -139,9 +139,9 @@ public class AITests : GameTest
         Health health = player.GetComponent<Health>();
         Assert.True(health.CurrentHealth < health.MaxHealth);
 
-        // Out of sight its burst stops; it forgets, patrols, and spotting the player again as a walk
+        // Out of sense its burst stops; it forgets, patrols, and spotting the player again as a walk
         // ends keeps the same gun.
-        player.transform.position = new Vector3(0, 1, -60);
+        player.GetComponent<Sensable>().enabled = false;
         Host.Step();
         int ammo = gun.GetCurrAmmo() + gun.GetStoredAmmo();
         Host.RunSeconds(5.5f);
@@ -149,6 +149,7 @@ public class AITests : GameTest
         BTNode walk = gunner.GetComponent<BTAgent>().Tree.FindNodeByID(14);
         for (int i = 0; i < 1000 && walk.CurrIndex < 2; i++)
             Host.Step();
+        player.GetComponent<Sensable>().enabled = true;
         player.transform.position = gunner.transform.position + gunner.transform.forward * 8 + Vector3.up;
         Host.RunSeconds(1f);
         Assert.Same(gun, Assert.Single(gunShaker.GetComponentsInChildren<Gun>()));
