@@ -132,11 +132,12 @@ public class AITests : GameTest
         Assert.Same(player, gunner.GetComponent<Aggro>().Target);
         Assert.NotNull(gunner.transform.Find("Exclamation(Clone)"));
 
-        // Shoot: the gun in its hand fires bursts that hurt the player.
+        // Shoot: the gun in its hand fires bursts until they hurt the player.
         Assert.Same(gunner, gun.Owner);
-        Host.RunSeconds(2f);
-        Assert.True(gun.GetCurrAmmo() < gun.AmmoPerClip);
         Health health = player.GetComponent<Health>();
+        for (int i = 0; i < 300 && health.CurrentHealth == health.MaxHealth; i++)
+            Host.Step();
+        Assert.True(gun.GetCurrAmmo() < gun.AmmoPerClip);
         Assert.True(health.CurrentHealth < health.MaxHealth);
 
         // Out of sense its burst stops; it forgets, patrols, and spotting the player again as a walk
