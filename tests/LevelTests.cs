@@ -88,7 +88,7 @@ public class LevelTests : GameTest
             Assert.Equal("ENEMIES REMAINING: 0", Hud(player));
             Assert.False(current.RoomExit.GetComponent<MeshRenderer>().enabled);
             // The dead fade out (1 s) while the player walks on.
-            Host.RunSeconds(1f);
+            Host.Step();
         }
         // The boss room was the last: clearing it builds nothing more and shows the win screen.
         Assert.Equal(4, rooms.Count);
