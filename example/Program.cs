@@ -1,7 +1,7 @@
 // The example host: does what the Unity player does. It opens build index 0 (or the scene named by the
 // first argument), runs frames, and plays each line of standard input: a line starting with '!' is the
 // player's other input (keys, axes, clicks, pads, waits), any other line is typed into the in-game
-// console (back-quote, the text, Enter). It prints the log as it goes and the scene's objects at the end.
+// console (back-quote, the text, Enter). It prints the log as it goes and the scene's objects (and texts) at the end.
 using System;
 using System.Globalization;
 using System.Linq;
