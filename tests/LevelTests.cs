@@ -80,20 +80,24 @@ public class LevelTests : GameTest
             Assert.Equal(enemies, info.EnemyNum);
             Assert.Equal("ENEMIES REMAINING: " + enemies, Hud(player));
 
-            // The boss can only be killed while it shoots, 20 s into its fight.
+            // The boss can only be killed while it shoots, 20 s into its fight. The hallways' pushes
+            // are over by then: the player stands on the floor.
             if (room == 3)
+            {
                 Host.RunSeconds(20.5f);
+                Assert.Equal(1f, player.transform.position.y, 3);
+            }
             CommandPrompt.Wipe();
             Assert.Equal(0, info.EnemyNum);
             Assert.Equal("ENEMIES REMAINING: 0", Hud(player));
             Assert.False(current.RoomExit.GetComponent<MeshRenderer>().enabled);
+            // The dead fade out (1 s) while the player walks on.
             Host.Step();
         }
-        // The boss room was the last: clearing it builds nothing more. The hallways' pushes are over:
-        // the player stands on the floor.
-        Assert.Equal(1f, player.transform.position.y, 3);
+        // The boss room was the last: clearing it builds nothing more and shows the win screen.
         Assert.Equal(4, rooms.Count);
         Assert.Equal(5, GameInfoManager.Difficulty);
+        Assert.Equal("WinScreen", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -127,6 +131,11 @@ public class LevelTests : GameTest
         ManageLevel level = info.LevelManager.GetComponent<ManageLevel>();
         GameObject player = PlayerManager.PlayerList[0], hazard = new GameObject("Hazard", typeof(HazardBehavior));
         PointToObjective arrow = player.GetComponentInChildren<PointToObjective>();
+        // The arrow shows the starting room's exit until the player walks past it.
+        Assert.True(arrow.Active);
+        Assert.Equal(level.CurrentLevelRooms[0].GetComponent<RoomManager>().RoomExit.transform.position, arrow.Target);
+        player.transform.position = Object.FindObjectOfType<ArrowTurnOffCollider>().transform.position;
+        Host.Step();
         EnterHallway();
         RoomManager room = level.CurrentLevelRooms[1].GetComponent<RoomManager>();
         Assert.Contains(AkSoundEngine.PostedEvents, e => e.EventName == "enterRoom" && e.GameObject == room.AllDoors[room.ChosenEntranceDoor]);
