@@ -103,11 +103,17 @@ public class AITests : GameTest
         GameObject gunner = Spawn("Gunner", Vector3.zero);
         Transform gunShaker = gunner.transform.Find("Shaker/World Camera/GunShaker");
 
-        // Patrol: it claims a free waypoint and walks toward it, armed with a generated gun.
+        // Patrol: it claims a free waypoint and walks toward it, armed with a gun generated at the
+        // difficulty and held still at the primary position under its camera.
         Host.RunSeconds(0.5f);
         WaypointLogic waypoint = Assert.Single(Object.FindObjectsOfType<WaypointLogic>(), w => w.InUse);
         Assert.True(gunner.transform.position.magnitude > 1f);
         Gun gun = gunShaker.GetComponentInChildren<Gun>();
+        Assert.Equal(GameInfoManager.Difficulty, (int)gun.GetComponent<WeaponAttuner>().wepdata.value);
+        Assert.Same(gunShaker.parent.gameObject, gun.OwnerCamera);
+        Assert.True(gun.GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal(AuthorityWeaponPositions.GetPrimaryWeaponPosition(), gun.transform.localPosition);
+        Assert.Contains(("pickupObject", gun.gameObject), AkSoundEngine.PostedEvents);
 
         // Spot: a player coming into view breaks off the patrol, is marked and targeted.
         player.transform.position = gunner.transform.position + gunner.transform.forward * 8 + Vector3.up;
@@ -363,12 +369,18 @@ public class AITests : GameTest
         GameObject bouncer = Spawn("Bouncer", new Vector3(-12, 0, 0));
         Host.Step();
         Assert.Equal(Color.white, bouncer.GetComponent<Renderer>().material.color);
-        Host.RunSeconds(0.9f);
-        // The cannon turns to the player it senses and fires a ball at it.
+        Host.RunSeconds(0.6f);
+        // The cannon turns to the player it senses and fires a ball at it, at its speed and with a
+        // flash, at the peak of its animation (0.5 s); the animation's end (1 s) lets it charge again.
         Assert.True(Vector3.Dot(cannon.transform.forward, Vector3.back) > 0.99f);
         Rigidbody ball = Object.FindObjectsOfType<MaintainVelocity>().Single().GetComponent<Rigidbody>();
         Assert.True(Vector3.Dot(ball.velocity.normalized, (player.transform.position - ball.transform.position).normalized) > 0.99f);
-        Assert.True(cannon.GetComponentInChildren<CannonLogic>().Charging);
+        Assert.Equal(10, ball.velocity.magnitude, 3);
+        Assert.NotNull(GameObject.Find("CannonFlash(Clone)"));
+        CannonLogic logic = cannon.GetComponentInChildren<CannonLogic>();
+        Assert.True(logic.Charging);
+        Host.RunSeconds(0.5f);
+        Assert.False(logic.Charging);
 
         // The cleric shields the closest enemy with its beam, and again once the shield is gone.
         Transform shield = cannon.transform.Find("Shield(Clone)");

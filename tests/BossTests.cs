@@ -24,8 +24,6 @@ public class BossTests : GameTest
         Player.transform.position = Boss.transform.position + new Vector3(12, 0, 0);
     }
 
-    static int Bullets() { return Object.FindObjectsOfType<OnCollideEffects>().Count(b => b.name == "BossBullet(Clone)"); }
-
     [Fact]
     public void BossSpawnsRaisesLavaAndShootsInTurn()
     {
@@ -33,11 +31,11 @@ public class BossTests : GameTest
         Transform lava = GameObject.Find("Lava").transform;
         Host.RunSeconds(3);
         Assert.True(Boss.transform.Find("Shield").gameObject.activeSelf);
-        Assert.True(Boss.GetComponent<Health>().Invulnerable);
         // The boss counts only once its room starts, with the first wave: 1 + 4.
         Assert.Equal(0, Info.EnemyNum);
 
         EnterBossRoom();
+        Boss.SendMessage("OnDamage", new DamageInfo(10, Player));
         Assert.True(BossScript.active);
         Assert.Contains(AkSoundEngine.PostedEvents, e => e.EventName == "enterBoss");
         Host.Step();
@@ -50,6 +48,7 @@ public class BossTests : GameTest
         Host.RunSeconds(10.5f);
         Transform hud = Player.GetComponent<HUDScript>().GetCanvas().transform;
         Assert.Equal(new[] { "LAVA IS RISING" }, hud.Cast<Transform>().Where(t => t.name == "MedText(Clone)").Select(t => t.GetComponent<Text>().text));
+        Boss.SendMessage("OnDamage", new DamageInfo(10, Player));
         float top = lava.position.y;
         for (int f = 0; f < 540; f++)
         {
@@ -59,13 +58,28 @@ public class BossTests : GameTest
         Assert.InRange(top, 0.85f, 0.95f);
         Assert.InRange(lava.position.y, -1.05f, -0.8f);
         Assert.DoesNotContain(hud.Cast<Transform>(), t => t.name == "MedText(Clone)");
-        Assert.Equal(0, Bullets());
+        Assert.DoesNotContain(Object.FindObjectsOfType<OnCollideEffects>(), b => b.name == "BossBullet(Clone)");
 
-        // SpinAndShoot from 20 s: no shield, bullets, the player hit.
+        // SpinAndShoot from 20 s: no shield, the boss hurt only now (freezing too), volleys of four
+        // bullets 8 from it at right angles that live on through its pedestal, the player hit.
         Host.RunSeconds(0.6f);
         Assert.False(Boss.transform.Find("Shield").gameObject.activeSelf);
-        Assert.False(Boss.GetComponent<Health>().Invulnerable);
-        Assert.NotEqual(0, Bullets());
+        Boss.SendMessage("OnDamage", new DamageInfo(10, Player) { Type = damage_type.Ice });
+        Assert.Equal(90, Boss.GetComponent<Health>().CurrentHealth);
+        OnCollideEffects[] old = Object.FindObjectsOfType<OnCollideEffects>(), volley;
+        do
+        {
+            Host.Step();
+            volley = Object.FindObjectsOfType<OnCollideEffects>().Where(b => b.name == "BossBullet(Clone)").Except(old).ToArray();
+        } while (volley.Length == 0);
+        Assert.Equal(4, volley.Length);
+        Vector3[] velocities = volley.Select(b => b.GetComponent<Rigidbody>().velocity).ToArray();
+        Assert.All(volley, b => Assert.Equal(8, Vector3.Distance(b.transform.position, Boss.transform.position), 3));
+        Assert.All(velocities, v => Assert.Equal(50, v.magnitude, 3));
+        Assert.Equal(0, (velocities[0] + velocities[1] + velocities[2] + velocities[3]).magnitude, 3);
+        Assert.Equal(0, Vector3.Dot(velocities[0], velocities[2]), 3);
+        Host.Step();
+        Assert.All(volley, b => Assert.True(b != null));
         Health health = Player.GetComponent<Health>();
         bool shot = false;
         for (int f = 0; f < 240; f++)
@@ -81,44 +95,6 @@ public class BossTests : GameTest
         Assert.True(Boss.transform.Find("Shield").gameObject.activeSelf);
         Assert.True(Boss.GetComponent<Health>().Invulnerable);
         Assert.Equal(9, Info.EnemyNum);
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void OnlyTheShootingPhaseHurtsAndFourBulletsFlyAtRightAngles()
-    {
-        OpenBossRoom();
-        EnterBossRoom();
-        Health health = Boss.GetComponent<Health>();
-        Boss.SendMessage("OnDamage", new DamageInfo(10, Player));
-        Host.RunSeconds(9.8f);
-        Assert.Equal(5, GameObject.FindGameObjectsWithTag("AI").Length);
-        Assert.Equal(5, Info.EnemyNum);
-        Host.RunSeconds(5);
-        Boss.SendMessage("OnDamage", new DamageInfo(10, Player));
-        Assert.Equal(100, health.CurrentHealth);
-
-        Host.RunSeconds(5.5f);
-        Boss.SendMessage("OnDamage", new DamageInfo(10, Player) { Type = damage_type.Ice });
-        Assert.Equal(90, health.CurrentHealth);
-        OnCollideEffects[] before = Object.FindObjectsOfType<OnCollideEffects>(), volley;
-        do
-        {
-            Host.Step();
-            volley = Object.FindObjectsOfType<OnCollideEffects>().Where(b => b.name == "BossBullet(Clone)").Except(before).ToArray();
-        } while (volley.Length == 0);
-        Assert.Equal(4, volley.Length);
-        Vector3[] velocities = volley.Select(b => b.GetComponent<Rigidbody>().velocity).ToArray();
-        Assert.All(volley, b => Assert.Equal(8, Vector3.Distance(b.transform.position, Boss.transform.position), 3));
-        Assert.All(velocities, v => Assert.Equal(50, v.magnitude, 3));
-        Assert.Equal(0, (velocities[0] + velocities[1] + velocities[2] + velocities[3]).magnitude, 3);
-        Assert.Equal(0, Vector3.Dot(velocities[0], velocities[2]), 3);
-        // Spawned inside the pedestal, they live on through it.
-        Host.Step();
-        Assert.All(volley, b => Assert.True(b != null));
-
-        Boss.SendMessage("OnDamage", new DamageInfo(1000, Player));
-        Assert.Equal(4, Info.EnemyNum);
         Assert.Empty(Host.Exceptions);
     }
 }

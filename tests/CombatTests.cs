@@ -321,33 +321,4 @@ public class CombatTests : GameTest
         Assert.Equal(1, finished);
         Assert.Empty(Host.Exceptions);
     }
-
-    [Fact]
-    public void ACannonFiresAtItsTargetAtTheAnimationPeak()
-    {
-        GameObject cannon = new GameObject("Cannon", typeof(Animator), typeof(CannonAnimReceiver));
-        Animator animator = cannon.GetComponent<Animator>();
-        animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Anim/Cannon");
-        CannonLogic logic = new GameObject("Muzzle").AddComponent<CannonLogic>();
-        logic.transform.SetParent(cannon.transform);
-        cannon.GetComponent<CannonAnimReceiver>().Logic = logic;
-        logic.ParentAnim = animator;
-        logic.ProjectilePrefab = Resources.Load<GameObject>("GunParts/Rocket");
-        logic.MuzzleFlashPrefab = Resources.Load<GameObject>("ShockMuzzle");
-        logic.ProjectileSpeed = 20;
-        logic.Target = new Vector3(0, 0, -30);
-        Host.Step();
-
-        logic.Shoot();
-        Assert.True(logic.Charging);
-        Host.RunSeconds(0.55f);
-        MaintainVelocity shot = Object.FindObjectOfType<MaintainVelocity>();
-        Assert.Equal(20, shot.Speed);
-        Assert.Equal(-20, shot.GetComponent<Rigidbody>().velocity.z, 3);
-        Assert.NotNull(GameObject.Find("ShockMuzzle(Clone)"));
-        Assert.True(logic.Charging);
-        Host.RunSeconds(0.5f);
-        Assert.False(logic.Charging);
-        Assert.Empty(Host.Exceptions);
-    }
 }

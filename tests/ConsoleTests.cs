@@ -38,10 +38,10 @@ public class ConsoleTests : GameTest
         Host.Run(3);
         GameObject[] enemies = GameObject.FindGameObjectsWithTag("AI");
         Assert.NotEmpty(enemies);
-        Assert.Null(GameObject.Find("BossRoom(Clone)"));
+        Assert.Equal(2, level.CurrentLevelRooms.Count);
         Enter("wipe");
         Assert.All(enemies, e => Assert.True(e.GetComponent<Health>().CurrentHealth <= 0));
-        Assert.NotNull(GameObject.Find("BossRoom(Clone)"));
+        Assert.NotNull(level.CurrentLevelRooms[2].GetComponentInChildren<BossScript>());
 
         Enter("overridegunlevel 4");
         Enter("reset");

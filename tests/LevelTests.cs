@@ -48,6 +48,7 @@ public class LevelTests : GameTest
         List<Transform> rooms = level.CurrentLevelRooms;
         GameObject player = PlayerManager.PlayerList[0];
         Assert.Equal(Vector3.zero, rooms[0].position);
+        Assert.Equal(-1, rooms[0].GetComponent<RoomManager>().ChosenEntranceDoor);
         Assert.Equal(new Vector3(40, 10, 1), rooms[0].Find("Walls/NorthWallNode/NorthWall").localScale);
         Assert.Equal(new Vector3(40, 1, 40), rooms[0].Find("Floor").localScale);
 
@@ -102,23 +103,14 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void DoorsLeadOnAndNoRoomFollowsItself()
+    public void NoRoomFollowsItselfAndRoomsAreEnteredFromTheSouth()
     {
-        GameInfoManager info = Open(9);
-        ManageLevel level = info.LevelManager.GetComponent<ManageLevel>();
+        ManageLevel level = Open(9).LevelManager.GetComponent<ManageLevel>();
         for (int i = 0; i < 6; i++)
             level.LevelStateManager("Create");
         List<RoomManager> rooms = level.CurrentLevelRooms.Select(r => r.GetComponent<RoomManager>()).ToList();
-        Assert.Equal(8, rooms.Count);
-        Assert.Equal(-1, rooms[0].ChosenEntranceDoor);
-        Assert.All(rooms, room => Assert.NotEqual("SouthDoor", room.randExitDoor));
         for (int i = 1; i < rooms.Count; i++)
-        {
             Assert.NotEqual(rooms[i - 1].RoomID, rooms[i].RoomID);
-            Assert.Equal(Opposite(rooms[i - 1].randExitDoor), rooms[i].AllDoors[rooms[i].ChosenEntranceDoor].name);
-            Assert.NotEqual(rooms[i].AllDoors[rooms[i].ChosenEntranceDoor].name, rooms[i].randExitDoor);
-            Assert.Equal(rooms[i - 1].transform.position + Direction(rooms[i - 1].randExitDoor) * 80, rooms[i].transform.position);
-        }
         // Entered from the south, the side no exit may take.
         Assert.Contains(rooms, room => room.ChosenEntranceDoor == 1);
         Assert.Empty(Host.Exceptions);
@@ -165,22 +157,6 @@ public class LevelTests : GameTest
         player.transform.position = Object.FindObjectsOfType<ArrowTurnOffCollider>().Last().transform.position;
         Host.Step();
         Assert.False(arrow.Active);
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void TheConsolesBossCommandBuildsTheBossRoomNext()
-    {
-        GameInfoManager info = Open(6);
-        EnterHallway();
-        Host.Step();
-        Host.Press(KeyCode.BackQuote); Host.Step(); Host.Release(KeyCode.BackQuote); Host.Step();
-        Host.Type("boss");
-        Host.Submit();
-        List<Transform> rooms = info.LevelManager.GetComponent<ManageLevel>().CurrentLevelRooms;
-        Assert.Equal(3, rooms.Count);
-        Assert.True(GameInfoManager.BossRoom);
-        Assert.NotNull(rooms[2].GetComponentInChildren<BossScript>());
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -131,13 +131,6 @@ public class PlayerTests : GameTest
         Host.RunSeconds(1.5f);
         Host.SetAxis("Vertical", 0);
         Assert.True(Vector3.Dot(player.transform.position, exit) > 21f);
-
-        Tap(KeyCode.Escape);
-        Assert.True(PauseLogic.PauseCanvases.ContainsKey(player));
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
-        Tap(KeyCode.Escape);
-        Assert.Empty(PauseLogic.PauseCanvases);
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -183,32 +183,9 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
-    public void EnemiesEquipAGunAtTheDifficultyAndScopesSwitch()
+    public void AScopeMovesTheGunAndRendersToItsOwnTextureOnlyWhileScoped()
     {
-        GameInfoManager.Difficulty = 2;
-        GameObject enemy = new GameObject("Gunner");
-        Transform camera = new GameObject("World Camera").transform;
-        camera.SetParent(new GameObject("Shaker").transform);
-        camera.parent.SetParent(enemy.transform);
-        Transform shaker = new GameObject("GunShaker").transform;
-        shaker.SetParent(camera);
-        LEF_EquipGun equip = new LEF_EquipGun { Owner = enemy, GunShaker = shaker.gameObject };
-        equip.EnterBehavior();
-        Host.Step();
-
-        Gun gun = shaker.GetComponentInChildren<Gun>();
-        Assert.Equal(2, (int)gun.GetComponent<WeaponAttuner>().wepdata.value);
-        Assert.Same(enemy, gun.Owner);
-        Assert.Same(camera.gameObject, gun.OwnerCamera);
-        Assert.True(gun.GetComponent<WeaponPickup>().Held);
-        Assert.True(gun.GetComponent<Rigidbody>().isKinematic);
-        Assert.Equal(AuthorityWeaponPositions.GetPrimaryWeaponPosition(), gun.transform.localPosition);
-        Assert.Contains(("pickupObject", gun.gameObject), AkSoundEngine.PostedEvents);
-        gun.SetScope(true);
-        Assert.Equal(AuthorityWeaponPositions.GetWeaponScopedPosition(), gun.transform.localPosition);
-
-        // A scope has its own render texture, shown through a copy of CamCorder, and runs only while
-        // scoped.
+        // A scope has its own render texture, shown through a copy of CamCorder.
         GameObject a = Object.Instantiate(Resources.Load<GameObject>("GunParts/Sniper"));
         GameObject b = Object.Instantiate(Resources.Load<GameObject>("GunParts/Sniper"));
         Host.Step();
@@ -220,6 +197,7 @@ public class WeaponTests : GameTest
         Assert.Same(texture, scope.GetComponent<MeshRenderer>().sharedMaterial.GetTexture(texture.name));
         a.SendMessage("SetScope", true);
         Assert.True(scope.enabled);
+        Assert.Equal(AuthorityWeaponPositions.GetWeaponScopedPosition(), a.transform.localPosition);
         a.SendMessage("SetScope", false);
         Assert.False(scope.enabled);
         Assert.Empty(Host.Exceptions);
