@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -14,38 +13,30 @@ public class Recorder : MonoBehaviour
 }
 
 /// <summary>
-/// Stands for the match's World object, which hears every death.
-/// </summary>
-public class WorldRecorder : MonoBehaviour
-{
-    public List<GameObject> Dead = new List<GameObject>();
-    void OnDeath(GameObject who) { Dead.Add(who); }
-}
-
-/// <summary>
 /// Shooting, melee, damage, elements and death (issue 5).
 /// </summary>
 public class CombatTests : GameTest
 {
     /// <summary>
-    /// A generated gun held at the primary position under its owner's camera, as Inventory and
-    /// LEF_EquipGun hold it, the camera looking along +z from (0, 1, 0).
+    /// The match scene's Illuminati player, moved off the lane to (-10, 0, -10), looking along +z and
+    /// holding a gun generated at the level (a ray gun if asked) that it picked up through its
+    /// Inventory; eye is its World Camera's position.
     /// </summary>
-    static Gun Held(int level, out GameObject owner)
+    static Gun Held(int level, out GameObject owner, out Vector3 eye, bool ray = false)
     {
-        owner = new GameObject("Shooter", typeof(BoxCollider), typeof(Recorder));
-        GameObject camera = new GameObject("World Camera");
-        camera.transform.SetParent(owner.transform);
-        camera.transform.localPosition = Vector3.up;
-        GameObject go = WeaponGenerator.Generate_Weapon(level, Vector3.zero);
-        Host.Step();
-        go.transform.SetParent(camera.transform);
-        go.transform.localPosition = AuthorityWeaponPositions.GetPrimaryWeaponPosition();
-        go.transform.localRotation = Quaternion.identity;
+        Host.Open(Scenes.Match);
+        GameObject go;
+        do
+        {
+            go = WeaponGenerator.Generate_Weapon(level, Vector3.down * 100);
+            Host.Step();
+        } while (ray && !go.GetComponent<Gun>().ShootsRay);
+        owner = GameObject.Find("PlayerController (1)");
+        owner.transform.position = new Vector3(-10, 0, -10);
+        owner.SendMessage("OnPickingUp", go);
+        owner.AddComponent<Recorder>();
         Gun gun = go.GetComponent<Gun>();
-        gun.Owner = owner;
-        gun.OwnerCamera = camera;
-        go.SendMessage("OnPickingUp");
+        eye = gun.OwnerCamera.transform.position;
         return gun;
     }
 
@@ -62,10 +53,10 @@ public class CombatTests : GameTest
     public void AnAttunedGunShootsATargetToDeathAndItsDeathEffectsRun()
     {
         GameInfoManager.Difficulty = 5;
-        Gun gun = Held(2, out GameObject shooter);
-        WorldRecorder world = new GameObject("World").AddComponent<WorldRecorder>();
-        Health target = Target(new Vector3(0, 1, 10));
+        Gun gun = Held(2, out GameObject shooter, out Vector3 eye);
+        Health target = Target(eye + new Vector3(0, 0, 10));
         target.GetComponent<Rigidbody>().isKinematic = true;
+        target.gameObject.AddComponent<Faction>().Side = Sides.AI;
         OnDeathEffects effects = target.gameObject.AddComponent<OnDeathEffects>();
         effects.DeathSound = "die";
         effects.EffectTime = 0.5f;
@@ -82,7 +73,8 @@ public class CombatTests : GameTest
         Assert.True(target.CurrentHealth <= 0);
         Assert.Same(shooter, target.GetKilledBy());
         Assert.Equal(1, target.GetComponent<Recorder>().Deaths);
-        Assert.Equal(new[] { target.gameObject }, world.Dead);
+        // The match hears it: an AI killed by the Illuminati sets off a power surge, lights out.
+        Assert.False(GameObject.Find("Sun").GetComponent<Light>().enabled);
         Assert.Equal(shots, shooter.GetComponent<Recorder>().AmmoUpdates);
         Assert.Equal(shots, AkSoundEngine.PostedEvents.Count(e => e.EventName == gun.ShootSound));
         Assert.Contains(("die", target.gameObject), AkSoundEngine.PostedEvents);
@@ -90,14 +82,14 @@ public class CombatTests : GameTest
         Host.RunSeconds(0.6f);
         Assert.False(target);
         // The dead drop a gun a level below the difficulty.
-        Assert.Contains(Object.FindObjectsOfType<WeaponAttuner>(), w => (int)w.wepdata.value == 4 && w.transform.position.z == 10);
+        Assert.Contains(Object.FindObjectsOfType<WeaponAttuner>(), w => (int)w.wepdata.value == 4 && Mathf.Abs(w.transform.position.z) < 1);
         Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
     public void CoolDownAnEmptyClipAndReloadGateTheTrigger()
     {
-        Gun gun = Held(1, out _);
+        Gun gun = Held(1, out _, out _);
         int store = gun.GetStoredAmmo();
         Assert.True(gun.Shoot());
         Assert.False(gun.Shoot());
@@ -127,11 +119,9 @@ public class CombatTests : GameTest
     [Fact]
     public void ARayHitsTheFirstInLineAndCritsShow()
     {
-        Gun gun;
-        GameObject shooter;
-        do gun = Held(Random.Range(0, 8), out shooter); while (!gun.ShootsRay);
+        Gun gun = Held(Random.Range(1, 8), out _, out Vector3 eye, true);
         gun.GetComponent<WeaponAttuner>().wepdata.crit = 100;
-        Health first = Target(new Vector3(0, 1, 5), 6f), second = Target(new Vector3(0, 1, 8), 6f);
+        Health first = Target(eye + new Vector3(0, 0, 5), 6f), second = Target(eye + new Vector3(0, 0, 8), 6f);
         first.gameObject.AddComponent<DamagePopUp>().PopupPrefab = Resources.Load<GameObject>("Effects/DamagePopup");
         // Shots follow the gun, which an enemy turns to its target away from its camera.
         gun.OwnerCamera.transform.rotation = Quaternion.Euler(0, 90, 0);
@@ -144,7 +134,7 @@ public class CombatTests : GameTest
         Assert.Equal(((int)(gun.Damage * 2)).ToString(), popup.text);
         Assert.Equal(new Color(1, 1, 0), popup.color);
         LineRenderer ray = Object.FindObjectsOfType<LineRenderer>().First();
-        Assert.Equal(4.5f, ray.GetPosition(1).z, 3);
+        Assert.Equal(eye.z + 4.5f, ray.GetPosition(1).z, 3);
         Assert.Equal((gun.RayStartColor, gun.RayEndColor, gun.RayWidth), (ray.startColor, ray.endColor, ray.startWidth));
         Host.RunSeconds(0.2f);
         Assert.Empty(Object.FindObjectsOfType<LineRenderer>());
@@ -205,8 +195,8 @@ public class CombatTests : GameTest
     [Fact]
     public void AGunSwingHitsOnceAndScares()
     {
-        Gun gun = Held(1, out GameObject shooter);
-        Health target = Target(new Vector3(0, 1.5f, 1.5f));
+        Gun gun = Held(1, out GameObject shooter, out Vector3 eye);
+        Health target = Target(eye + new Vector3(0, 0.5f, 1.5f));
         target.gameObject.AddComponent<Faction>().Side = Sides.AI;
         Fear fear = target.gameObject.AddComponent<Fear>();
         Host.Step();
