@@ -237,10 +237,11 @@ public class MenuTests : GameTest
         PadTap(a: true);
         Assert.Equal(Scenes.Title, SceneManager.GetActiveScene().name);
 
+        // Input opens after a second; then a pad's A (any key or pad button) fades on to the title.
         Host.Open(Scenes.GamepadScreen);
         Tap(KeyCode.A);
         Host.RunSeconds(1);
-        Tap(KeyCode.A);
+        PadTap(a: true);
         Assert.Equal(Scenes.GamepadScreen, SceneManager.GetActiveScene().name);
         Host.RunSeconds(1.5f);
         Assert.InRange(GameObject.Find("Curtain").GetComponent<Image>().color.a, 0.4f, 0.6f);

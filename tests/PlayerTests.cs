@@ -139,19 +139,21 @@ public class PlayerTests : GameTest
     {
         GamePad.SetState(PlayerIndex.Two, new GamePadState { IsConnected = true });
         ReadPads();
+        // A frame before the level, as after the join screen: the level's first frame holds a physics step.
+        Host.Step();
         GameObject[] players = Spawn(0, 1);
         Assert.Equal(new[] { "Player1", "Player2" }, players.Select(p => p.name));
         Assert.Null(players[0].GetComponent<PlayerController>().MyController);
         Assert.Same(ControllerWrapper.GamePads[1], players[1].GetComponent<PlayerController>().MyController);
 
-        // The pad moves its own player, the keyboard the other.
+        // The pad moves its own player, the keyboard the other; both stand on the starting room's floor.
         GamePadState stick = new GamePadState { IsConnected = true };
         stick.ThumbSticks.Left = new GamePadThumbSticks.StickValue(0, 1);
         GamePad.SetState(PlayerIndex.Two, stick);
         Host.SetAxis("Horizontal", 1);
         Host.Run(6);
         Vector3 keyboard = players[0].transform.position, pad = players[1].transform.position;
-        Assert.True(keyboard.x > 0 && keyboard.z == 0 && pad.x == 2 && pad.z > 0);
+        Assert.True(keyboard.x > 0 && keyboard.z == 0 && pad.x == 2 && pad.z > 0 && pad.y == 1);
         Host.SetAxis("Horizontal", 0);
 
         // PicksUp got the pad: Y swaps.
@@ -190,7 +192,9 @@ public class PlayerTests : GameTest
         Assert.Same(first, inventory.Secondary);
         Assert.Equal(AuthorityWeaponPositions.GetSecondaryWeaponPosition(), first.transform.localPosition);
 
-        GameObject third = DroppedGun(new Vector3(0, 1.6f, 1.2f));
+        // Turned, the player sees a third gun ahead; the gun it drops for it lies turned the same way.
+        player.transform.rotation = Quaternion.Euler(0, 45, 0);
+        GameObject third = DroppedGun(new Vector3(0.85f, 1.6f, 0.85f));
         Host.Press(KeyCode.F);
         Host.Step();
         Assert.True(second.GetComponent<Gun>().IsMeleeing());
@@ -203,12 +207,14 @@ public class PlayerTests : GameTest
         Assert.Same(third, inventory.Primary);
         Assert.Same(first, inventory.Secondary);
         Assert.Null(second.transform.parent);
-        Assert.Equal(1.2f, second.transform.position.z, 3);
+        Assert.Equal(0.85f, second.transform.position.z, 3);
         Assert.False(second.GetComponent<WeaponPickup>().Held);
-        // The dropped gun lands on the floor, where the player looks down at it and takes it again.
+        // The dropped gun lands on the floor, where the player looks down at it, sees its stats (not its melee box,
+        // which reaches away from the player) and takes it again.
         Host.RunSeconds(1);
         Assert.Equal(0.3f, second.transform.position.y, 2);
         Look(-17);
+        Assert.NotNull(second.GetComponent<WeaponPickup>().PopupCanvas);
         Tap(KeyCode.E);
         Assert.Same(second, inventory.Primary);
         Assert.Empty(Host.Exceptions);

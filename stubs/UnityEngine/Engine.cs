@@ -287,13 +287,18 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in running)
                 if (FindMethod(mb.GetType(), callback) != null && mb.m_Started && !mb.m_Destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, callback);
         }
+        // Until none is waiting: what a Start makes gets its own Start in the same pass.
         static void RunStarts()
         {
-            foreach (MonoBehaviour mb in Running())
-                if (!mb.m_Started && mb.m_Awoken && !mb.m_Destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
-                {
-                    mb.m_Started = true; Call(mb, "Start");
-                }
+            for (bool more = true; more;)
+            {
+                more = false;
+                foreach (MonoBehaviour mb in Running())
+                    if (!mb.m_Started && mb.m_Awoken && !mb.m_Destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
+                    {
+                        mb.m_Started = more = true; Call(mb, "Start");
+                    }
+            }
         }
         internal static void Frame(float dt)
         {

@@ -43,7 +43,13 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static bool anyKey { get { return s_LastFrame.Count > 0; } }
+        // A held button of a connected pad counts, as joystick buttons do.
+        public static bool anyKey { get { return s_LastFrame.Count > 0 || Enumerable.Range(0, 4).Any(i => PadHeld(XInputDotNetPure.GamePad.GetState((XInputDotNetPure.PlayerIndex)i))); } }
+        static bool PadHeld(XInputDotNetPure.GamePadState p)
+        {
+            var b = p.Buttons;
+            return p.IsConnected && new[] { b.A, b.B, b.X, b.Y, b.Back, b.Start, b.Guide, b.LeftShoulder, b.RightShoulder, b.LeftStick, b.RightStick }.Contains(XInputDotNetPure.ButtonState.Pressed);
+        }
         public static float GetAxis(string axisName)
         {
             CheckAxis(axisName);

@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics (UnityEngine): Physics queries, colliders as world axis-aligned boxes or
-// spheres, Rigidbody integration (a body stops at solid surfaces, no other collision response), trigger
-// messages, and a NavMesh sampled over the "Floor" colliders. Written for this project from Unity's
-// documented behaviour.
+// spheres (a raycast meets a box as its rotated shape), Rigidbody integration (a body stops at solid
+// surfaces, no other collision response), trigger messages, and a NavMesh sampled over the "Floor"
+// colliders. Written for this project from Unity's documented behaviour.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -176,10 +176,22 @@ public static partial class Physics
         d = d.normalized;
         if (d == Vector3.zero) return hits;
         foreach (Collider c in All<Collider>())
-            if ((mask & 1 << c.gameObject.layer) != 0 && Cast(c, c.bounds, o, d, out float t, out Vector3 n) && t <= max)
+            if ((mask & 1 << c.gameObject.layer) != 0 && Cast(c, o, d, out float t, out Vector3 n) && t <= max)
                 hits.Add(new RaycastHit { point = o + d * t, normal = n, distance = t, collider = c });
         hits.Sort((a, b) => a.distance.CompareTo(b.distance));
         return hits;
+    }
+    // A box is met as its rotated shape: the ray is turned into the box's own axes, and the normal back.
+    static bool Cast(Collider c, Vector3 o, Vector3 d, out float t, out Vector3 n)
+    {
+        if (c is SphereCollider) return Cast(c, c.bounds, o, d, out t, out n);
+        Transform tr = c.transform;
+        Quaternion q = tr.rotation, back = Quaternion.Inverse(q);
+        Bounds box = new Bounds(back * tr.TransformPoint(c.Local.center), Vector3.Scale(tr.lossyScale, c.Local.size));
+        box.extents = new Vector3(Math.Abs(box.extents.x), Math.Abs(box.extents.y), Math.Abs(box.extents.z));
+        bool hit = Cast(c, box, back * o, back * d, out t, out n);
+        n = q * n;
+        return hit;
     }
     static float At(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
     static bool Cast(Collider c, Bounds b, Vector3 o, Vector3 d, out float t, out Vector3 n)
