@@ -48,7 +48,7 @@ public class Collider : Component
             return new Bounds(t.TransformPoint(Local.center), a * 2f);
         }
     }
-    static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
+    internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
 }
 
 public class BoxCollider : Collider
@@ -187,8 +187,7 @@ public static partial class Physics
         if (c is SphereCollider) return Cast(c, c.bounds, o, d, out t, out n);
         Transform tr = c.transform;
         Quaternion q = tr.rotation, back = Quaternion.Inverse(q);
-        Bounds box = new Bounds(back * tr.TransformPoint(c.Local.center), Vector3.Scale(tr.lossyScale, c.Local.size));
-        box.extents = new Vector3(Math.Abs(box.extents.x), Math.Abs(box.extents.y), Math.Abs(box.extents.z));
+        Bounds box = new Bounds(back * tr.TransformPoint(c.Local.center), Collider.Abs(Vector3.Scale(tr.lossyScale, c.Local.size)));
         bool hit = Cast(c, box, back * o, back * d, out t, out n);
         n = q * n;
         return hit;
