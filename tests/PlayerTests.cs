@@ -123,6 +123,10 @@ public class PlayerTests : GameTest
         Host.SetAxis("Horizontal", 0);
         Assert.True(player.transform.position.x < -3);
         Assert.Equal(-19f, player.transform.position.z, 3);
+        // Turned, backing into the wall at a slant, it stops there all the same.
+        player.transform.Rotate(0, 30, 0);
+        Host.RunSeconds(1);
+        Assert.Equal(-19f, player.transform.position.z, 3);
         // The room's open exit lets it through.
         Vector3 exit = Vector3.Scale(Object.FindObjectOfType<RoomManager>().RoomExit.transform.position, new Vector3(1, 0, 1)).normalized;
         player.transform.position = exit * 17 + Vector3.up;

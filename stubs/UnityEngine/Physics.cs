@@ -67,7 +67,7 @@ public class SphereCollider : Collider
     }
 }
 
-// Taken as its bounding box.
+// Taken as its bounding box; its bounds are round about its axis, so turning about that axis leaves them as they are.
 public class CapsuleCollider : Collider
 {
     public Vector3 center;
@@ -76,6 +76,15 @@ public class CapsuleCollider : Collider
     internal override Bounds Local
     {
         get { float d = Math.Max(height, 2f * radius), w = 2f * radius; return new Bounds(center, new Vector3(direction == 0 ? d : w, direction == 1 ? d : w, direction == 2 ? d : w)); }
+    }
+    public override Bounds bounds
+    {
+        get
+        {
+            Vector3 s = Abs(transform.lossyScale), axis = new Vector3(direction == 0 ? 1 : 0, direction == 1 ? 1 : 0, direction == 2 ? 1 : 0), across = Vector3.Scale(s, Vector3.one - axis);
+            float r = radius * Mathf.Max(across.x, across.y, across.z), half = Math.Max(0f, height * Vector3.Dot(s, axis) / 2f - r);
+            return new Bounds(transform.TransformPoint(center), Abs(transform.rotation * axis) * 2f * half + Vector3.one * 2f * r);
+        }
     }
 }
 
