@@ -9,8 +9,9 @@ public enum LookEnum
 
 /// <summary>
 /// Walks the owner straight to its destination over the ground (the navmesh agent's part) through
-/// its Rigidbody's velocity, facing the way it walks while Oriented, and raises ArrivalEvent once
-/// within ArrivalRadius.
+/// its Rigidbody's velocity, gaining speed at Acceleration up to Speed (so a body slowed each frame
+/// stays slow), facing the way it walks while Oriented, and raises ArrivalEvent once within
+/// ArrivalRadius.
 /// </summary>
 public class Steering : MonoBehaviour
 {
@@ -20,6 +21,7 @@ public class Steering : MonoBehaviour
 	public float Speed = 3f;
 	public float ArrivalRadius = 0.5f;
 	public float Deceleration = 10f;
+	public float Acceleration = 8f;
 
 	private Vector3 Destination;
 	private bool Moving;
@@ -64,7 +66,8 @@ public class Steering : MonoBehaviour
 				ArrivalEvent(Destination);
 			return;
 		}
-		body.velocity = toGo.normalized * Speed + Vector3.up * body.velocity.y;
+		float speed = Mathf.Min(Speed, new Vector3(body.velocity.x, 0, body.velocity.z).magnitude + Acceleration * Time.deltaTime);
+		body.velocity = toGo.normalized * speed + Vector3.up * body.velocity.y;
 		if (LookMode == LookEnum.Oriented)
 			transform.forward = toGo;
 	}

@@ -107,7 +107,7 @@ public class AITests : GameTest
         // difficulty and held still at the primary position under its camera.
         Host.RunSeconds(0.5f);
         WaypointLogic waypoint = Assert.Single(Object.FindObjectsOfType<WaypointLogic>(), w => w.InUse);
-        Assert.True(gunner.transform.position.magnitude > 1f);
+        Assert.True(gunner.transform.position.magnitude > 0.5f);
         Gun gun = gunShaker.GetComponentInChildren<Gun>();
         Assert.Equal(GameInfoManager.Difficulty, (int)gun.GetComponent<WeaponAttuner>().wepdata.value);
         Assert.Same(gunShaker.parent.gameObject, gun.OwnerCamera);
@@ -337,17 +337,17 @@ public class AITests : GameTest
         Host.Step();
         WaypointLogic[] waypoints = Object.FindObjectsOfType<WaypointLogic>();
         WaypointLogic claimed = Assert.Single(waypoints, w => w.InUse);
-        // Frozen, it walks slower: Slowed brakes the body Steering drives (frames of one physics step).
-        Host.Step(0.02f);
+        // Frozen, it walks far slower while Slowed lasts: the slow builds up (frames of one physics step).
+        Host.Run(30, 0.02f);
         Vector3 start = gunner.transform.position;
         Host.Run(5, 0.02f);
         float free = Vector3.Distance(start, gunner.transform.position);
         gunner.SendMessage("OnDamage", new DamageInfo(1, null) { Type = damage_type.Ice });
-        Host.Step(0.02f);
+        Host.Run(30, 0.02f);
         start = gunner.transform.position;
         Host.Run(5, 0.02f);
-        Assert.Equal(0.9f * free, Vector3.Distance(start, gunner.transform.position), 3);
-        Host.RunSeconds(1f);
+        Assert.True(Vector3.Distance(start, gunner.transform.position) < 0.4f * free);
+        Host.RunSeconds(3f);
         Assert.False(claimed.InUse);
         Vector3 offset = claimed.transform.position - gunner.transform.position;
         Assert.True(new Vector3(offset.x, 0, offset.z).magnitude <= 0.5f);
@@ -405,6 +405,11 @@ public class AITests : GameTest
         Host.RunSeconds(5f);
         Assert.Equal(2f, steering.Speed);
         Assert.Equal(Color.white, bouncer.GetComponent<Renderer>().material.color);
+
+        // A blast above it pushes it over the ground, not under the floor.
+        Explosion.At(bouncer.transform.position + new Vector3(1, 1, 0), 3, 0, 10, null, "", null);
+        Host.RunSeconds(1f);
+        Assert.Equal(0f, bouncer.transform.position.y, 3);
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -61,8 +61,11 @@ public class BossTests : GameTest
         Assert.DoesNotContain(Object.FindObjectsOfType<OnCollideEffects>(), b => b.name == "BossBullet(Clone)");
 
         // SpinAndShoot from 20 s: no shield, the boss hurt only now (freezing too), volleys of four
-        // bullets 8 from it at right angles that live on through its pedestal, the player hit.
+        // bullets 8 from it at right angles that live on through its pedestal, the player hit (the
+        // wandering bouncers set aside, out of the bullets' way).
         Host.RunSeconds(0.6f);
+        foreach (BTAgent bouncer in Object.FindObjectsOfType<BTAgent>().Where(a => a.name == "Bouncer(Clone)"))
+            bouncer.gameObject.SetActive(false);
         Assert.False(Boss.transform.Find("Shield").gameObject.activeSelf);
         Boss.SendMessage("OnDamage", new DamageInfo(10, Player) { Type = damage_type.Ice });
         Assert.Equal(90, Boss.GetComponent<Health>().CurrentHealth);
