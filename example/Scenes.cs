@@ -1,3 +1,4 @@
+using System.Linq;
 using RAIN.Navigation.NavMesh;
 using UnityEngine;
 using UnityEngine.Events;
@@ -58,11 +59,19 @@ public static class Scenes
         StartMenuLogic menu = canvas.GetComponent<StartMenuLogic>();
         menu.ReadyModel = new GameObject("ReadyModel");
         canvas.GetComponent<ButtonGroup>().ChangesSize = true;
-        UnityAction[] actions = { menu.StartButton, menu.HowToPlayButton, menu.OptionsButton, menu.CreditsScreen, menu.QuitButton };
+        Buttons(canvas, menu.StartButton, menu.HowToPlayButton, menu.OptionsButton, menu.CreditsScreen, menu.QuitButton);
+    }
+
+    /// <summary>
+    /// Buttons under a canvas or menu, one below another, each named for the method it calls (a
+    /// button that shows a menu for the menu: SubMenu1Button).
+    /// </summary>
+    static void Buttons(GameObject parent, params UnityAction[] actions)
+    {
         for (int i = 0; i < actions.Length; i++)
         {
-            GameObject button = new GameObject(actions[i].Method.Name, typeof(NewButton));
-            button.transform.SetParent(canvas.transform);
+            GameObject button = new GameObject(actions[i].Target is MenuFunctionality shown ? shown.name + "Button" : actions[i].Method.Name, typeof(NewButton));
+            button.transform.SetParent(parent.transform);
             button.transform.localPosition = new Vector3(0, -40 * i, 0);
             button.GetComponent<Button>().onClick.AddListener(actions[i]);
         }
@@ -129,6 +138,9 @@ public static class Scenes
         PrefabSurgeSpawner spawner = Place(new GameObject("SurgeSpawner"), -4, 0).AddComponent<PrefabSurgeSpawner>();
         Host.Set(spawner, "Prefab", Resources.Load<GameObject>("Match/SurgeAI"));
         manager.PrefabSurgeSpawners.Add(spawner);
+        // Guns before the sides' spawns, as a hallway's chest holds them.
+        foreach (float x in new[] { -1.5f, 0f, 1.5f })
+            Place(new GameObject("Gun", typeof(WeaponGenerator)), x, -8.5f);
         new GameObject("Dropoff", typeof(DropoffPoint));
         new GameObject("waypointLocation_red", typeof(MeshRenderer), typeof(WaypointLogic));
         new GameObject("Banner", typeof(GameOverEffects));
@@ -142,12 +154,20 @@ public static class Scenes
 
         MenuSystem system = new GameObject("MenuSystem").AddComponent<MenuSystem>();
         Menu("ChooseNameScreen_Canvas", system.gameObject, "Menu_Primary");
+        UnityAction[] shows = new UnityAction[6];
         for (int i = 1; i <= 6; i++)
-            Host.Set(system, "SubMenu" + i, Menu("SubMenu" + i, system.gameObject, "Menu_Secondary"));
+        {
+            GameObject submenu = Menu("SubMenu" + i, system.gameObject, "Menu_Secondary");
+            Host.Set(system, "SubMenu" + i, submenu);
+            shows[i - 1] = submenu.GetComponent<MenuFunctionality>().Show;
+        }
         GameObject pauseMenus = new GameObject("Menus", typeof(PauseMenuScript));
         PauseGameManager pause = new GameObject("PauseGameManager").AddComponent<PauseGameManager>();
         pause.pauseMenu = Menu("PauseMenu", pauseMenus, "Menu_Secondary");
         pause.confirmdestroyMenu = Menu("ConfirmMenu", pauseMenus, "Menu_Secondary");
+        // The pause menu: resume, quit (asks first), full screen, then a button for each submenu.
+        Buttons(pause.pauseMenu, new UnityAction[] { pause.ClosePauseMenu, pause.QuitGame, pause.ToggleFullscreen }.Concat(shows).ToArray());
+        Buttons(pause.confirmdestroyMenu, pause.ActuallyQuitGame);
     }
 
     static GameObject Place(GameObject go, float x, float z)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// A capture point of the match; registers with World like SpawnPointLogic. While a player of the AI
+/// A capture point of the match; registers with World like SpawnPointLogic. While a living player of the AI
 /// side (the side GameManager.OnCapture counts for) stands on its trigger, it is taken over
 /// CaptureTime seconds, once.
 /// </summary>
@@ -42,7 +42,7 @@ public class CapturePointLogic : MonoBehaviour {
 
     void Update () {
         PlayersOn.RemoveAll(player => !player);
-        if (Progress >= 1 || !PlayersOn.Exists(player => player.GetComponent<Faction>().Side == Sides.AI))
+        if (Progress >= 1 || !PlayersOn.Exists(player => player.GetComponent<Faction>().Side == Sides.AI && player.GetComponent<PlayerController>().enabled))
         {
             return;
         }

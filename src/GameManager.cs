@@ -220,13 +220,14 @@ public class GameManager : MonoBehaviour {
             // triggers a surge. The next AI death after that ends the match for the side with 2
             // kills, else Good.
             if (illumkills < 2 && govtkills < 2) {
-                // Assumes the killer is still alive and has a Faction; a missing killer throws
-                // here.
-                if (who.GetComponent<Health>().GetKilledBy().GetComponent<Faction>().Side == Sides.Illuminati)
+                // A death with no killer left (the console's wipe) counts for neither side.
+                GameObject killer = who.GetComponent<Health>().GetKilledBy();
+                Sides killerSide = killer != null ? killer.GetComponent<Faction>().Side : Sides.Nobody;
+                if (killerSide == Sides.Illuminati)
                 {
                     illumkills += 1;
                 }
-                if (who.GetComponent<Health>().GetKilledBy().GetComponent<Faction>().Side == Sides.Good)
+                if (killerSide == Sides.Good)
                 {
                     govtkills += 1;
                 }

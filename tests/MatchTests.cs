@@ -70,16 +70,32 @@ public class MatchTests : GameTest
         Assert.Equal(GameState.Playing, Manager.CurrState);
         Assert.Equal(new[] { Sides.AI, Sides.Illuminati, Sides.Good }, new[] { AI, Illuminati, Good }.Select(p => GameObject.Find(p).GetComponent<Faction>().Side));
 
-        Kill(AI, Illuminati);
+        // The Illuminati takes the gun lying before it and shoots the AI's player dead.
+        GameObject illuminati = GameObject.Find(Illuminati), ai = GameObject.Find(AI);
+        Gun gun = Object.FindObjectsOfType<Gun>().Single(g => Vector3.Distance(g.transform.position, illuminati.transform.position) < 2);
+        illuminati.SendMessage("OnPickingUp", gun.gameObject);
+        ai.transform.position = gun.OwnerCamera.transform.position + new Vector3(0, -0.6f, 3);
+        for (int i = 0; i < 600 && ai.GetComponent<Health>().CurrentHealth > 0; i++)
+        {
+            gun.Shoot();
+            Host.Step();
+        }
+        Assert.Same(illuminati, ai.GetComponent<Health>().GetKilledBy());
         Assert.False(Sun.enabled);
         Assert.NotNull(GameObject.Find("EpicMoment(Clone)"));
+        // Dead, it takes nothing by lying on a point.
+        ai.transform.position = Manager.CapturePoints[0].transform.position;
+        Host.RunSeconds(6);
+        Assert.False(Manager.CapturePoints[0].transform.GetChild(1).GetComponent<ParticleSystem>().enableEmission);
         // The surge's AI can be aimed at: the reticle sees an enemy.
-        GameObject.Find(Illuminati).transform.LookAt(GameObject.Find("SurgeAI0").transform);
+        illuminati.transform.LookAt(GameObject.Find("SurgeAI0").transform);
         Host.Step();
         Assert.Equal(Color.red, GameObject.Find(Illuminati + "HUDnew/Reticle").GetComponent<Image>().color);
-        Kill("SurgeAI0", Illuminati);
+        // The console's wipe kills it with no killer: a surge that counts for no side.
+        Console("wipe");
+        Kill("SurgeAI1", Illuminati);
         Assert.Empty(Winners);
-        Kill("SurgeAI1", Good);
+        Kill("SurgeAI2", Good);
 
         Assert.Equal(new[] { Sides.Illuminati }, Winners);
         Assert.Empty(Blackboard.WaypointLists);

@@ -142,11 +142,20 @@ public class PauseTests : GameTest
         Tap(KeyCode.P);
         Assert.Equal(1, pause.alpha);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
-        manager.QuitGame();
+        // Its buttons: resume; a submenu's shows it and hides the one before; quit asks, and yes quits.
+        Host.Click(Find(manager.pauseMenu, "ClosePauseMenu"));
+        Assert.Equal(0, pause.alpha);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Tap(KeyCode.P);
+        Host.Click(Find(manager.pauseMenu, "SubMenu1Button"));
+        Host.Click(Find(manager.pauseMenu, "SubMenu2Button"));
+        Assert.Equal(0, GameObject.Find("SubMenu1").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(1, GameObject.Find("SubMenu2").GetComponent<CanvasGroup>().alpha);
+        Host.Click(Find(manager.pauseMenu, "QuitGame"));
         Assert.Equal(1, manager.confirmdestroyMenu.GetComponent<CanvasGroup>().alpha);
         Assert.Equal(0, pause.alpha);
         Assert.False(Host.QuitRequested);
-        manager.ActuallyQuitGame();
+        Host.Click(Find(manager.confirmdestroyMenu, "ActuallyQuitGame"));
         Assert.True(Host.QuitRequested);
         Tap(KeyCode.P);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);

@@ -480,7 +480,7 @@ namespace UnityEngine
         static void Dump(GameObject go, int depth, StringBuilder sb)
         {
             sb.Append(' ', depth * 2).Append(go.name).Append(go.activeSelf ? "" : " [inactive]").Append(' ').Append(go.transform.position)
-              .Append(" : ").AppendLine(string.Join(", ", go.m_Components.Where(c => !(c is Transform)).Select(c => c is UI.Text t && t.text != "" ? "Text \"" + t.text + "\"" : c.GetType().Name)));
+              .Append(" : ").AppendLine(string.Join(", ", go.m_Components.Where(c => !(c is Transform)).Select(c => c is UI.Text t && t.text != "" ? "Text \"" + t.text + "\"" : c is CanvasGroup g && g.alpha == 0 ? "CanvasGroup (hidden)" : c.GetType().Name)));
             foreach (Transform child in go.transform.m_Children.ToList()) Dump(child.gameObject, depth + 1, sb);
         }
     }
