@@ -58,7 +58,7 @@ public class DoorScript : MonoBehaviour
     /// </summary>
     public void Close()
     {
-        transform.localPosition = new Vector3(0, Mathf.Lerp(transform.localPosition.y, -1, Time.time), 0);
+        transform.localPosition = new Vector3(0, Mathf.Lerp(transform.localPosition.y, ClosedPosition, Time.time), 0);
         this.gameObject.GetComponent<MeshRenderer>().enabled = true;
         GetComponent<Collider>().enabled = true;
     }

@@ -7,12 +7,11 @@ public class HazardBehavior : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Debug.Log("I am "+gameObject);
-		// The anonymous handler is never removed, because the removal names KillSelf and not this
-		// delegate.
-		GameInfoManager.LevelCleared += delegate() {
-			GameInfoManager.LevelCleared -= KillSelf;
-			KillSelf();
-		};
+		GameInfoManager.LevelCleared += KillSelf;
+	}
+
+	void OnDestroy(){
+		GameInfoManager.LevelCleared -= KillSelf;
 	}
 
 	public void KillSelf(){

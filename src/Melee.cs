@@ -25,7 +25,7 @@ public class Melee : MonoBehaviour
 		// Raycasts skip the IgnoreRaycast and Guns layers and this object's own layer, so the
 		// attacker cannot block its own line of sight.
 		BitMask = ~(
-			1 << LayerMask.NameToLayer ("IgnoreRaycast") 
+			1 << LayerMask.NameToLayer ("Ignore Raycast") 
 			| 1 << LayerMask.NameToLayer ("Guns")
 			| 1 << gameObject.layer
 		);

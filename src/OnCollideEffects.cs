@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class OnCollideEffects : MonoBehaviour {
 
@@ -12,7 +13,7 @@ public class OnCollideEffects : MonoBehaviour {
 	[SerializeField]
 	public float DamageEveryXSeconds;
 
-	private float DamageTime;
+	private Dictionary<GameObject, float> DamageTimes = new Dictionary<GameObject, float>();
 	
 	void OnTriggerEnter(Collider other)
 	{
@@ -42,8 +43,10 @@ public class OnCollideEffects : MonoBehaviour {
 
 		if (other.gameObject.tag == "Player") 
 		{
-			// The timer runs at 0.75 of real time and is shared by every player inside, so an
-			// interval of 3 hits about every 4 seconds.
+			// Each player inside has a timer; it runs at 0.75 of real time, so an interval of 3
+			// hits about every 4 seconds.
+			float DamageTime;
+			DamageTimes.TryGetValue(other.gameObject, out DamageTime);
 			DamageTime += Time.deltaTime  * 0.75f;
 			if (DamageEveryXSeconds <= DamageTime )
 			{
@@ -51,6 +54,7 @@ public class OnCollideEffects : MonoBehaviour {
 				print (DamageAmount);
 				DamageTime = 0;
 			}
+			DamageTimes[other.gameObject] = DamageTime;
 		}
 		
 	}

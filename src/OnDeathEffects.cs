@@ -78,10 +78,11 @@ public class OnDeathEffects : MonoBehaviour {
     private Color OGColor = Color.white;
     private float OGDrag;
     private float OGAngDrag = 0.05f;
+    private float OGMass = 1.0f;
 
     /// <summary>
-    /// Caches the original colour and drag here so that OnRespawn can restore them after a death
-    /// has changed them.
+    /// Caches the original colour, drag and mass here so that OnRespawn can restore them after a
+    /// death has changed them.
     /// </summary>
     void Start() {
         GameSessionManager = GameObject.Find("GameManager");
@@ -96,6 +97,7 @@ public class OnDeathEffects : MonoBehaviour {
         {
             OGDrag = rb.drag;
             OGAngDrag = rb.angularDrag;
+            OGMass = rb.mass;
         }
 
         // A Faction side replaces the inspector ExplosionPrefab with a faction-specific one. A
@@ -262,6 +264,7 @@ public class OnDeathEffects : MonoBehaviour {
         SetsKinematicTo = false;
         rb.angularDrag = OGAngDrag;
         rb.drag = OGDrag;
+        rb.mass = OGMass;
 
         Active = true;
 

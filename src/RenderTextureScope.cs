@@ -6,6 +6,7 @@ using UnityEngine;
 public class RenderTextureScope : MonoBehaviour {
 
     RenderTexture text;
+    Material mat;
     
     private static int numscopes=0;
 	// Use this for initialization
@@ -16,13 +17,17 @@ public class RenderTextureScope : MonoBehaviour {
         text.name = text.name + numscopes;
         GetComponentInParent<Camera>().targetTexture = text;
         text.Create();
-        Material mat = new Material(Resources.Load<Material>("CamCorder"));
-        // The texture is bound under a shader property named after the texture itself, so the
-        // material needs a matching property.
-        mat.SetTexture(text.name, text);
+        mat = new Material(Resources.Load<Material>("CamCorder"));
+        mat.SetTexture("_MainTex", text);
         GetComponent<MeshRenderer>().material = mat;
     }
 	
+	// The texture and material are this scope's own, so they go with it.
+	void OnDestroy () {
+	    Destroy(text);
+	    Destroy(mat);
+	}
+
 	// Update is called once per frame
 	void Update () {
 

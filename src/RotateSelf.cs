@@ -6,7 +6,6 @@ public class RotateSelf : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Applied each frame without deltaTime, so the turn speed follows the frame rate.
-        gameObject.transform.Rotate(new Vector3(0, DegreesPerSec * Mathf.PI / 180, 0));
+        gameObject.transform.Rotate(new Vector3(0, DegreesPerSec * Time.deltaTime, 0));
 	}
 }

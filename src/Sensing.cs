@@ -22,7 +22,7 @@ public class Sensing : MonoBehaviour
 	void Start()
 	{
 		// Guns and IgnoreRaycast objects never block the view.
-		BitMask = ~(1 << LayerMask.NameToLayer("IgnoreRaycast") | 1 << LayerMask.NameToLayer("Guns"));
+		BitMask = ~(1 << LayerMask.NameToLayer("Ignore Raycast") | 1 << LayerMask.NameToLayer("Guns"));
 	}
 
 	void Update()

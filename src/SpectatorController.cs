@@ -21,9 +21,9 @@ public class SpectatorController : MonoBehaviour {
         // throws.
         Vector3 newPos = new Vector3(Input.GetAxis("Horizontal" + ControllerNumber), 0, Input.GetAxis("Vertical" + ControllerNumber));
         
-        // Turns the input to match the object's facing. The move is raw axis per frame.
+        // Turns the input to match the object's facing, then moves MoveSpeed units per second.
         newPos = transform.TransformDirection(newPos);
 
-        transform.position += newPos;
+        transform.position += newPos * MoveSpeed * Time.deltaTime;
 	}
 }

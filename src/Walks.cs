@@ -30,9 +30,7 @@ public class Walks : MonoBehaviour {
         }
         Vector3 currPos = transform.position;
         Vector3 displacement = PrevPos - currPos;
-        // Adds squared per-frame distance, not distance. Moving 0.1 per frame adds 0.01, so
-        // StepDistance 0.5 takes 50 frames.
-        CurrDisplacement += displacement.sqrMagnitude;
+        CurrDisplacement += displacement.magnitude;
         if( CurrDisplacement >= StepDistance ) {
             print("Stepping");
             // Sounds must be non-empty; the int Range excludes Sounds.Length.

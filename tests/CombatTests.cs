@@ -264,6 +264,7 @@ public class CombatTests : GameTest
         effects.RemovesComponents = true;
         effects.ComponentNames.Add("Faction");
         effects.ReapsChildren = true;
+        effects.Launches = true;
         Host.Set(effects, "SendsMessageToChildren", true);
         Host.Set(effects, "Message", "OnDeath");
         Host.Set(effects, "MessageDelay", 0.5f);
@@ -284,6 +285,7 @@ public class CombatTests : GameTest
 
         effects.OnRespawn();
         Assert.Equal(Color.white, unit.GetComponent<Renderer>().material.color);
+        Assert.Equal(1f, unit.GetComponent<Rigidbody>().mass);
         Assert.True(effects.Active);
         Assert.Empty(Host.Exceptions);
     }
@@ -293,6 +295,7 @@ public class CombatTests : GameTest
     {
         GameObject enemy = new GameObject("Meleer", typeof(Animator), typeof(Melee));
         enemy.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Anim/Melee");
+        enemy.layer = 9;
         Melee melee = enemy.GetComponent<Melee>();
         melee.Damage = 10;
         int finished = 0;
@@ -309,6 +312,17 @@ public class CombatTests : GameTest
         Assert.False(enemy.GetComponent<Animator>().GetBool("MeleeBool"));
         Host.RunSeconds(4f);
         Assert.Equal(1, finished);
+
+        // Something on the Ignore Raycast layer does not hide a target behind it.
+        player.transform.position = new Vector3(0, 1, 50);
+        Health target = Target(new Vector3(0, 0.8f, 2));
+        GameObject glass = new GameObject("Glass", typeof(BoxCollider));
+        glass.layer = 2;
+        glass.transform.position = new Vector3(0, 0.8f, 1);
+        Host.Step();
+        melee.Swing();
+        Host.RunSeconds(0.4f);
+        Assert.Equal(90, target.CurrentHealth);
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -193,9 +193,9 @@ public class MatchTests : GameTest
     {
         Transform spectator = GameObject.Find("Spectator").transform, cam = spectator.GetChild(0);
         Host.SetAxis("Horizontal1", 1);
-        Host.Step();
+        Host.Run(20);
         Host.SetAxis("Horizontal1", 0);
-        Assert.Equal(new Vector3(11, 0, 0), spectator.position);
+        Assert.Equal(11, spectator.position.x, 3);
         Host.RunSeconds(10);
         Assert.InRange(Vector3.Distance(new Vector3(11, 0, -5), cam.position), 0, .01f);
 

@@ -64,7 +64,8 @@ public class PlayerTests : GameTest
         Host.SetAxis("Vertical", 0);
         Assert.NotNull(pickup.PopupCanvas);
         Assert.InRange(player.transform.position.z, 7, 9);
-        Assert.NotEmpty(Host.OneShots(player.GetComponent<AudioSource>()));
+        // A step sounds every half unit walked.
+        Assert.InRange(Host.OneShots(player.GetComponent<AudioSource>()).Count, 2 * player.transform.position.z - 3, 2 * player.transform.position.z);
         Look(30);
         Assert.True(pickup.PopupCanvas == null);
         Look(-30);

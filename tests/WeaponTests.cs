@@ -194,7 +194,7 @@ public class WeaponTests : GameTest
         Assert.True(texture.IsCreated());
         Assert.Equal(1920, texture.width);
         Assert.NotSame(texture, b.GetComponentInChildren<Camera>().targetTexture);
-        Assert.Same(texture, scope.GetComponent<MeshRenderer>().sharedMaterial.GetTexture(texture.name));
+        Assert.Same(texture, scope.GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_MainTex"));
         a.SendMessage("SetScope", true);
         Assert.True(scope.enabled);
         Assert.Equal(AuthorityWeaponPositions.GetWeaponScopedPosition(), a.transform.localPosition);
