@@ -83,13 +83,12 @@ public class ButtonGroup : MonoBehaviour //This is the parent GameObject of a se
         {
             onSelect += delegate(GameObject obj)
             {
-                // Uses a fixed 1.5 rather than SizeModifier; the grow and shrink must use the same
-                // factor so that the scale returns to where it was.
-                obj.transform.localScale *= 1.5f;
+                // The grow and shrink use the same factor so that the scale returns to where it was.
+                obj.transform.localScale *= SizeModifier;
             };
             onDeselect += delegate(GameObject obj)
             {
-                obj.transform.localScale /= 1.5f;
+                obj.transform.localScale /= SizeModifier;
             };
         }
 
@@ -213,11 +212,12 @@ public class ButtonGroup : MonoBehaviour //This is the parent GameObject of a se
     {
         int IComparer<GameObject>.Compare(GameObject x, GameObject y)
         {
-            // Higher anchored y sorts first; equal values return 1 both ways, so the order of
-            // buttons at the same height is not fixed.
+            // Higher anchored y sorts first; buttons at the same height compare equal.
             if (x.GetComponent<RectTransform>().anchoredPosition.y > y.GetComponent<RectTransform>().anchoredPosition.y)
                 return -1;
-            return 1;
+            if (x.GetComponent<RectTransform>().anchoredPosition.y < y.GetComponent<RectTransform>().anchoredPosition.y)
+                return 1;
+            return 0;
         }
     }
 }

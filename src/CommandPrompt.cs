@@ -153,6 +153,8 @@ public class CommandPrompt : MonoBehaviour
     /// </summary>
     public static void KillByTag(string input, ref string[] parameters)
     {
+        if (parameters.Length < 2)
+            return;
         try
         {
             GameObject[] objs = GameObject.FindGameObjectsWithTag(parameters[1]);
@@ -257,6 +259,8 @@ public class CommandPrompt : MonoBehaviour
 
     public static void Win(ref string[] parameters)
     {
+        if(parameters.Length < 2)
+            return;
         // Side names are matched case-sensitively; "Government" maps to Sides.Good.
         if(parameters[1] == "AI")
         {

@@ -328,6 +328,8 @@ public class HUDScript : MonoBehaviour
 				currColor = allyColor;
 			}else if ( csHit.collider.gameObject.GetComponent<Faction>().Side != Sides.Neutral ){
 				currColor = enemyColor;
+			}else {
+				currColor = neutralColor;
 			}
 		}else {
 				currColor = neutralColor;
@@ -387,6 +389,7 @@ public class HUDScript : MonoBehaviour
 			textObj.GetComponent<Text>().color = (Color)text.Color;
 			textObj.GetComponent<RectTransform>().parent = HUDCanvas.GetComponent<RectTransform>();
 			textObj.GetComponent<RectTransform>().localPosition = new Vector3 ( -320.8f, -210, 0 );
+			textObj.GetComponent<RectTransform>().localScale = new Vector3 ( 1, 1, 1 );
 			
 			StartCoroutine ( UpAndFade ( textObj, 3 ));
 			MiniTexts.Remove ( text );

@@ -42,8 +42,7 @@ public class PauseLogic
         {
             RealPause(owner);
         }
-        // Flips on every call, including when RealUnpause only returns to the main pause page.
-        IsPaused = !IsPaused;
+        IsPaused = PauseCanvases.Count > 0;
         PauseRequested = false;
     }
 

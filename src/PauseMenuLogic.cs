@@ -253,8 +253,6 @@ public class PauseMenuLogic : MonoBehaviour
         CurrCanvas = PauseCanvas;
 
         ToggleUI(PauseCanvas, true);
-        // PlayCancelSound posts the "menuConfirm" event, and PlayConfirmSound posts "menuCancel",
-        // so the names are swapped relative to the events.
         PlayCancelSound();
     }
 
@@ -358,12 +356,12 @@ public class PauseMenuLogic : MonoBehaviour
 
     private void PlayConfirmSound()
     {
-        AkSoundEngine.PostEvent("menuCancel", gameObject);
+        AkSoundEngine.PostEvent("menuConfirm", gameObject);
     }
 
     private void PlayCancelSound()
     {
-        AkSoundEngine.PostEvent("menuConfirm", gameObject);
+        AkSoundEngine.PostEvent("menuCancel", gameObject);
     }
 
     private void PauseMusic()

@@ -368,8 +368,8 @@ public class StartMenuLogic : MonoBehaviour {
 			JoinGameButtons[index].transform.Find ("ReadyText").GetComponent<Text>().enabled = false;
 			Destroy (ReadyModels[index]);
 
-			// Counts the players still ready. When none are left, the start prompts are hidden in
-			// both input modes.
+			// Counts the players still ready. When none are left, a running countdown stops and the
+			// start prompts are hidden in both input modes.
 			int numPlayers = 0;
 			foreach(ReadyStates state in ReadyArray)
 			{
@@ -378,6 +378,7 @@ public class StartMenuLogic : MonoBehaviour {
 			}
 			if(numPlayers == 0)
 			{
+				CancelStartCheck ();
 				if(ControllerWrapper.NumActiveGamepads() == 0)
 				{
 					JoinGameCanvas.transform.Find("PressToStart").GetComponent<Text>().enabled = false;
@@ -434,12 +435,11 @@ public class StartMenuLogic : MonoBehaviour {
 			JoinGameCanvas.transform.Find("EscButtonImage").GetComponent<Image>().enabled = false;
 		}
 		float timer = CountdownTime;
-		while(timer >= 0.0f)
+		while(timer > 0.0f)
 		{
-			// Shows the whole seconds left, rounded up. With CountdownTime 5, a timer of 4.3 shows
-			// "5" and 0.2 shows "1". The loop continues while timer is 0 or more, so "1" stays
-			// until the timer drops below zero.
-			int roundedUp = (int)timer + 1;
+			// Shows the whole seconds left, rounded up. With CountdownTime 5, a timer of 5 or 4.3
+			// shows "5" and 0.2 shows "1".
+			int roundedUp = Mathf.CeilToInt(timer);
 			string prevText = countdownText.text;
 			countdownText.text = roundedUp.ToString();
 
@@ -528,7 +528,8 @@ public class StartMenuLogic : MonoBehaviour {
 		if(!CountingDown)
 			return;
 
-		bool cancelPressed = false;
+		// With no slot left Ready (every ready pad unplugged) the countdown stops as on a press.
+		bool cancelPressed = System.Array.IndexOf(ReadyArray, ReadyStates.Ready) < 0;
 		for(int i = 0; i < ControllerWrapper.GamePads.Count; ++i)
 		{
 			if(ControllerWrapper.GamePads[i].Buttons.B == ButtonStateWrapper.Pressed)
@@ -591,10 +592,10 @@ public class StartMenuLogic : MonoBehaviour {
 
 	void PlayConfirmSound()
 	{
-		AkSoundEngine.PostEvent("menuCancel", this.gameObject);
+		AkSoundEngine.PostEvent("menuConfirm", this.gameObject);
 	}
 	void PlayCancelSound()
 	{
-        AkSoundEngine.PostEvent("menuConfirm", this.gameObject);
+        AkSoundEngine.PostEvent("menuCancel", this.gameObject);
 	}
 }

@@ -22,10 +22,6 @@ public class WeaponPopup : MonoBehaviour
     private GameObject AccuracyI;
     private GameObject MeleeDamageI;
 
-    /// <summary>
-    /// The facing logic is inside the mydata check, so without a current weapon the canvas stays
-    /// unrotated.
-    /// </summary>
     public void PopUp(Weapon wepdata, Weapon mydata)
     {
         if (PopupCanvas != null)
@@ -89,18 +85,18 @@ public class WeaponPopup : MonoBehaviour
             {
                 MeleeDamageI.GetComponent<Image>().color = Color.red;
             }
-            // Trying to fake out looking at the player target .
-            // Basically, moves it to centered on the player instead of on the lower left of the screen.
-            if (TrueTarget != null)
-            {
-                PopupCanvas.transform.LookAt(TrueTarget.transform);
-                PopupCanvas.GetComponent<LookAt>().Target = TrueTarget;
-            }
-            else
-            {
-                PopupCanvas.transform.LookAt(Target.transform);
-                PopupCanvas.GetComponent<LookAt>().Target = Target;
-            }
+        }
+        // Trying to fake out looking at the player target .
+        // Basically, moves it to centered on the player instead of on the lower left of the screen.
+        if (TrueTarget != null)
+        {
+            PopupCanvas.transform.LookAt(TrueTarget.transform);
+            PopupCanvas.GetComponent<LookAt>().Target = TrueTarget;
+        }
+        else
+        {
+            PopupCanvas.transform.LookAt(Target.transform);
+            PopupCanvas.GetComponent<LookAt>().Target = Target;
         }
         PopupCanvas.SetActive(true);
     }

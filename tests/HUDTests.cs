@@ -40,6 +40,11 @@ public class HUDTests : GameTest
         Assert.InRange(med.color.a, 0.1f, 0.5f);
         Host.RunSeconds(0.6f);
         Assert.Equal(0, Showing(player, "MedText"));
+
+        // On a canvas scaled as a camera-space canvas is, a mini text keeps its own size, as the others do.
+        player.GetComponent<HUDScript>().GetCanvas().transform.localScale = Vector3.one * 0.01f;
+        PlayerManager.HUDMessageToPlayers("+1", Color.white, TextType.MiniText);
+        Assert.Equal(1, Part<Text>(player, "MiniText(Clone)").transform.localScale.x, 3);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -99,10 +104,9 @@ public class HUDTests : GameTest
         Host.Step();
         Assert.Equal(Color.green, reticle.color);
 
-        // A neutral faction leaves the colour as it was.
         target.GetComponent<Faction>().Side = Sides.Neutral;
         Host.Step();
-        Assert.Equal(Color.green, reticle.color);
+        Assert.Equal(Color.white, reticle.color);
 
         target.transform.position += new Vector3(0, 0, 300);
         Host.Step();

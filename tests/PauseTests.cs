@@ -115,6 +115,9 @@ public class PauseTests : GameTest
         Assert.True(PauseLogic.PauseCanvases.ContainsKey(player) && Time.timeScale == 0);
         Host.Click(Find(canvas, "Restart"));
         Host.Click(Find(player, "ConfirmationCanvas(Clone)/YesButton"));
+        // The yes unpauses at once, before the reload at the frame's end.
+        Assert.Empty(PauseLogic.PauseCanvases);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Host.Step();
         Assert.False(player);
         Assert.NotNull(GameObject.Find("Player1"));

@@ -63,6 +63,12 @@ public class PlayerTests : GameTest
             Host.Step();
         Host.SetAxis("Vertical", 0);
         Assert.NotNull(pickup.PopupCanvas);
+        // The older popup, shown with no gun in hand, faces the player as well.
+        WeaponPopup older = pickup.gameObject.AddComponent<WeaponPopup>();
+        older.PopupPrefab = pickup.PopupPrefab;
+        older.Target = player;
+        older.PopUp(pickup.GetComponent<WeaponAttuner>().wepdata, null);
+        Assert.Same(player, older.PopupCanvas.GetComponent<LookAt>().Target);
         Assert.InRange(player.transform.position.z, 7, 9);
         Assert.NotEmpty(Host.OneShots(player.GetComponent<AudioSource>()));
         Look(30);
