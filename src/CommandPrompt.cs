@@ -174,6 +174,8 @@ public class CommandPrompt : MonoBehaviour
     /// </summary>
     public static void KillByName(string input, ref string[] parameters)
     {
+        if (parameters.Length < 2)
+            return;
         try
         {
             GameObject obj = GameObject.Find(parameters[1]);
@@ -278,11 +280,15 @@ public class CommandPrompt : MonoBehaviour
 
     public static void LoadLevel(ref string[] parameters)
     {
+        if (parameters.Length < 2)
+            return;
         SceneManager.LoadScene(parameters[1]);
     }
 
     public static void OverideGunLevel(ref string[] parameters)
     {
+        if (parameters.Length < 2)
+            return;
         // Sets a static override read by WeaponGenerator, so it persists until changed.
         WeaponGenerator.StaticOverride = true;
         WeaponGenerator.StaticLevel = int.Parse(parameters[1]);
@@ -290,6 +296,8 @@ public class CommandPrompt : MonoBehaviour
 
     public static void SpawnGunsAtLevel(ref string[] parameters)
     {
+        if (parameters.Length < 2)
+            return;
         int GunLevel = int.Parse(parameters[1]);
         WeaponGenerator WeaponGen = null;
 
