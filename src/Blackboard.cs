@@ -53,8 +53,11 @@ public class Blackboard : MonoBehaviour
 		//So we separate on the _. It also removes the extra stuff at the end, (Clone) or what not
 		//The end result should be red, ect.
 		int startLoc = self.name.IndexOf("_") + 1;
-		// Only a space ends the group name here, so a "(" suffix stays in it.
 		int stopLoc = self.name.IndexOf(" ");
+		if (stopLoc == -1)
+		{
+			stopLoc = self.name.IndexOf("(");
+		}
 		int newLength = stopLoc - startLoc;
 		if (newLength < 0)
 		{

@@ -7,6 +7,8 @@ public class LEF_SetBTreeTarget : BTNode
 
     public string SetMethodParameter = "Player";
 
+    private IEnumerator Search;
+
     public LEF_SetBTreeTarget()
 	{
 
@@ -20,9 +22,19 @@ public class LEF_SetBTreeTarget : BTNode
     public override void EnterBehavior()
     {
         // The coroutine runs on the agent, and the node stays Running until that coroutine sets
-        // Success.
-        BTree.Agent.StartCoroutine(TryToGetTarget());
+        // Success. A search left from an earlier entry is stopped first.
+        ExitBehavior();
+        BTree.Agent.StartCoroutine(Search = TryToGetTarget());
         SetStatus(BT_Status.Running);
+    }
+
+    /// <summary>
+    /// Stops the search, so it no longer sets the target or the status.
+    /// </summary>
+    public override void ExitBehavior()
+    {
+        if (Search != null)
+            BTree.Agent.StopCoroutine(Search);
     }
 
     public override BT_Status Update()

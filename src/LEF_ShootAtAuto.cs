@@ -118,7 +118,7 @@ public class LEF_ShootAtAuto : BTNode
         targetTransform = Vector3.RotateTowards(targetTransform, Owner.transform.right, XTargetOffset, 0);
         targetTransform = Vector3.RotateTowards(targetTransform, Owner.transform.up, YTargetOffset, 0);
         
-        Vector3 RotationLimit = Vector3.RotateTowards(Owner.transform.forward, Owner.transform.right, AngleMaximum * 0.5f, 0);
+        Vector3 RotationLimit = Vector3.RotateTowards(Owner.transform.forward, Owner.transform.right, AngleMaximum * 0.5f * Mathf.Deg2Rad, 0);
         if (Vector3.Dot(targetTransform, Owner.transform.forward) <= Vector3.Dot(RotationLimit, Owner.transform.forward))
         {
             targetTransform = RotationLimit;	

@@ -57,7 +57,9 @@ public class LEF_SteerToFiringPoint : LEF_SteerTo
         // skipped too.
         if (DesIndex == -1)
             return;
-        _WaypointUser.Waypoints[DesIndex].SendMessage("OnLeave");
+        // Once arrived or exited, the node has released its claim already.
+        if (CurrStatus == BT_Status.Running)
+            _WaypointUser.Waypoints[DesIndex].SendMessage("OnLeave");
         _Steering.Brake();
         SetStatus(BT_Status.Fail);
     }

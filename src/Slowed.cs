@@ -26,6 +26,7 @@ public class Slowed : MonoBehaviour {
             Partic.transform.parent = gameObject.transform;
         }
         Timer = timer;
+        Timed = 0;
         Started = true;
     }
 

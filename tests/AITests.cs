@@ -101,6 +101,7 @@ public class AITests : GameTest
     {
         GameObject player = Player(new Vector3(0, 1, -30));
         GameObject gunner = Spawn("Gunner", Vector3.zero);
+        ((LEF_ShootAtAuto)gunner.GetComponent<BTAgent>().Tree.FindNodeByID(12)).Inaccuracy = 0;
         Transform gunShaker = gunner.transform.Find("Shaker/World Camera/GunShaker");
 
         // Patrol: it claims a free waypoint and walks toward it, armed with a gun generated at the
@@ -122,13 +123,15 @@ public class AITests : GameTest
         Assert.Same(player, gunner.GetComponent<Aggro>().Target);
         Assert.NotNull(gunner.transform.Find("Exclamation(Clone)"));
 
-        // Shoot: the gun in its hand fires bursts until they hurt the player.
+        // Shoot: the gun in its hand, turned to the player (below it here), fires bursts until they
+        // hurt the player.
         Assert.Same(gunner, gun.Owner);
         Health health = player.GetComponent<Health>();
         for (int i = 0; i < 300 && health.CurrentHealth == health.MaxHealth; i++)
             Host.Step();
         Assert.True(gun.GetCurrAmmo() < gun.AmmoPerClip);
         Assert.True(health.CurrentHealth < health.MaxHealth);
+        Assert.True(Vector3.Angle(gun.transform.forward, player.transform.position - gun.transform.position) < 1f);
 
         // Out of sense its burst stops; it forgets, patrols, and spotting the player again as a walk
         // ends keeps the same gun.
@@ -347,17 +350,31 @@ public class AITests : GameTest
         start = gunner.transform.position;
         Host.Run(5, 0.02f);
         Assert.True(Vector3.Distance(start, gunner.transform.position) < 0.4f * free);
+        // Frozen again, the slow lasts its full 2 s from the new hit.
+        gunner.SendMessage("OnDamage", new DamageInfo(1, null) { Type = damage_type.Ice });
+        Host.RunSeconds(1.5f);
+        Assert.NotNull(gunner.GetComponent<Slowed>());
         Host.RunSeconds(3f);
         Assert.False(claimed.InUse);
         Vector3 offset = claimed.transform.position - gunner.transform.position;
         Assert.True(new Vector3(offset.x, 0, offset.z).magnitude <= 0.5f);
+        // A random walk arrives too.
+        BTNode walk = Gunner("SEL_Sequencer 1 2", "LEF_SteerToRandomDes|Speed=10", "LEF_Idle|IdleTime=100").GetComponent<BTAgent>().Tree.FindNodeByID(1);
+        for (int i = 0; i < 500 && walk.CurrStatus != BT_Status.Success; i++)
+            Host.Step();
+        Assert.Equal(BT_Status.Success, walk.CurrStatus);
         Assert.Empty(Host.Exceptions);
 
-        // With every waypoint claimed there is nowhere to go.
+        // With every waypoint claimed there is nowhere to go; the arrived walks, exited, free none.
         foreach (WaypointLogic w in waypoints) w.SendMessage("OnClaim");
+        walk.ExitBehavior();
+        gunner.GetComponent<BTAgent>().Tree.FindNodeByID(1).ExitBehavior();
+        Assert.All(waypoints, w => Assert.True(w.InUse));
         Gunner("LEF_SteerToRandomDes");
         Host.Step();
         Assert.Contains(Host.Exceptions, e => e.Message == "AI could not find legitimate destination");
+        // A waypoint cloned on its own joins its group, the clone suffix aside.
+        Assert.Contains((GameObject)Object.Instantiate(claimed.gameObject), gunner.GetComponent<WaypointUser>().Waypoints);
     }
 
     [Fact]
