@@ -201,9 +201,7 @@ public class LEF_SetNodeField : BTNode
         if (SetTargType == SetTargetTypes.GameObject)
         {
             GameObject target = Owner;
-            Component com = null;
-            target = Owner;
-            com = target.GetComponent(Type.GetType(SetTargetName));
+            Component com = target.GetComponent(Type.GetType(SetTargetName));
 
             if (SetSubType == SubTargetTypes.Field)
             {
@@ -219,8 +217,7 @@ public class LEF_SetNodeField : BTNode
 
         if (SetTargType == SetTargetTypes.Script)
         {
-            Type t = null;
-            t = Type.GetType(SetTargetName);
+            Type t = Type.GetType(SetTargetName);
 
             if (SetSubType == SubTargetTypes.Field)
             {
