@@ -85,11 +85,11 @@ public class Fear : MonoBehaviour
 	public static void CauseFear(Vector3 center, float radius, ref FearInfo info, bool debugDraw = false)
 	{
 		Collider[] hitColliders = Physics.OverlapSphere(center, radius);
-		foreach (Collider i in hitColliders)
+		foreach (Collider hitCollider in hitColliders)
 		{
 			// Sent once per collider, so an object with several colliders in range is scared
 			// several times.
-			i.gameObject.SendMessage("OnFear", info, SendMessageOptions.DontRequireReceiver);
+			hitCollider.gameObject.SendMessage("OnFear", info, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
