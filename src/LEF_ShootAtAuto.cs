@@ -114,16 +114,16 @@ public class LEF_ShootAtAuto : BTNode
     /// </summary>
     private void RotateGunTowardsTarget()
     {
-        Vector3 targetTransform = (BTree.Target.transform.position - Weapon.transform.position).normalized;
-        targetTransform = Vector3.RotateTowards(targetTransform, Owner.transform.right, XTargetOffset, 0);
-        targetTransform = Vector3.RotateTowards(targetTransform, Owner.transform.up, YTargetOffset, 0);
+        Vector3 targetDirection = (BTree.Target.transform.position - Weapon.transform.position).normalized;
+        targetDirection = Vector3.RotateTowards(targetDirection, Owner.transform.right, XTargetOffset, 0);
+        targetDirection = Vector3.RotateTowards(targetDirection, Owner.transform.up, YTargetOffset, 0);
         
         Vector3 RotationLimit = Vector3.RotateTowards(Owner.transform.forward, Owner.transform.right, AngleMaximum * 0.5f * Mathf.Deg2Rad, 0);
-        if (Vector3.Dot(targetTransform, Owner.transform.forward) <= Vector3.Dot(RotationLimit, Owner.transform.forward))
+        if (Vector3.Dot(targetDirection, Owner.transform.forward) <= Vector3.Dot(RotationLimit, Owner.transform.forward))
         {
-            targetTransform = RotationLimit;	
+            targetDirection = RotationLimit;	
         }
-        Weapon.transform.forward = Vector3.RotateTowards(Weapon.transform.forward, targetTransform, TurnSpeed * Mathf.Deg2Rad * Time.deltaTime, 0);
+        Weapon.transform.forward = Vector3.RotateTowards(Weapon.transform.forward, targetDirection, TurnSpeed * Mathf.Deg2Rad * Time.deltaTime, 0);
     }
 
     /// <summary>
