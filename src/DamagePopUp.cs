@@ -22,7 +22,7 @@ public class DamagePopUp : MonoBehaviour
     private void OnDamagePopup(DamageInfo info)
     {
         Target = info.Damager;
-        PopupCanvas = GameObject.Instantiate(PopupPrefab) as GameObject;
+        PopupCanvas = GameObject.Instantiate(PopupPrefab);
         // The negative X scale mirrors the canvas so its text reads correctly after LookAt turns
         // it toward the viewer.
         PopupCanvas.transform.localScale = new Vector3(-0.01f, 0.01f, 0.01f);
@@ -77,12 +77,12 @@ public class DamagePopUp : MonoBehaviour
         PopupCanvas.SetActive(true);
         // Upward impulse of 5+ and sideways impulse of 3+ with a random sign, assuming DieRoll(n)
         // returns 1..n.
-        int RollX = WeaponGenerator.DieRoll(5) + 5;
-        int RollY = WeaponGenerator.DieRoll(3) + 3;
+        int RollY = WeaponGenerator.DieRoll(5) + 5;
+        int RollX = WeaponGenerator.DieRoll(3) + 3;
         if (WeaponGenerator.DieRoll(2) == 1)
         {
-            RollY *= -1;
+            RollX *= -1;
         }
-        PopupCanvas.GetComponent<Rigidbody>().AddForce(RollY, RollX, 0f, ForceMode.Impulse);
+        PopupCanvas.GetComponent<Rigidbody>().AddForce(RollX, RollY, 0f, ForceMode.Impulse);
     }
 }
