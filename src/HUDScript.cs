@@ -98,7 +98,7 @@ public class HUDScript : MonoBehaviour
 		// An existing canvas named after this object plus "HUDnew" is reused rather than
 		// duplicated, so HUDs with the same object name share one canvas.
 		if( GameObject.Find ( name + "HUDnew" ) == null ){
-			HUDCanvas = Instantiate ( HUDPrefab ) as GameObject;
+			HUDCanvas = Instantiate ( HUDPrefab );
 			HUDCanvas.name = name + "HUDnew";
 		}else {
 			HUDCanvas = GameObject.Find ( name + "HUDnew" );
@@ -343,11 +343,11 @@ public class HUDScript : MonoBehaviour
 			yield return null;
 		}
 		if( BigTexts.Count != 0 ){
-			HUDTextElement text = BigTexts[0];
+			HUDTextElement element = BigTexts[0];
 			
 			GameObject textObj = (GameObject)Instantiate ( Resources.Load ( "TextPrefabs/BigText" ), HUDCanvas.transform.position, HUDCanvas.transform.rotation );
-			textObj.GetComponent<Text>().text = text.Text;
-			textObj.GetComponent<Text>().color = (Color)text.Color;
+			textObj.GetComponent<Text>().text = element.Text;
+			textObj.GetComponent<Text>().color = element.Color;
 			textObj.GetComponent<RectTransform>().SetParent ( HUDCanvas.GetComponent<RectTransform>() );
 			textObj.GetComponent<RectTransform>().localPosition = new Vector3 ( 0, 77.8f, 0 );
 			textObj.GetComponent<RectTransform>().localScale = new Vector3 ( 1, 1, 1 );
@@ -355,7 +355,7 @@ public class HUDScript : MonoBehaviour
 			// StartCoroutine runs up to its first yield right away, so PrintingBig is already true
 			// before the element is removed.
 			StartCoroutine ( BloomAndFadeBig ( textObj, 2 ));
-			BigTexts.Remove ( text );
+			BigTexts.Remove ( element );
 		}
 	}
 	
@@ -364,17 +364,17 @@ public class HUDScript : MonoBehaviour
 			yield return null;
 		}
 		if( MedTexts.Count != 0 ){
-			HUDTextElement text = MedTexts[0];
+			HUDTextElement element = MedTexts[0];
 			
 			GameObject textObj = (GameObject)Instantiate ( Resources.Load ( "TextPrefabs/MedText" ), HUDCanvas.transform.position, HUDCanvas.transform.rotation );
-			textObj.GetComponent<Text>().text = text.Text;
-			textObj.GetComponent<Text>().color = (Color)text.Color;
+			textObj.GetComponent<Text>().text = element.Text;
+			textObj.GetComponent<Text>().color = element.Color;
 			textObj.GetComponent<RectTransform>().SetParent ( HUDCanvas.GetComponent<RectTransform>() );
 			textObj.GetComponent<RectTransform>().localPosition = new Vector3 ( 0, -101, 0 );
 			textObj.GetComponent<RectTransform>().localScale = new Vector3 ( 1, 1, 1 );
 			
 			StartCoroutine ( BloomAndFadeMed ( textObj, 2 ));
-			MedTexts.Remove ( text );
+			MedTexts.Remove ( element );
 		}
 	}
 	IEnumerator RunThroughMiniList (){
@@ -382,17 +382,17 @@ public class HUDScript : MonoBehaviour
 			yield return null;
 		}
 		if( MiniTexts.Count != 0 ){
-			HUDTextElement text = MiniTexts[0];
+			HUDTextElement element = MiniTexts[0];
 			
 			GameObject textObj = (GameObject)Instantiate ( Resources.Load ( "TextPrefabs/MiniText" ), HUDCanvas.transform.position, HUDCanvas.transform.rotation );
-			textObj.GetComponent<Text>().text = text.Text;
-			textObj.GetComponent<Text>().color = (Color)text.Color;
+			textObj.GetComponent<Text>().text = element.Text;
+			textObj.GetComponent<Text>().color = element.Color;
 			textObj.GetComponent<RectTransform>().parent = HUDCanvas.GetComponent<RectTransform>();
 			textObj.GetComponent<RectTransform>().localPosition = new Vector3 ( -320.8f, -210, 0 );
 			textObj.GetComponent<RectTransform>().localScale = new Vector3 ( 1, 1, 1 );
 			
 			StartCoroutine ( UpAndFade ( textObj, 3 ));
-			MiniTexts.Remove ( text );
+			MiniTexts.Remove ( element );
 		}
 	}
 	void GameIntroHUD (){
@@ -402,20 +402,20 @@ public class HUDScript : MonoBehaviour
 	IEnumerator BloomAndFadeBig ( GameObject text, float Length ){
 		float timer = Length;
 		PrintingBig = true;
-		Vector3 clamp = text.GetComponent<RectTransform> ().localScale;
-		Color clamp2 = text.GetComponent<Text> ().color;
+		Vector3 startScale = text.GetComponent<RectTransform> ().localScale;
+		Color startColor = text.GetComponent<Text> ().color;
 		// Over the first second the lerp factor Length - timer climbs from 0 to 1, growing the
 		// text toward its start scale plus 0.5.
 		while ( timer > Length - 1 ){
 			timer -= Time.deltaTime;
-			text.GetComponent<RectTransform> ().localScale = Vector3.Lerp ( text.GetComponent<RectTransform>().localScale, clamp + new Vector3 ( 0.5f, 0.5f, 0.5f ), Length - timer );
+			text.GetComponent<RectTransform> ().localScale = Vector3.Lerp ( text.GetComponent<RectTransform>().localScale, startScale + new Vector3 ( 0.5f, 0.5f, 0.5f ), Length - timer );
 			yield return null;
 		}
 		while ( timer > 0 ){
 			timer -= Time.deltaTime;
 			// The fade factor is (Length - timer) / Length, so with Length 2 it starts at 0.5 and
 			// the text is half faded as soon as this loop begins.
-			text.GetComponent<Text> ().color = Color.Lerp ( clamp2, Color.clear, (Length - timer)/Length );
+			text.GetComponent<Text> ().color = Color.Lerp ( startColor, Color.clear, (Length - timer)/Length );
 			yield return null;
 		}
 		PrintingBig = false;
@@ -427,16 +427,16 @@ public class HUDScript : MonoBehaviour
 	IEnumerator BloomAndFadeMed ( GameObject text, float Length ){
 		float timer = Length;
 		PrintingMed = true;
-		Vector3 clamp = text.GetComponent<RectTransform> ().localScale;
-		Color clamp2 = text.GetComponent<Text> ().color;
+		Vector3 startScale = text.GetComponent<RectTransform> ().localScale;
+		Color startColor = text.GetComponent<Text> ().color;
 		while ( timer > Length - 1 ){
 			timer -= Time.deltaTime;
-			text.GetComponent<RectTransform> ().localScale = Vector3.Lerp ( text.GetComponent<RectTransform>().localScale, clamp + new Vector3 ( 0.5f, 0.5f, 0.5f ), Length - timer );
+			text.GetComponent<RectTransform> ().localScale = Vector3.Lerp ( text.GetComponent<RectTransform>().localScale, startScale + new Vector3 ( 0.5f, 0.5f, 0.5f ), Length - timer );
 			yield return null;
 		}
 		while ( timer > 0 ){
 			timer -= Time.deltaTime;
-			text.GetComponent<Text> ().color = Color.Lerp ( clamp2, Color.clear, (Length - timer)/Length );
+			text.GetComponent<Text> ().color = Color.Lerp ( startColor, Color.clear, (Length - timer)/Length );
 			yield return null;
 		}
 		PrintingMed = false;
@@ -445,8 +445,8 @@ public class HUDScript : MonoBehaviour
 	IEnumerator UpAndFade ( GameObject text, float Length ){
 		float timer = Length;
 		PrintingMini = true;
-		Vector3 clamp = text.GetComponent<RectTransform> ().localScale;
-		Color clamp2 = text.GetComponent<Text> ().color;
+		Vector3 startScale = text.GetComponent<RectTransform> ().localScale;
+		Color startColor = text.GetComponent<Text> ().color;
 		// Runs while less than one second has passed; with Length 3 the remaining two seconds are
 		// left for the fade below.
 		while ( (Length - timer) < 1 ){
@@ -462,7 +462,7 @@ public class HUDScript : MonoBehaviour
 		while ( timer > 0 ){
 			timer -= Time.deltaTime;
 			text.GetComponent<RectTransform> ().localPosition += new Vector3 ( 0, timer / 3, 0 );
-			text.GetComponent<Text>().color = Color.Lerp ( clamp2, Color.clear, (Length - timer)/Length );
+			text.GetComponent<Text>().color = Color.Lerp ( startColor, Color.clear, (Length - timer)/Length );
 			yield return null;
 		}
 		Destroy ( text );
