@@ -122,12 +122,12 @@ public struct GamePadSticksWrapper
     /// </summary>
     private Vector2 FixDeadzone(float x, float y)
     {
-        Vector2 vector = new Vector2(x, y);
-        if (vector.magnitude < DeadZoneSensetivity)
-            vector = Vector2.zero;
+        Vector2 stick = new Vector2(x, y);
+        if (stick.magnitude < DeadZoneSensetivity)
+            stick = Vector2.zero;
         else
-            vector = vector.normalized * (vector.magnitude - DeadZoneSensetivity) / (1f - DeadZoneSensetivity);
+            stick = stick.normalized * (stick.magnitude - DeadZoneSensetivity) / (1f - DeadZoneSensetivity);
 
-        return vector;
+        return stick;
     }
 }

@@ -44,14 +44,14 @@ public class GamePadWrapper
     {
         // The previous connection flag is saved before the states shift, so connect and disconnect
         // events fire only on the frame it changes.
-        bool prev_ = CurrState.IsConnected;
+        bool wasConnected = CurrState.IsConnected;
         PrevState = CurrState;
         CurrState = GamePad.GetState((PlayerIndex)Index);
 
         if (!CurrState.IsConnected)
         {
             Connected = false;
-            if (prev_ && OnDisconnect != null)
+            if (wasConnected && OnDisconnect != null)
             {
                 OnDisconnect(Index);
                 Debug.Log("Gamepad " + Index + " disconnected");
@@ -62,8 +62,8 @@ public class GamePadWrapper
         {
             Connected = true;
             // A pad plugged in after start-up is free to claim like one present at start.
-            Available |= !prev_;
-            if (!prev_ && OnConnect != null)
+            Available |= !wasConnected;
+            if (!wasConnected && OnConnect != null)
             {
                 OnConnect(Index);
                 Debug.Log("Gamepad " + Index + " connected");

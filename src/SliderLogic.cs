@@ -44,13 +44,13 @@ public class SliderLogic : MonoBehaviour {
         // Only the slider whose button is the group's current selection reacts to sticks.
         if (GroupOwner.Buttons[GroupOwner.CurrIndex] == ButtonOwner.gameObject)
         {
-            foreach (GamePadWrapper w in Gamepads)
+            foreach (GamePadWrapper gamepad in Gamepads)
             {
-                if (w == null || w.Connected == false) continue;
+                if (gamepad == null || gamepad.Connected == false) continue;
 
                 // Per frame, not scaled by deltaTime: a full stick gives 1 * 0.016 * 1 = 0.016,
                 // about 0.96 per second at 60 fps. Every connected pad adds its share.
-                _Slider.value = _Slider.value + (w.CurrState.ThumbSticks.Left.X * 0.016f * GamepadMultiplier);
+                _Slider.value = _Slider.value + (gamepad.CurrState.ThumbSticks.Left.X * 0.016f * GamepadMultiplier);
             }
         }
 
