@@ -246,10 +246,10 @@ public class StartMenuLogic : MonoBehaviour {
 		ConfirmationCanvas.transform.position = new Vector3 (11.39f, 16f, -19.39f);
 		_ButtonGroup.AddControllersTo(ref ConfirmationCanvas.GetComponent<ButtonGroup>().MyControllers); // add restart controllers to resume button indexing
 		ConfirmationCanvas.GetComponent<Canvas>().worldCamera = MenuCamera;
-		Button resumeButton = ConfirmationCanvas.transform.FindChild("YesButton").GetComponent<Button>();
-		resumeButton.onClick.AddListener(PauseMenuLogic.ConfirmedQuitButton);
-		Button ReturnStart = ConfirmationCanvas.transform.FindChild("NoButton").GetComponent<Button>();
-		ReturnStart.onClick.AddListener(ReturnToStart);
+		Button yesButton = ConfirmationCanvas.transform.FindChild("YesButton").GetComponent<Button>();
+		yesButton.onClick.AddListener(PauseMenuLogic.ConfirmedQuitButton);
+		Button noButton = ConfirmationCanvas.transform.FindChild("NoButton").GetComponent<Button>();
+		noButton.onClick.AddListener(ReturnToStart);
 	}
 
 	public void JoinOrStartGameButton(JoinOrStartInfo info)
