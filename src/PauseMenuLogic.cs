@@ -302,53 +302,53 @@ public class PauseMenuLogic : MonoBehaviour
     /// alive. Button, Text and Image are set on obj and its children; ButtonGroup and Renderer only
     /// on obj and, through recursion, on grandchildren and below.
     /// </summary>
-    public static void ToggleUI(GameObject obj, bool boolVal)
+    public static void ToggleUI(GameObject obj, bool enable)
     {
         Button btn = obj.GetComponent<Button>();
         if (btn)
         {
-            btn.enabled = boolVal;
+            btn.enabled = enable;
         }
         Text txt = obj.GetComponent<Text>();
         if (txt)
         {
-            txt.enabled = boolVal;
+            txt.enabled = enable;
         }
         Image img = obj.GetComponent<Image>();
         if (img)
         {
-            img.enabled = boolVal;
+            img.enabled = enable;
         }
         ButtonGroup grp = obj.GetComponent<ButtonGroup>();
         if (grp)
         {
-            grp.enabled = boolVal;
+            grp.enabled = enable;
         }
         Renderer rendCom = obj.GetComponent<Renderer>();
         if (rendCom)
         {
-            rendCom.enabled = boolVal;
+            rendCom.enabled = enable;
         }
         foreach (Transform child in obj.transform)
         {
             btn = child.GetComponent<Button>();
             if (btn)
             {
-                btn.enabled = boolVal;
+                btn.enabled = enable;
             }
             txt = child.GetComponent<Text>();
             if (txt)
             {
-                txt.enabled = boolVal;
+                txt.enabled = enable;
             }
             img = child.GetComponent<Image>();
             if (img)
             {
-                img.enabled = boolVal;
+                img.enabled = enable;
             }
-            foreach (Transform leaf in child)
+            foreach (Transform grandchild in child)
             {
-                ToggleUI(leaf.gameObject, boolVal);
+                ToggleUI(grandchild.gameObject, enable);
             }
 
         }
