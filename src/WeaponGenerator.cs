@@ -53,9 +53,9 @@ public class WeaponGenerator : MonoBehaviour
 
     public void SpawnWeapon(int level)
     {
-        GameObject gameObject = Generate_Weapon(level, base.gameObject.transform.position);
+        GameObject gun = Generate_Weapon(level, gameObject.transform.position);
         // The prefab must carry a Rigidbody or this line throws.
-        gameObject.GetComponent<Rigidbody>().velocity = transform.TransformDirection(StartingVelocity);
+        gun.GetComponent<Rigidbody>().velocity = transform.TransformDirection(StartingVelocity);
     }
 
     /// <summary>
@@ -64,9 +64,7 @@ public class WeaponGenerator : MonoBehaviour
     /// </summary>
     public static int DieRoll(int sides)
     {
-        var num = Random.Range(0f, sides);
-        var num2 = (int)num + 1;
-        return num2;
+        return (int)Random.Range(0f, sides) + 1;
     }
 
     /// <summary>
@@ -92,7 +90,7 @@ public class WeaponGenerator : MonoBehaviour
         AddElement(ref weapon);
         // The level shown in the name is the final value, including projectile, stock and element
         // bonuses.
-        weapon.name = string.Concat("Lvl: ", weapon.value, " ", weapon.name);
+        weapon.name = "Lvl: " + weapon.value + " " + weapon.name;
         return weapon;
     }
 
@@ -101,12 +99,10 @@ public class WeaponGenerator : MonoBehaviour
     /// </summary>
     public static GameObject Generate_Weapon_BallsToWalls(Vector3 pos)
     {
-        var weapon = new Weapon();
-        weapon = Generate_Weapon_Internal(pos);
-        GameObject gameObject = null;
-        gameObject = GunPicker(ref weapon, pos);
-        gameObject.GetComponent<WeaponAttuner>().wepdata = weapon;
-        return gameObject;
+        var weapon = Generate_Weapon_Internal(pos);
+        GameObject gun = GunPicker(ref weapon, pos);
+        gun.GetComponent<WeaponAttuner>().wepdata = weapon;
+        return gun;
     }
 
     /// <summary>
@@ -136,11 +132,10 @@ public class WeaponGenerator : MonoBehaviour
             weapon = Generate_Weapon_Internal(pos);
         } while ((int)weapon.value != value);
 
-        GameObject gameObject = null;
-        gameObject = GunPicker(ref weapon, pos);
-        gameObject.GetComponent<WeaponAttuner>().wepdata = weapon;
-        gameObject.transform.position = pos;
-        return gameObject;
+        GameObject gun = GunPicker(ref weapon, pos);
+        gun.GetComponent<WeaponAttuner>().wepdata = weapon;
+        gun.transform.position = pos;
+        return gun;
     }
 
     private static GameObject GunPicker(ref Weapon wep, Vector3 pos)
@@ -150,29 +145,29 @@ public class WeaponGenerator : MonoBehaviour
         {
             case weapon_type.Pistol:
                 // default(Quaternion) is all zeros, not Quaternion.identity.
-                result = (GameObject)Instantiate(Resources.Load<GameObject>("GunParts/Pistol"), pos, default(Quaternion));
+                result = Instantiate(Resources.Load<GameObject>("GunParts/Pistol"), pos, default(Quaternion));
                 break;
             case weapon_type.Shotgun:
-                result = (GameObject)Instantiate(Resources.Load<GameObject>("GunParts/Shotgun"), pos, default(Quaternion));
+                result = Instantiate(Resources.Load<GameObject>("GunParts/Shotgun"), pos, default(Quaternion));
                 break;
             case weapon_type.SMG:
-                result = (GameObject)Instantiate(Resources.Load<GameObject>("GunParts/SMG"), pos, default(Quaternion));
+                result = Instantiate(Resources.Load<GameObject>("GunParts/SMG"), pos, default(Quaternion));
                 break;
             case weapon_type.Sniper:
-                result = (GameObject)Instantiate(Resources.Load<GameObject>("GunParts/Sniper"), pos, default(Quaternion));
+                result = Instantiate(Resources.Load<GameObject>("GunParts/Sniper"), pos, default(Quaternion));
                 break;
             case weapon_type.Launcher:
-                result = (GameObject)Instantiate(Resources.Load<GameObject>("GunParts/Launcher"), pos, default(Quaternion));
+                result = Instantiate(Resources.Load<GameObject>("GunParts/Launcher"), pos, default(Quaternion));
                 // Only launchers get the wider ray. This changes the spawned instance, not the
                 // prefab asset.
                 result.GetComponent<Gun>().RayWidth *= 3.5f;
                 break;
             case weapon_type.Magnum:
-                result = (GameObject)Instantiate(Resources.Load<GameObject>("GunParts/Magnum"), pos, default(Quaternion));
+                result = Instantiate(Resources.Load<GameObject>("GunParts/Magnum"), pos, default(Quaternion));
                 break;
             // Any type outside the listed cases falls back to the Magnum prefab.
             default:
-                result = (GameObject)Instantiate(Resources.Load<GameObject>("GunParts/Magnum"), pos, default(Quaternion));
+                result = Instantiate(Resources.Load<GameObject>("GunParts/Magnum"), pos, default(Quaternion));
                 break;
         }
         return result;
@@ -180,15 +175,15 @@ public class WeaponGenerator : MonoBehaviour
 
     private static projectile_type ProjType(ref Weapon wep)
     {
-        var result = 0;
+        var roll = 0;
         // For launchers the roll is repeated until it hits the only allowed value outside Bullet,
         // Laser and Grenade, which is below 5.
         if (wep.type == weapon_type.Launcher)
         {
             do
             {
-                result = DieRoll(5);
-                wep.proj = (projectile_type)result;
+                roll = DieRoll(5);
+                wep.proj = (projectile_type)roll;
             } while (wep.proj == projectile_type.Bullet || wep.proj == projectile_type.Laser ||
                      wep.proj == projectile_type.Grenade || (int)wep.proj >= 5);
         }
@@ -198,37 +193,37 @@ public class WeaponGenerator : MonoBehaviour
             // handled by the default case.
             do
             {
-                result = DieRoll(5);
-                wep.proj = (projectile_type)result;
+                roll = DieRoll(5);
+                wep.proj = (projectile_type)roll;
             } while (wep.proj == projectile_type.Rocket);
         }
         // Switches on the raw roll, so a roll of 5 reaches the default case and is stored as
         // Bullet.
-        switch (result)
+        switch (roll)
         {
-            case 2:
+            case (int)projectile_type.Bullet:
                 wep.name = "Bullet " + wep.name;
                 wep.bullet_force = 140f;
-                return (projectile_type)result;
-            case 1:
+                return (projectile_type)roll;
+            case (int)projectile_type.Laser:
                 wep.name = "Laser " + wep.name;
                 // Lasers trade damage and knockback for a level point and less crit.
                 wep.damage *= 0.65f;
                 wep.bullet_force = 0f;
                 wep.value += 1f;
                 wep.crit -= 5;
-                return (projectile_type)result;
-            case 3:
+                return (projectile_type)roll;
+            case (int)projectile_type.Grenade:
                 wep.name = "Grenade " + wep.name;
                 wep.bullet_force = 40f;
                 wep.value += 2f;
                 wep.crit += 5;
-                return (projectile_type)result;
-            case 4:
+                return (projectile_type)roll;
+            case (int)projectile_type.Rocket:
                 wep.name = "Rocket " + wep.name;
                 wep.bullet_force = 50f;
                 wep.crit += 5;
-                return (projectile_type)result;
+                return (projectile_type)roll;
             default:
                 wep.proj = projectile_type.Bullet;
                 wep.name = "Bullet " + wep.name;
@@ -241,11 +236,11 @@ public class WeaponGenerator : MonoBehaviour
     {
         // Rolls 1 to 6. Rolls 2 and 4 fall into the default case and become Magnum, so Magnum
         // comes up half the time.
-        var num = DieRoll(6);
-        weapon.type = (weapon_type)num;
-        switch (num)
+        var roll = DieRoll(6);
+        weapon.type = (weapon_type)roll;
+        switch (roll)
         {
-            case 1:
+            case (int)weapon_type.SMG:
                 weapon.name = "SMG";
                 weapon.fire_speed = 9f;
                 weapon.accuracy = 2.5f;
@@ -259,8 +254,8 @@ public class WeaponGenerator : MonoBehaviour
                 weapon.automatic = true;
                 weapon.triggerFingers = true;
                 weapon.value += 0.5f;
-                return (weapon_type)num;
-            case 3:
+                return (weapon_type)roll;
+            case (int)weapon_type.Shotgun:
                 weapon.name = "Shotgun";
                 weapon.fire_speed = 2f;
                 weapon.accuracy = 8f;
@@ -275,8 +270,8 @@ public class WeaponGenerator : MonoBehaviour
                 weapon.automatic = false;
                 weapon.triggerFingers = false;
                 weapon.value += 1f;
-                return (weapon_type)num;
-            case 5:
+                return (weapon_type)roll;
+            case (int)weapon_type.Launcher:
                 weapon.name = "Launcher";
                 weapon.fire_speed = 1f;
                 weapon.accuracy = 1f;
@@ -290,8 +285,8 @@ public class WeaponGenerator : MonoBehaviour
                 weapon.automatic = false;
                 weapon.triggerFingers = false;
                 weapon.value += 2.5f;
-                return (weapon_type)num;
-            case 6:
+                return (weapon_type)roll;
+            case (int)weapon_type.Magnum:
                 weapon.name = "Magnum";
                 weapon.fire_speed = 5f;
                 weapon.accuracy = 1.5f;
@@ -305,7 +300,7 @@ public class WeaponGenerator : MonoBehaviour
                 weapon.automatic = false;
                 weapon.triggerFingers = true;
                 // This Magnum case adds no value, unlike the other types.
-                return (weapon_type)num;
+                return (weapon_type)roll;
             default:
                 // The enum is forced to Magnum because the raw roll in these cases may not map to
                 // it.
@@ -323,7 +318,7 @@ public class WeaponGenerator : MonoBehaviour
                 weapon.automatic = false;
                 weapon.triggerFingers = true;
                 // Returns the raw roll, not weapon.type. The callers ignore the return value.
-                return (weapon_type)num;
+                return (weapon_type)roll;
         }
     }
 
@@ -331,21 +326,20 @@ public class WeaponGenerator : MonoBehaviour
     {
         // Rolls 1 to 15. Only 1 to 7 become elements, about 47 percent, and the roll is cast
         // straight to damage_type.
-        var num = DieRoll(15);
-        if (num > 7)
+        var roll = DieRoll(15);
+        if (roll > 7)
         {
             weapon.damage_type = damage_type.Physical;
         }
         else
         {
-            AddElement(ref weapon, (damage_type)num, 1);
+            AddElement(ref weapon, (damage_type)roll, 1);
         }
     }
 
     private static void AddExtra(ref Weapon weapon)
     {
-        var num = DieRoll(11);
-        switch (num)
+        switch (DieRoll(11))
         {
             case 1:
                 AddMultishot(ref weapon);
@@ -367,8 +361,7 @@ public class WeaponGenerator : MonoBehaviour
 
     private static void AddBarrel(ref Weapon weapon)
     {
-        var num = DieRoll(10);
-        switch (num)
+        switch (DieRoll(10))
         {
             case 1:
                 AddAccurate(ref weapon);
@@ -387,8 +380,7 @@ public class WeaponGenerator : MonoBehaviour
 
     private static void AddStock(ref Weapon weapon)
     {
-        var num = DieRoll(9);
-        switch (num)
+        switch (DieRoll(9))
         {
             case 2:
                 AddFullStock(ref weapon);
@@ -404,8 +396,7 @@ public class WeaponGenerator : MonoBehaviour
 
     private static void AddClip(ref Weapon weapon)
     {
-        var num = DieRoll(10);
-        switch (num)
+        switch (DieRoll(10))
         {
             case 2:
                 AddHighCapacity(ref weapon);
