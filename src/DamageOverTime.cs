@@ -14,19 +14,19 @@ public class DamageOverTime : MonoBehaviour
     private GameObject Partic;
 
 
-    public void Kill(float timer, DamageInfo damage, float tick = 0.5f)
+    public void Burn(float timer, DamageInfo damage, float tick = 0.5f)
     {
         // An existing burn effect is replaced, so reapplying restarts the visual.
         if (gameObject.transform.FindChild("Burning(Clone)") == null)
         {
-            Partic = Instantiate(Resources.Load<GameObject>("GunParts/Burning"), gameObject.transform.position, new Quaternion()) as GameObject;
+            Partic = Instantiate(Resources.Load<GameObject>("GunParts/Burning"), gameObject.transform.position, new Quaternion());
 
             Partic.transform.parent = gameObject.transform;
         }
         else
         {
             Destroy(gameObject.transform.FindChild("Burning(Clone)").gameObject);
-            Partic = Instantiate(Resources.Load<GameObject>("GunParts/Burning"), gameObject.transform.position, new Quaternion()) as GameObject;
+            Partic = Instantiate(Resources.Load<GameObject>("GunParts/Burning"), gameObject.transform.position, new Quaternion());
 
             Partic.transform.parent = gameObject.transform;
         }

@@ -51,7 +51,7 @@ public class Health : MonoBehaviour
             {
                 burn = gameObject.AddComponent<DamageOverTime>();
             }
-            burn.Kill(1f, info);
+            burn.Burn(1f, info);
         }
         else if (info.Type == damage_type.Ice)
         {
