@@ -137,7 +137,6 @@ public class OnDeathEffects : MonoBehaviour {
         }
 
         if (ChangesColor) {
-            Renderer rd = this.GetComponent<Renderer>();
             StartCoroutine(FadeObject(this.gameObject));
         }
 
@@ -190,9 +189,8 @@ public class OnDeathEffects : MonoBehaviour {
         // be empty when DropsItem is set. The int Random.Range excludes Count, so the index stays
         // in range.
         if (DropsItem && Random.Range(0f, 1f) <= DropChance) {
-            GameObject item =
             Instantiate(DropItems[Random.Range(0, DropItems.Count)],
-                this.transform.position, Quaternion.identity) as GameObject;
+                this.transform.position, Quaternion.identity);
         }
 
         if (DropsGuns && Random.Range(0f, 1f) <= DropGunChance) {
@@ -240,7 +238,7 @@ public class OnDeathEffects : MonoBehaviour {
 
         if (DeMats) {
             GameObject effect =
-                Instantiate(DeathParticalPrefab, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+                Instantiate(DeathParticalPrefab, this.gameObject.transform.position, Quaternion.identity);
             effect.transform.position = this.gameObject.transform.position;
             effect.transform.rotation = this.gameObject.transform.rotation;
             effect.transform.localScale = this.gameObject.transform.localScale;
