@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class RenderTextureScope : MonoBehaviour {
 
-    RenderTexture text;
+    RenderTexture texture;
     Material mat;
     
     private static int numscopes=0;
@@ -13,18 +13,18 @@ public class RenderTextureScope : MonoBehaviour {
 	void Start () {
 	    // The static counter makes each texture name unique within the session.
 	    numscopes++;
-        text = new RenderTexture(1920, 1080, 16);
-        text.name = text.name + numscopes;
-        GetComponentInParent<Camera>().targetTexture = text;
-        text.Create();
+        texture = new RenderTexture(1920, 1080, 16);
+        texture.name = texture.name + numscopes;
+        GetComponentInParent<Camera>().targetTexture = texture;
+        texture.Create();
         mat = new Material(Resources.Load<Material>("CamCorder"));
-        mat.SetTexture("_MainTex", text);
+        mat.SetTexture("_MainTex", texture);
         GetComponent<MeshRenderer>().material = mat;
     }
 	
 	// The texture and material are this scope's own, so they go with it.
 	void OnDestroy () {
-	    Destroy(text);
+	    Destroy(texture);
 	    Destroy(mat);
 	}
 
