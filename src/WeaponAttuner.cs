@@ -59,7 +59,7 @@ public class WeaponAttuner : MonoBehaviour {
     void Attune() {
         //get the componenets to work off of
         Gun gun = GetComponent<Gun>();
-        WeaponPickup wep = GetComponent<WeaponPickup>();
+        WeaponPickup pickup = GetComponent<WeaponPickup>();
 
         //set the projectile creation such that you don't make a laser have a casing
         if( this.GetComponent<WeaponAttuner>().wepdata.proj == projectile_type.Laser ) {
@@ -138,31 +138,31 @@ public class WeaponAttuner : MonoBehaviour {
         //determine the weapon name color
         switch( (int)wepdata.value ) {
             case 0:
-                wep.NameTextColor = Color.grey;
+                pickup.NameTextColor = Color.grey;
                 break;
             case 1:
-                wep.NameTextColor = Color.white;
+                pickup.NameTextColor = Color.white;
                 break;
             case 2:
-                wep.NameTextColor = Color.green;
+                pickup.NameTextColor = Color.green;
                 break;
             case 3:
-                wep.NameTextColor = Color.blue;
+                pickup.NameTextColor = Color.blue;
                 break;
             case 4:
-                wep.NameTextColor = Color.magenta;
+                pickup.NameTextColor = Color.magenta;
                 break;
             case 5:
-                wep.NameTextColor = Color.red;
+                pickup.NameTextColor = Color.red;
                 break;
             case 6:
-                wep.NameTextColor = Color.yellow;
+                pickup.NameTextColor = Color.yellow;
                 break;
             case 7:
-                wep.NameTextColor = Color.cyan;
+                pickup.NameTextColor = Color.cyan;
                 break;
             default:
-                wep.NameTextColor = Color.grey;
+                pickup.NameTextColor = Color.grey;
                 break;
         }
 

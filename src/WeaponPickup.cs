@@ -220,15 +220,15 @@ public class WeaponPickup : MonoBehaviour
         }
         else
         {
-            PickupPackage temp = new PickupPackage(gameObject, gameObject.name);
+            PickupPackage pickupMessage = new PickupPackage(gameObject, gameObject.name);
             //  Send Enter message as a package of valuables including itself.
-            col.gameObject.SendMessage("OnPickupEnter", temp, SendMessageOptions.DontRequireReceiver);
+            col.gameObject.SendMessage("OnPickupEnter", pickupMessage, SendMessageOptions.DontRequireReceiver);
 
             // If the object that touched this is a player with a weapon, and this pickup is allowed to bump characters.
             if (col.gameObject.GetComponent<PlayerController>() != null && col.GetComponent<Inventory>().Primary != null && PickupOnTouch)
             {
                 // Allow so the other object to pick it up.
-                col.gameObject.GetComponent<PicksUp>().PickUp(temp);
+                col.gameObject.GetComponent<PicksUp>().PickUp(pickupMessage);
                 // This object is destroyed right after PickUp, so PickUp must not keep the
                 // instance.
                 Destroy(gameObject);
@@ -303,19 +303,19 @@ public class WeaponPickup : MonoBehaviour
         }
     }
 
-    private void ColliderDeactivate(bool toggle)
+    private void ColliderDeactivate(bool deactivate)
     {
         foreach (Transform child in transform)
         {
-            var component = child.GetComponent<Collider>();
-            if (component == null)
+            var childCollider = child.GetComponent<Collider>();
+            if (childCollider == null)
             {
             }
             else if (child.GetComponent<MuzzleLogic>() == null)
             {
-                component.enabled = !toggle;
+                childCollider.enabled = !deactivate;
             }
         }
-        gameObject.GetComponent<Collider>().enabled = !toggle;
+        gameObject.GetComponent<Collider>().enabled = !deactivate;
     }
 }
