@@ -93,7 +93,7 @@ public class Melee : MonoBehaviour
 		Collider[] cols = 
 			Physics.OverlapSphere(
 			                      origin + dir * Range * 0.5f, Range);
-		float closestTarget = 9999f;
+		float closestDistance = 9999f;
 		foreach (Collider col in cols)
 		{
 			if (col.gameObject == gameObject)
@@ -112,9 +112,9 @@ public class Melee : MonoBehaviour
 			Physics.Raycast(origin, col.transform.position - origin, out hit, Range, BitMask);
 			// A collider counts only when the ray's first hit is that same collider, which means
 			// nothing stands in between. The nearest such collider wins.
-			if (hit.collider == col && hit.distance < closestTarget)
+			if (hit.collider == col && hit.distance < closestDistance)
 			{
-				closestTarget = hit.distance;
+				closestDistance = hit.distance;
 				Target = hit.collider.gameObject;
 			}
 		}

@@ -19,11 +19,11 @@ public class SpectatorController : MonoBehaviour {
         
         // Needs Input Manager axes named Horizontal/Vertical plus the number; an undefined axis
         // throws.
-        Vector3 newPos = new Vector3(Input.GetAxis("Horizontal" + ControllerNumber), 0, Input.GetAxis("Vertical" + ControllerNumber));
+        Vector3 move = new Vector3(Input.GetAxis("Horizontal" + ControllerNumber), 0, Input.GetAxis("Vertical" + ControllerNumber));
         
         // Turns the input to match the object's facing, then moves MoveSpeed units per second.
-        newPos = transform.TransformDirection(newPos);
+        move = transform.TransformDirection(move);
 
-        transform.position += newPos * MoveSpeed * Time.deltaTime;
+        transform.position += move * MoveSpeed * Time.deltaTime;
 	}
 }
