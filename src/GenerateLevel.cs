@@ -35,9 +35,9 @@ public class GenerateLevel : MonoBehaviour {
     /// ManageLevel's prohibited direction is passed in so the room gets no door on that side.
     /// </summary>
     void CreateStartingRoom () {
-        string Doorongooid = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
+        string prohibitedDoor = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
         newRoom = Instantiate (StartingRoom.transform, Position, StartingRoom.transform.rotation) as Transform;
-        newRoom.GetComponent<RoomManager> ().SetupDoors (Doorongooid);
+        newRoom.GetComponent<RoomManager> ().SetupDoors (prohibitedDoor);
         UpdatePathways ();
         LevelRooms.Add (newRoom);
         gameObject.GetComponent<ManageLevel> ().SendMessage ("LevelStateManager", "Adjust");
@@ -55,9 +55,9 @@ public class GenerateLevel : MonoBehaviour {
     void CreateBossRoom() {
         Debug.Log("Creating boss room");
         BossRoomTransform = BossRoom.transform;
-        string Doorongooid = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
+        string prohibitedDoor = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
         newRoom = Instantiate(BossRoomTransform, Position, BossRoomTransform.rotation) as Transform;
-        newRoom.GetComponent<RoomManager>().SetupDoors(Doorongooid);
+        newRoom.GetComponent<RoomManager>().SetupDoors(prohibitedDoor);
         UpdatePathways();
         LevelRooms.Add(newRoom);
         gameObject.GetComponent<ManageLevel>().SendMessage("LevelStateManager", "Adjust");
@@ -133,9 +133,9 @@ public class GenerateLevel : MonoBehaviour {
     void RoomConstructor(int chosenroomindex) {
 
         roomchosen = chosenroomindex;
-        string Doorongo = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
+        string prohibitedDoor = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
         newRoom = Instantiate (Rooms[roomchosen], Position, Rooms[roomchosen].rotation) as Transform;
-        newRoom.GetComponent<RoomManager> ().SetupDoors (Doorongo);
+        newRoom.GetComponent<RoomManager> ().SetupDoors (prohibitedDoor);
         UpdatePathways();
         LevelRooms.Add (newRoom);
         gameObject.GetComponent<ManageLevel> ().SendMessage ("LevelStateManager","Adjust");

@@ -6,11 +6,11 @@ public class Omnipresent : MonoBehaviour {
 	void Start ()
     {
 	    GameObject[] go_Daemons = GameObject.FindGameObjectsWithTag("Daemon");
-        foreach(GameObject metu in go_Daemons)
+        foreach(GameObject daemon in go_Daemons)
         {
             // Any other Daemon-tagged object destroys this one, so the instance that was already
             // there survives a scene reload.
-            if(metu != gameObject)
+            if(daemon != gameObject)
             {
                 Destroy(gameObject);
             }

@@ -23,23 +23,23 @@ public class RoomMaterialSwitcher : MonoBehaviour {
     {
         // Expects children Garnish and Walls/<Side>WallNode/<Side>Door; if any is missing,
         // FindChild gives null and this throws.
-        GameObject GG = transform.FindChild("Garnish").gameObject;
+        GameObject Garnish = transform.FindChild("Garnish").gameObject;
 
-        GameObject NorthWall = transform.FindChild("Walls").FindChild("NorthWallNode").FindChild("NorthDoor").gameObject;
-        GameObject SouthWall = transform.FindChild("Walls").FindChild("SouthWallNode").FindChild("SouthDoor").gameObject;
+        GameObject NorthDoor = transform.FindChild("Walls").FindChild("NorthWallNode").FindChild("NorthDoor").gameObject;
+        GameObject SouthDoor = transform.FindChild("Walls").FindChild("SouthWallNode").FindChild("SouthDoor").gameObject;
 
-        GameObject EastWall = transform.FindChild("Walls").FindChild("EastWallNode").FindChild("EastDoor").gameObject;
-        GameObject WestWall = transform.FindChild("Walls").FindChild("WestWallNode").FindChild("WestDoor").gameObject;
+        GameObject EastDoor = transform.FindChild("Walls").FindChild("EastWallNode").FindChild("EastDoor").gameObject;
+        GameObject WestDoor = transform.FindChild("Walls").FindChild("WestWallNode").FindChild("WestDoor").gameObject;
 
-        doors.Add(NorthWall);
-        doors.Add(SouthWall);
-        doors.Add(EastWall);
-        doors.Add(WestWall);
+        doors.Add(NorthDoor);
+        doors.Add(SouthDoor);
+        doors.Add(EastDoor);
+        doors.Add(WestDoor);
 
         // Only direct children of Garnish are collected, not deeper descendants.
-        for (int i = 0; i < GG.transform.childCount; ++i)
+        for (int i = 0; i < Garnish.transform.childCount; ++i)
         {
-            garn.Add(GG.transform.GetChild(i).gameObject);
+            garn.Add(Garnish.transform.GetChild(i).gameObject);
         }
     }
 
