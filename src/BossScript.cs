@@ -116,37 +116,37 @@ public class BossScript : MonoBehaviour
 		if (shootTimer >= shootTime) {
 			shootTimer = 0;
 			Quaternion direction;
-			GameObject temp;
+			GameObject shot;
 			direction = new Quaternion();
 			direction.SetLookRotation(gameObject.transform.forward);
-			temp = (GameObject)Instantiate(Bullet, gameObject.transform.position + gameObject.transform.forward * 8, direction);
-			temp.GetComponent<Rigidbody>().velocity = gameObject.transform.forward * 50;
-			temp.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY
+			shot = Instantiate(Bullet, gameObject.transform.position + gameObject.transform.forward * 8, direction);
+			shot.GetComponent<Rigidbody>().velocity = gameObject.transform.forward * 50;
+			shot.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY
 				| RigidbodyConstraints.FreezeRotationZ;
 			// Bullets ignore the collider two parents up so they do not hit the boss's own base.
-			Physics.IgnoreCollision(temp.GetComponent<Collider>(), transform.parent.parent.GetComponent<Collider>());
+			Physics.IgnoreCollision(shot.GetComponent<Collider>(), transform.parent.parent.GetComponent<Collider>());
 			direction = new Quaternion();
 			direction.SetLookRotation(-gameObject.transform.forward);
-			temp = (GameObject)Instantiate(Bullet, gameObject.transform.position - gameObject.transform.forward * 8, direction);
-			temp.GetComponent<Rigidbody>().velocity = -gameObject.transform.forward * 50;
-			temp.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY
+			shot = Instantiate(Bullet, gameObject.transform.position - gameObject.transform.forward * 8, direction);
+			shot.GetComponent<Rigidbody>().velocity = -gameObject.transform.forward * 50;
+			shot.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY
 				| RigidbodyConstraints.FreezeRotationZ;
-			Physics.IgnoreCollision(temp.GetComponent<Collider>(), transform.parent.parent.GetComponent<Collider>());
+			Physics.IgnoreCollision(shot.GetComponent<Collider>(), transform.parent.parent.GetComponent<Collider>());
 
 			direction = new Quaternion();
 			direction.SetLookRotation(gameObject.transform.right);
-			temp = (GameObject)Instantiate(Bullet, gameObject.transform.position + gameObject.transform.right * 8, direction);
-			temp.GetComponent<Rigidbody>().velocity = gameObject.transform.right * 50;
-			temp.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY
+			shot = Instantiate(Bullet, gameObject.transform.position + gameObject.transform.right * 8, direction);
+			shot.GetComponent<Rigidbody>().velocity = gameObject.transform.right * 50;
+			shot.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY
 				| RigidbodyConstraints.FreezeRotationZ;
-			Physics.IgnoreCollision(temp.GetComponent<Collider>(), transform.parent.parent.GetComponent<Collider>());
+			Physics.IgnoreCollision(shot.GetComponent<Collider>(), transform.parent.parent.GetComponent<Collider>());
 			direction = new Quaternion();
 			direction.SetLookRotation(-gameObject.transform.right);
-			temp = (GameObject)Instantiate(Bullet, gameObject.transform.position - gameObject.transform.right * 8, direction);
-			temp.GetComponent<Rigidbody>().velocity = -gameObject.transform.right * 50;
-			temp.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY
+			shot = Instantiate(Bullet, gameObject.transform.position - gameObject.transform.right * 8, direction);
+			shot.GetComponent<Rigidbody>().velocity = -gameObject.transform.right * 50;
+			shot.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY
 				| RigidbodyConstraints.FreezeRotationZ;
-			Physics.IgnoreCollision(temp.GetComponent<Collider>(), transform.parent.parent.GetComponent<Collider>());
+			Physics.IgnoreCollision(shot.GetComponent<Collider>(), transform.parent.parent.GetComponent<Collider>());
 		}
 	}
 
@@ -157,7 +157,7 @@ public class BossScript : MonoBehaviour
 		LavaMessage = true;
 		// Speed is set so a full rise and fall of maxDist takes stateTime: 1.9*2/10 = 0.38 units a
 		// second.
-		float temp = (maxDist * 2) / stateTime * Time.deltaTime;
+		float step = (maxDist * 2) / stateTime * Time.deltaTime;
 		// Switches direction at each limit, so the lava bobs between 0 and about maxDist,
 		// overshooting by at most one frame's step.
 		if (dist >= maxDist) {
@@ -167,11 +167,11 @@ public class BossScript : MonoBehaviour
 		}
 		print (dist);
 		if (up) {
-			dist += temp;
-			Lava.transform.position = Lava.transform.position + new Vector3 (0, temp, 0);
+			dist += step;
+			Lava.transform.position = Lava.transform.position + new Vector3 (0, step, 0);
 		} else {
-			dist -= temp;
-			Lava.transform.position = Lava.transform.position - new Vector3 (0, temp, 0);
+			dist -= step;
+			Lava.transform.position = Lava.transform.position - new Vector3 (0, step, 0);
 		}
 
 	}

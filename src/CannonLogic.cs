@@ -37,14 +37,14 @@ public class CannonLogic : MonoBehaviour {
 
     void RecursiveGetParticles(Transform t)
     {
-        ParticleSystem temp = t.GetComponent<ParticleSystem>();
-        if(temp != null)
+        ParticleSystem particles = t.GetComponent<ParticleSystem>();
+        if(particles != null)
         {
-            ChargeParticles.Add(temp);
+            ChargeParticles.Add(particles);
         }
-        foreach(Transform tran in t)
+        foreach(Transform child in t)
         {
-            RecursiveGetParticles(tran);
+            RecursiveGetParticles(child);
         }
     }
 
@@ -85,17 +85,17 @@ public class CannonLogic : MonoBehaviour {
 
     public void ShootPeak()
     {
-        GameObject temp = (GameObject)Instantiate(ProjectilePrefab, transform.position, Quaternion.LookRotation(transform.forward, transform.up));
+        GameObject projectile = Instantiate(ProjectilePrefab, transform.position, Quaternion.LookRotation(transform.forward, transform.up));
         // Aims at Target from the muzzle, not along the barrel; a Target equal to the muzzle
         // position gives zero velocity.
-        temp.GetComponent<Rigidbody>().velocity = (Target - transform.position).normalized * ProjectileSpeed;
-        MaintainVelocity maint = temp.GetComponent<MaintainVelocity>();
+        projectile.GetComponent<Rigidbody>().velocity = (Target - transform.position).normalized * ProjectileSpeed;
+        MaintainVelocity maint = projectile.GetComponent<MaintainVelocity>();
         if(maint != null)
         {
             maint.Speed = ProjectileSpeed;
         }
         Transform parent = transform;
-        Collider col = temp.GetComponent<Collider>();
+        Collider col = projectile.GetComponent<Collider>();
         // Walks up every ancestor so the projectile never hits any part of the cannon that fired
         // it.
         while(parent != null)

@@ -112,9 +112,9 @@ public class HallwayScript : MonoBehaviour {
 			dir.Normalize ();
 			foreach(GameObject obj in PlayersInContact)
 			{
-				ImpactReciever temp = obj.GetComponent<ImpactReciever>();
-				if(temp)
-					temp.AddForce (dir*50);
+				ImpactReciever receiver = obj.GetComponent<ImpactReciever>();
+				if(receiver)
+					receiver.AddForce (dir*50);
 			}
 
 
