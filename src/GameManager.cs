@@ -65,17 +65,17 @@ public class GameManager : MonoBehaviour {
 
     public FakeSpawnPoint GetRandomFakeSpawn() {
 
-        FakeSpawnPointLogic FakeSpawnPoint = FakeSpawnPoints[Random.Range(0, FakeSpawnPoints.Count)].GetComponent<FakeSpawnPointLogic>();
+        FakeSpawnPointLogic fakeSpawn = FakeSpawnPoints[Random.Range(0, FakeSpawnPoints.Count)].GetComponent<FakeSpawnPointLogic>();
 
         // Loops until an unoccupied fake spawn is drawn; with every fake spawn occupied this never
         // returns, and an empty list throws on indexing.
-        while (FakeSpawnPoint.Occupied)
+        while (fakeSpawn.Occupied)
         {
-            FakeSpawnPoint = FakeSpawnPoints[Random.Range(0, FakeSpawnPoints.Count)].GetComponent<FakeSpawnPointLogic>();
+            fakeSpawn = FakeSpawnPoints[Random.Range(0, FakeSpawnPoints.Count)].GetComponent<FakeSpawnPointLogic>();
         }
-        FakeSpawnPoint.Occupied = true;
+        fakeSpawn.Occupied = true;
 
-        return new FakeSpawnPoint(FakeSpawnPoint.gameObject, false);
+        return new FakeSpawnPoint(fakeSpawn.gameObject, false);
     }
 
     public void ShutDownLights(bool toggle)
@@ -83,7 +83,7 @@ public class GameManager : MonoBehaviour {
         // Fraction of points taken, 0 to 1; with 2 of 4 captured coef is 0.5, giving fog (0.25,
         // 0.25, 0.75) and lights (0.5, 0.5, 1), shifting toward blue as capture advances. With no
         // capture points this divides by zero.
-        coef = (float)PointsCapped / (float)CapturePoints.Count; 
+        coef = (float)PointsCapped / CapturePoints.Count; 
         if (!toggle)
         {
             RenderSettings.fogColor = new Vector4(.5f - coef/2, .5f - coef / 2, .5f + coef / 2, 1);
@@ -155,7 +155,7 @@ public class GameManager : MonoBehaviour {
     {
         // Spawned at a fixed world spot; the rotation is then overwritten so the object faces
         // straight down.
-        GameObject EpicMomentPref = Instantiate(EpicMomentObj, new Vector3(35.08425f, 73.33f, -53.8f), new Quaternion(Mathf.PI / 2, 0, 0, 0)) as GameObject;
+        GameObject EpicMomentPref = Instantiate(EpicMomentObj, new Vector3(35.08425f, 73.33f, -53.8f), new Quaternion(Mathf.PI / 2, 0, 0, 0));
         EpicMomentPref.transform.rotation = Quaternion.Euler(90, 0, 0);    
     }
 

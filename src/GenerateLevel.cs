@@ -36,7 +36,7 @@ public class GenerateLevel : MonoBehaviour {
     /// </summary>
     void CreateStartingRoom () {
         string prohibitedDoor = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
-        newRoom = Instantiate (StartingRoom.transform, Position, StartingRoom.transform.rotation) as Transform;
+        newRoom = Instantiate (StartingRoom.transform, Position, StartingRoom.transform.rotation);
         newRoom.GetComponent<RoomManager> ().SetupDoors (prohibitedDoor);
         UpdatePathways ();
         LevelRooms.Add (newRoom);
@@ -56,7 +56,7 @@ public class GenerateLevel : MonoBehaviour {
         Debug.Log("Creating boss room");
         BossRoomTransform = BossRoom.transform;
         string prohibitedDoor = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
-        newRoom = Instantiate(BossRoomTransform, Position, BossRoomTransform.rotation) as Transform;
+        newRoom = Instantiate(BossRoomTransform, Position, BossRoomTransform.rotation);
         newRoom.GetComponent<RoomManager>().SetupDoors(prohibitedDoor);
         UpdatePathways();
         LevelRooms.Add(newRoom);
@@ -98,7 +98,7 @@ public class GenerateLevel : MonoBehaviour {
         else if (Room.GetComponent<RoomManager>().randExitDoor == "EastDoor") { HallwayPosition = new Vector3(Position.x + 40, Position.y, Position.z); }
         // The next room stands as far beyond the hallway as the hallway stands from this room.
         newRoomPosition = HallwayPosition * 2 - Position;
-        Hallway = Instantiate(Hallways[i], HallwayPosition, HallwayRotation) as Transform;
+        Hallway = Instantiate(Hallways[i], HallwayPosition, HallwayRotation);
         Hallway.GetComponent<HallwayManager>().RoomNumber = GameInfoManager.Difficulty;
         Hallway.GetComponent<HallwayManager>().SpawnHallwayGuns();
     }
@@ -134,7 +134,7 @@ public class GenerateLevel : MonoBehaviour {
 
         roomchosen = chosenroomindex;
         string prohibitedDoor = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
-        newRoom = Instantiate (Rooms[roomchosen], Position, Rooms[roomchosen].rotation) as Transform;
+        newRoom = Instantiate (Rooms[roomchosen], Position, Rooms[roomchosen].rotation);
         newRoom.GetComponent<RoomManager> ().SetupDoors (prohibitedDoor);
         UpdatePathways();
         LevelRooms.Add (newRoom);
