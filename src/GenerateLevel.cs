@@ -35,9 +35,9 @@ public class GenerateLevel : MonoBehaviour {
     /// ManageLevel's prohibited direction is passed in so the room gets no door on that side.
     /// </summary>
     void CreateStartingRoom () {
-        string Doorongooid = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
-        newRoom = Instantiate (StartingRoom.transform, Position, StartingRoom.transform.rotation) as Transform;
-        newRoom.GetComponent<RoomManager> ().SetupDoors (Doorongooid);
+        string prohibitedDoor = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
+        newRoom = Instantiate (StartingRoom.transform, Position, StartingRoom.transform.rotation);
+        newRoom.GetComponent<RoomManager> ().SetupDoors (prohibitedDoor);
         UpdatePathways ();
         LevelRooms.Add (newRoom);
         gameObject.GetComponent<ManageLevel> ().SendMessage ("LevelStateManager", "Adjust");
@@ -55,9 +55,9 @@ public class GenerateLevel : MonoBehaviour {
     void CreateBossRoom() {
         Debug.Log("Creating boss room");
         BossRoomTransform = BossRoom.transform;
-        string Doorongooid = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
-        newRoom = Instantiate(BossRoomTransform, Position, BossRoomTransform.rotation) as Transform;
-        newRoom.GetComponent<RoomManager>().SetupDoors(Doorongooid);
+        string prohibitedDoor = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
+        newRoom = Instantiate(BossRoomTransform, Position, BossRoomTransform.rotation);
+        newRoom.GetComponent<RoomManager>().SetupDoors(prohibitedDoor);
         UpdatePathways();
         LevelRooms.Add(newRoom);
         gameObject.GetComponent<ManageLevel>().SendMessage("LevelStateManager", "Adjust");
@@ -98,7 +98,7 @@ public class GenerateLevel : MonoBehaviour {
         else if (Room.GetComponent<RoomManager>().randExitDoor == "EastDoor") { HallwayPosition = new Vector3(Position.x + 40, Position.y, Position.z); }
         // The next room stands as far beyond the hallway as the hallway stands from this room.
         newRoomPosition = HallwayPosition * 2 - Position;
-        Hallway = Instantiate(Hallways[i], HallwayPosition, HallwayRotation) as Transform;
+        Hallway = Instantiate(Hallways[i], HallwayPosition, HallwayRotation);
         Hallway.GetComponent<HallwayManager>().RoomNumber = GameInfoManager.Difficulty;
         Hallway.GetComponent<HallwayManager>().SpawnHallwayGuns();
     }
@@ -133,9 +133,9 @@ public class GenerateLevel : MonoBehaviour {
     void RoomConstructor(int chosenroomindex) {
 
         roomchosen = chosenroomindex;
-        string Doorongo = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
-        newRoom = Instantiate (Rooms[roomchosen], Position, Rooms[roomchosen].rotation) as Transform;
-        newRoom.GetComponent<RoomManager> ().SetupDoors (Doorongo);
+        string prohibitedDoor = gameObject.GetComponent<ManageLevel>().ProhibitedDirection;
+        newRoom = Instantiate (Rooms[roomchosen], Position, Rooms[roomchosen].rotation);
+        newRoom.GetComponent<RoomManager> ().SetupDoors (prohibitedDoor);
         UpdatePathways();
         LevelRooms.Add (newRoom);
         gameObject.GetComponent<ManageLevel> ().SendMessage ("LevelStateManager","Adjust");
