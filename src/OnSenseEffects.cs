@@ -49,7 +49,7 @@ public class OnSenseEffects : MonoBehaviour {
         {
             TimeSinceLastSeen = 0f;
             if (Exclaims) {
-                ExclamationInstance = (GameObject)Instantiate(ExclamationPrefab, transform.position + ExclamationOffset, new Quaternion());
+                ExclamationInstance = Instantiate(ExclamationPrefab, transform.position + ExclamationOffset, new Quaternion());
                 ExclamationInstance.transform.parent = transform;
             }
             if (SoundEffect != null)

@@ -16,13 +16,13 @@ public class Slowed : MonoBehaviour {
         // Instantiate names copies with the "(Clone)" suffix, which is what this lookup matches.
         if (gameObject.transform.FindChild("Slowed(Clone)")== null)
         {
-            Partic = (GameObject)Instantiate(Resources.Load<GameObject>("GunParts/Slowed"), gameObject.transform.position, new Quaternion());
+            Partic = Instantiate(Resources.Load<GameObject>("GunParts/Slowed"), gameObject.transform.position, new Quaternion());
             Partic.transform.parent = gameObject.transform;
         }
         else
         {
             Destroy(gameObject.transform.FindChild("Slowed(Clone)").gameObject);
-            Partic = (GameObject)Instantiate(Resources.Load<GameObject>("GunParts/Slowed"), gameObject.transform.position, new Quaternion());
+            Partic = Instantiate(Resources.Load<GameObject>("GunParts/Slowed"), gameObject.transform.position, new Quaternion());
             Partic.transform.parent = gameObject.transform;
         }
         Timer = timer;
